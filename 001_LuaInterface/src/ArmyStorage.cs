@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ArmyStorage : LGClass {
+    public UILabel armyNum;
+    public UISprite spriteBg;
+}

@@ -1,0 +1,8 @@
+//
+//游戏配置常量
+//
+public class GameConfig
+{
+
+
+}

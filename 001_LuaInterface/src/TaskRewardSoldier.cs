@@ -1,0 +1,13 @@
+ 
+public class TaskRewardSoldier
+{
+    public int type;
+    public string name;
+    public string description;
+    public int num;
+
+    public TaskRewardSoldier()
+    {
+        
+    }
+}
