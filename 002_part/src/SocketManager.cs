@@ -100,9 +100,19 @@ public class SocketManager
         int currentEndNum = SocketManager.CURRENTTYPE;
         int currentReceiveNum = 0;
         MyDebug.Log("Receive start ");
+        Socket client = m_client;
         while (true)
         {
-            int nReceivedTotalLen = m_client.Receive(m_readBuffer, m_readBuffer.Length, 0);
+            int nReceivedTotalLen;
+            try
+            {
+                nReceivedTotalLen = client.Receive(m_readBuffer, m_readBuffer.Length, 0);
+            }
+            catch (Exception)
+            {
+                // DisConnect closed the socket
+                nReceivedTotalLen = 0;
+            }
 
             if (nReceivedTotalLen <= 0)
             {
@@ -468,12 +478,12 @@ public class SocketManager
         {
             if (m_client != null)
             {
-                m_client.Disconnect(true);
+                // closing the socket ends the receive thread
+                m_client.Close();
                 m_client = null;
             }
             if ((m_thread != null) && (m_thread.IsAlive))
             {
-                m_thread.Abort();
                 m_thread = null;
             }
         }

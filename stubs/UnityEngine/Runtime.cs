@@ -1,0 +1,304 @@
+// Stand-in for the Unity engine's services: Debug (to the console), Application (platform
+// WindowsEditor, data paths given by the host, level loading through the host's scene table),
+// Resources (TextAssets from the root Resources/ folder, blank placeholders for other assets),
+// PlayerPrefs, and plain values for Screen, Input, SystemInfo, Physics and Camera.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+    public static class Debug
+    {
+        /// <summary>Where the log goes; the host may point it elsewhere (standard error by default).</summary>
+        public static TextWriter Output = Console.Error;
+        public static bool isDebugBuild = true;
+
+        static void Write(string level, object message)
+        {
+            TextWriter w = Output;
+            if (w == null) return;
+            lock (w) w.WriteLine(level + (message == null ? "Null" : message.ToString()));
+        }
+
+        public static void Log(object message) { Write("", message); }
+        public static void Log(object message, Object context) { Write("", message); }
+        public static void LogWarning(object message) { Write("Warning: ", message); }
+        public static void LogWarning(object message, Object context) { Write("Warning: ", message); }
+        public static void LogError(object message) { Write("Error: ", message); }
+        public static void LogError(object message, Object context) { Write("Error: ", message); }
+        public static void LogException(Exception ex) { Write("Exception: ", ex); }
+        public static void DrawLine(Vector3 a, Vector3 b) { }
+        public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
+        public static void Break() { }
+    }
+
+    public enum RuntimePlatform
+    {
+        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, OSXWebPlayer = 3, OSXDashboardPlayer = 4,
+        WindowsWebPlayer = 5, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13
+    }
+
+    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+
+    public static class Application
+    {
+        static string s_dataPath;
+
+        /// <summary>The folder that stands for the device's storage (default: data/ under the working directory).</summary>
+        public static string DataFolder
+        {
+            get
+            {
+                if (s_dataPath == null) DataFolder = Path.Combine(Directory.GetCurrentDirectory(), "data");
+                return s_dataPath;
+            }
+            set
+            {
+                s_dataPath = Path.GetFullPath(value).TrimEnd('/', '\\');
+                Directory.CreateDirectory(s_dataPath);
+            }
+        }
+
+        public static RuntimePlatform platform { get { return RuntimePlatform.WindowsEditor; } }
+        public static bool isEditor { get { return true; } }
+        public static bool isPlaying { get { return true; } }
+        public static string persistentDataPath { get { return DataFolder; } }
+        public static string dataPath { get { return DataFolder; } }
+        public static string temporaryCachePath { get { return DataFolder; } }
+        public static string streamingAssetsPath { get { return Path.Combine(DataFolder, "StreamingAssets"); } }
+        public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        public static int targetFrameRate = -1;
+        public static bool runInBackground;
+        public static string loadedLevelName { get { return EngineHost.CurrentScene; } }
+
+        /// <summary>Set by Quit; the host ends its loop.</summary>
+        public static bool QuitRequested { get; internal set; }
+
+        public static void LoadLevel(string name) { EngineHost.RequestScene(name, null); }
+
+        public static AsyncOperation LoadLevelAsync(string name)
+        {
+            AsyncOperation op = new AsyncOperation();
+            EngineHost.RequestScene(name, op);
+            return op;
+        }
+
+        public static void Quit() { QuitRequested = true; }
+        public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
+    }
+
+    public static class Resources
+    {
+        static string s_root;
+        static readonly Dictionary<string, Object> s_cache = new Dictionary<string, Object>();
+
+        /// <summary>The root Resources/ folder (default: found upward from the program and the working directory).</summary>
+        public static string Root
+        {
+            get
+            {
+                if (s_root == null) s_root = FindRoot(AppContext.BaseDirectory) ?? FindRoot(Directory.GetCurrentDirectory());
+                return s_root;
+            }
+            set { s_root = value; s_cache.Clear(); }
+        }
+
+        static string FindRoot(string from)
+        {
+            for (DirectoryInfo d = new DirectoryInfo(from); d != null; d = d.Parent)
+            {
+                string r = Path.Combine(d.FullName, "Resources");
+                if (Directory.Exists(r) && Directory.Exists(Path.Combine(d.FullName, "stubs"))) return r;
+            }
+            return null;
+        }
+
+        public static Object Load(string path) { return Load(path, typeof(Object)); }
+
+        public static Object Load(string path, Type type)
+        {
+            string key = path + "|" + type.Name;
+            Object cached;
+            if (s_cache.TryGetValue(key, out cached) && !Object.IsNull(cached)) return cached;
+            Object asset = LoadAsset(path, type);
+            if (asset != null) s_cache[key] = asset;
+            return asset;
+        }
+
+        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
+
+        static Object LoadAsset(string path, Type type)
+        {
+            string name = path.Substring(path.LastIndexOf('/') + 1);
+            if (type == typeof(Object) || type == typeof(TextAsset))
+            {
+                foreach (string ext in new[] { ".txt", ".json", ".bytes" })
+                {
+                    string file = Root == null ? null : Path.Combine(Root, path + ext);
+                    if (file != null && File.Exists(file)) return new TextAsset(name, File.ReadAllBytes(file));
+                }
+                if (type == typeof(TextAsset)) return null;
+            }
+            // Art, audio and prefabs are not written: a blank placeholder stands for them.
+            if (type == typeof(Texture2D) || type == typeof(Texture)) return new Texture2D { name = name };
+            if (type == typeof(AudioClip)) return new AudioClip { name = name };
+            if (type == typeof(Material)) return new Material { name = name };
+            if (typeof(Component).IsAssignableFrom(type))
+            {
+                GameObject prefab = Placeholder(name);
+                return prefab.GetComponent(type);
+            }
+            if (type == typeof(Object) || type == typeof(GameObject)) return Placeholder(name);
+            if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract)
+            {
+                Object o = (Object)Activator.CreateInstance(type);
+                o.name = name;
+                return o;
+            }
+            return null;
+        }
+
+        internal static GameObject Placeholder(string name)
+        {
+            GameObject prefab = new GameObject(name, true);
+            prefab.m_placeholder = true;
+            return prefab;
+        }
+
+        public static AsyncOperation UnloadUnusedAssets() { AsyncOperation op = new AsyncOperation(); op.Finish(); return op; }
+        public static void UnloadAsset(Object o) { }
+    }
+
+    public static class PlayerPrefs
+    {
+        static readonly Dictionary<string, object> s_values = new Dictionary<string, object>();
+        public static void SetInt(string key, int v) { s_values[key] = v; }
+        public static int GetInt(string key) { return GetInt(key, 0); }
+        public static int GetInt(string key, int d) { object v; return s_values.TryGetValue(key, out v) && v is int ? (int)v : d; }
+        public static void SetFloat(string key, float v) { s_values[key] = v; }
+        public static float GetFloat(string key) { return GetFloat(key, 0f); }
+        public static float GetFloat(string key, float d) { object v; return s_values.TryGetValue(key, out v) && v is float ? (float)v : d; }
+        public static void SetString(string key, string v) { s_values[key] = v; }
+        public static string GetString(string key) { return GetString(key, ""); }
+        public static string GetString(string key, string d) { object v; return s_values.TryGetValue(key, out v) && v is string ? (string)v : d; }
+        public static bool HasKey(string key) { return s_values.ContainsKey(key); }
+        public static void DeleteKey(string key) { s_values.Remove(key); }
+        public static void DeleteAll() { s_values.Clear(); }
+        public static void Save() { }
+    }
+
+    public static class Screen
+    {
+        public static int width = 960;
+        public static int height = 640;
+        public static bool fullScreen;
+        public static int sleepTimeout;
+        public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
+    }
+
+    public static class SystemInfo
+    {
+        public static string deviceUniqueIdentifier { get { return "device-" + Environment.MachineName; } }
+        public static string graphicsDeviceName { get { return "stand-in"; } }
+        public static string deviceModel { get { return "stand-in"; } }
+        public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
+    }
+
+    public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, Home = 278 }
+    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+    public struct Touch
+    {
+        public int fingerId;
+        public Vector2 position;
+        public Vector2 deltaPosition;
+        public TouchPhase phase;
+        public int tapCount;
+    }
+
+    public enum LocationServiceStatus { Stopped, Initializing, Running, Failed }
+
+    public struct LocationInfo
+    {
+        public float latitude, longitude, altitude, horizontalAccuracy, verticalAccuracy;
+        public double timestamp;
+    }
+
+    /// <summary>The device's location service: this machine has none, so it is off.</summary>
+    public class LocationService
+    {
+        LocationServiceStatus m_status = LocationServiceStatus.Stopped;
+        public bool isEnabledByUser { get { return false; } }
+        public LocationServiceStatus status { get { return m_status; } }
+        public LocationInfo lastData { get { return new LocationInfo(); } }
+        public void Start() { m_status = LocationServiceStatus.Failed; }
+        public void Start(float accuracy, float distance) { Start(); }
+        public void Stop() { m_status = LocationServiceStatus.Stopped; }
+    }
+
+    /// <summary>No touch screen here: the host sends clicks to objects instead.</summary>
+    public static class Input
+    {
+        static readonly LocationService s_location = new LocationService();
+        public static LocationService location { get { return s_location; } }
+        public static int touchCount { get { return 0; } }
+        public static Touch GetTouch(int i) { return new Touch(); }
+        public static Vector3 mousePosition = Vector3.zero;
+        public static bool GetMouseButtonDown(int b) { return false; }
+        public static bool GetMouseButtonUp(int b) { return false; }
+        public static bool GetMouseButton(int b) { return false; }
+        public static bool GetKeyDown(KeyCode k) { return false; }
+        public static bool GetKey(KeyCode k) { return false; }
+        public static bool multiTouchEnabled = true;
+        public static Vector3 acceleration { get { return Vector3.zero; } }
+        public static float GetAxis(string name) { return 0f; }
+    }
+
+    public static class Physics
+    {
+        public static bool Raycast(Ray ray, out RaycastHit hit) { hit = new RaycastHit(); return false; }
+        public static bool Raycast(Ray ray, out RaycastHit hit, float distance) { hit = new RaycastHit(); return false; }
+        public static RaycastHit[] RaycastAll(Ray ray, float distance) { return new RaycastHit[0]; }
+        public static RaycastHit[] RaycastAll(Ray ray) { return new RaycastHit[0]; }
+    }
+
+    public enum TransparencySortMode { Default, Perspective, Orthographic }
+    public enum CameraClearFlags { Skybox = 1, Color = 2, Depth = 3, Nothing = 4 }
+
+    public class Camera : Behaviour
+    {
+        public float fieldOfView = 60f;
+        public float orthographicSize = 5f;
+        public bool orthographic;
+        public float nearClipPlane = 0.3f, farClipPlane = 1000f;
+        public float depth;
+        public int cullingMask = -1;
+        public Color backgroundColor = Color.black;
+        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
+        public Rect rect = new Rect(0, 0, 1, 1);
+        public TransparencySortMode transparencySortMode;
+
+        public static Camera main
+        {
+            get
+            {
+                foreach (Component c in EngineHost.AllSceneComponents())
+                    if (c is Camera && c.gameObject.tag == "MainCamera" && ((Camera)c).isActiveAndEnabled) return (Camera)c;
+                return null;
+            }
+        }
+
+        public Rect pixelRect
+        {
+            get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); }
+            set { rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
+        }
+
+        public Ray ScreenPointToRay(Vector3 p) { return new Ray(transform.position, transform.forward); }
+        public Vector3 WorldToViewportPoint(Vector3 p) { Vector3 l = transform.InverseTransformPoint(p); return new Vector3(0.5f + l.x / Screen.width, 0.5f + l.y / Screen.height, l.z); }
+        public Vector3 ViewportToWorldPoint(Vector3 p) { return transform.TransformPoint(new Vector3((p.x - 0.5f) * Screen.width, (p.y - 0.5f) * Screen.height, p.z)); }
+        public Vector3 WorldToScreenPoint(Vector3 p) { Vector3 v = WorldToViewportPoint(p); return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z); }
+        public Vector3 ScreenToWorldPoint(Vector3 p) { return ViewportToWorldPoint(new Vector3(p.x / Screen.width, p.y / Screen.height, p.z)); }
+    }
+}
