@@ -1,4 +1,5 @@
 using UnityEngine;
+using LuaInterface;
 
 /// <summary>
 /// Menu item whose content slides up and shows its label when selected, then slides back when

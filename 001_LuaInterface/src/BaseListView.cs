@@ -20,6 +20,9 @@ public class BaseListView : LGClass {
 	protected float _itemSpacingY;
 
 	protected ArrayList _cells = new ArrayList();
+	protected float fl; // horizontal gap between cells
+	protected ArrayList _Pool = new ArrayList();
+	protected ArrayList fm = new ArrayList();
 
 	void Awake () 
 	{

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Package;
 
 /// <summary>
 /// 聊天界面相关MonoBehaviour脚本控制类

@@ -4,6 +4,8 @@ using UnityEngine;
 
 public class CommonData
 {
+    // houseInfo.status values: 0 idle, 1 building or upgrading, 2 upgrade done (gain button), 3 working
+    public enum BuildingState { DEFSULT = 0, UPGRADING = 1, UPGRADED = 2, BUILDING = 3 }
     public static float BaseHeight = 640;
     public static float BaseWidth = 960;
     public static List<Manors> ManorsList;

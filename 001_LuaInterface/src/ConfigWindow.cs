@@ -95,7 +95,7 @@ public class ConfigWindow : LGClass
 		m_IsOpen = true;
     }
 
-    public static void Show(string title, string content, ConfigWindowSeletDelegate selectdelegate)
+    public static void Show(string title, string content = null, ConfigWindowSeletDelegate selectdelegate = null)
     {
         Show(title, content, selectdelegate, false);
     }

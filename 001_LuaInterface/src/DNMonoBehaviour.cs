@@ -31,12 +31,17 @@ public class DNMonoBehaviour : LGClass
         m_ReceiveEvents[(int)op] = msgReceive;
         SocketManager.GetInstance().EventManager.AddMsgRecveiveRequest((int)op, msgReceive, this);
     }
+
+    protected void Bind(int op, SocketEventManager.RecvMsgEventHandler msgReceive)
+    {
+        Bind((OpManager)op, msgReceive);
+    }
     /// <summary>
     /// 发送消息
     /// </summary>
     /// <param name="op"></param>
     /// <param name="msg"></param>
-    protected void SendOP(OpManager op, Dictionary<string, object> msg)
+    protected void SendOP(OpManager op, Dictionary<string, object> msg = null)
     {
         // Sends without the waiting view, which closes it. On the Windows player it also appends
         // the message to socketLog.txt, including any _uid fields added during sending.
@@ -154,7 +159,7 @@ public class DNMonoBehaviour : LGClass
         m_ReceiveEvents = null;
     }
 
-    protected void ShowConfigWindow(string content, ConfigWindowSeletDelegate selectdelegate)
+    protected void ShowConfigWindow(string content, ConfigWindowSeletDelegate selectdelegate = null)
     {
         ConfigWindow.Show(content, null, selectdelegate);
     }

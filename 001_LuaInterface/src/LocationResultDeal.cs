@@ -40,7 +40,7 @@ public class LocationResultDeal
     /// <param name="location"></param>
     public static void LoginMainViewScript_OnLocationResult(LocationResultState resultState, DNLocationInfo location)
     {
-        if (resultState == LocationResultState.Succeed)
+        if (resultState == LocationResultState.LocationSuccess)
         {
             // An empty place name is neither recorded nor sent, so the lookup runs again on the
             // next call.

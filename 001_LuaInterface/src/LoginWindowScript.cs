@@ -79,7 +79,7 @@ public class LoginWindowScript : DNMonoBehaviour
 
     void LoginWindowScript_OnLocationResult (LocationResultState resultState, DNLocationInfo location)
     {
-        if (resultState == LocationResultState.Success)
+        if (resultState == LocationResultState.LocationSuccess)
         {
             StartCoroutine(GetLocationAddress(location));
         }

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class MathCal
+public static class MathCal
 {
     //获取屏幕中心位置
     public static Vector3 CenterPosition(Vector3 offset)
@@ -43,7 +43,7 @@ public class MathCal
     /// <typeparam name="T"></typeparam>
     /// <param name="value"></param>
     /// <returns></returns>
-    public static DateTime ConvertTimestampToDateTime<T>(T value)
+    public static DateTime ConvertTimestampToDateTime<T>(this T value)
     {
         DateTime start = new DateTime(1970, 1, 1);//转换起始时间
         DateTime startZone = TimeZone.CurrentTimeZone.ToLocalTime(start);//本地时间

@@ -378,7 +378,7 @@ public class MonarchInfoViewScript : DNWindow
         // exactly one callback, or the overlay stays up.
         WaitingView.Close();
         Debug.Log(resultState);
-        if (resultState == LocationResultState.Success)
+        if (resultState == LocationResultState.LocationSuccess)
         {
             if (location.locationName != string.Empty)
             {
@@ -409,7 +409,7 @@ public class MonarchInfoViewScript : DNWindow
                 ErrorMsgManager.AddErrmsg(LanguageManager.GetInstance().Get(3000064));
             }
         }
-        else if (resultState == LocationResultState.UserCancel)
+        else if (resultState == LocationResultState.ServiceDisable)
         {
             ErrorMsgManager.AddErrmsg(LanguageManager.GetInstance().Get(3000063));
         }

@@ -420,13 +420,13 @@ public class SceneGameController : GameController
 
     private void SceneGameController_OnError(SocketManager.SocketError result)
     {
-        if (result == SocketManager.SocketError.ConnectError)
+        if (result == SocketManager.SocketError.SocketSendWithNoConnected)
         {
             Debug.Log("ResConnect");
             ConfigWindow.Show(LanguageManager.GetInstance().Get(3000002), null, ConfigResConnect);
             SetNetState(false);
         }
-        else if (result == SocketManager.SocketError.Disconnect)
+        else if (result == SocketManager.SocketError.SocketDisConnect)
         {
             Debug.Log("ResConnect");
             ConfigWindow.Show(LanguageManager.GetInstance().Get(3000002), null, ConfigResConnect);

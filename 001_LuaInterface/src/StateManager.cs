@@ -1,11 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-public enum StateType
-{
-    start,
-}
-
 
 /// <summary>
 /// Holds global true/false flags; a flag never set reads as false.

@@ -6,7 +6,7 @@ using System.IO;
 /// <summary>
 /// Text asset loader.
 /// </summary>
-public class TxtHelper
+public static class TxtHelper
 {
     /// <summary>
     /// When true, only Resources is read. When false, "&lt;path&gt;.txt" on disk is tried first,
@@ -180,7 +180,7 @@ public class TxtHelper
         WriteToFile(persistentDPath, content);
     }
 
-    public static void PersistentDataFile(string content, string fileName)
+    public static void PersistentDataFile(this string content, string fileName)
     {
         // Always persistentDataPath, even off mobile, unlike LogToFile.
         string persistentDPath = Application.persistentDataPath + "/" + fileName;

@@ -61,6 +61,10 @@ public class VersionUpdate : MonoBehaviour
                 Debug.LogError("m_currentVersionConfig.Version " + m_currentVersionConfig.Version);
                 StartCoroutine(UpdateBinaryData());
             }
+            else
+            {
+                UpdateOver();
+            }
         }
         else
         {

@@ -1,6 +1,5 @@
 /// <summary>
-/// Values 8 and 9 are unused, and replay is 10; the numbers are matched against war types
-/// elsewhere, so keep them.
+/// Replay is 10; the numbers are matched against war types elsewhere, so keep them.
 /// </summary>
 public enum WarType
 {
@@ -43,6 +42,16 @@ public enum WarType
     /// 矿点
     /// </summary>
     WATTYPE_MINE = 7,  //矿点
+
+    /// <summary>
+    /// 塔
+    /// </summary>
+    WATTYPE_TOWER = 8,
+
+    /// <summary>
+    /// No war type set yet
+    /// </summary>
+    WattyType_Init = 9,
 
     /// <summary>
     /// 回放

@@ -230,7 +230,7 @@ public class SocketManager
             }
         }
 
-        OnError(SocketError.SocketDisConnect);
+        if (OnError != null) OnError(SocketError.SocketDisConnect);
         MyDebug.Log("receive Over");
     }
 
@@ -457,7 +457,7 @@ public class SocketManager
         }
         catch (Exception)
         {
-            OnError(SocketError.SocketDisConnect);
+            if (OnError != null) OnError(SocketError.SocketDisConnect);
             DisConnect();
             Debug.Log("Send Error");
             return;

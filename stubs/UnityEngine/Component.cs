@@ -275,6 +275,8 @@ namespace UnityEngine
 
     public class MeshRenderer : Renderer { }
 
+    public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+
     public class Animation : Behaviour
     {
         public bool isPlaying;

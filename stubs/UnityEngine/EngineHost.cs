@@ -51,8 +51,19 @@ namespace UnityEngine
                 if (!root.m_dontDestroy) DestroyNow(root);
             CurrentScene = name;
             using (SuspendLifeCycle())
-                build();
+            {
+                s_building = true;
+                try { build(); }
+                finally { s_building = false; }
+                // what the scene's builder left unassigned gets its placeholder
+                foreach (Component c in s_pendingLifeCycle.ToArray()) Placeholders.Wire(c);
+            }
         }
+
+        static bool s_building;
+
+        /// <summary>While a scene is built, its objects' fields are wired after the builder has set them.</summary>
+        internal static bool BuildingScene { get { return s_building; } }
 
         internal static void RequestScene(string name, AsyncOperation op)
         {
@@ -91,6 +102,12 @@ namespace UnityEngine
                 LoadScene(scene);
                 if (op != null) op.Finish();
             }
+        }
+
+        /// <summary>The player quits: every script hears OnApplicationQuit.</summary>
+        public static void Quit()
+        {
+            foreach (MonoBehaviour b in s_behaviours.ToArray()) if (Alive(b)) Call(b, "OnApplicationQuit");
         }
 
         /// <summary>Clears everything: objects, scenes' state, time. For a fresh start in the same process.</summary>
@@ -141,7 +158,8 @@ namespace UnityEngine
             lock (s_typeCache)
             {
                 if (s_typeCache.TryGetValue(name, out t)) return t;
-                foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+                // the scripts loaded beside the engine (a host may load a fresh copy of both)
+                foreach (Assembly a in System.Runtime.Loader.AssemblyLoadContext.GetLoadContext(typeof(EngineHost).Assembly).Assemblies)
                 {
                     t = a.GetType(name, false);
                     if (t != null) break;

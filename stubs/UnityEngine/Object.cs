@@ -196,7 +196,7 @@ namespace UnityEngine
             c.m_gameObject = this;
             c.name = name;
             m_components.Add(c);
-            Placeholders.Wire(c);
+            if (!EngineHost.BuildingScene) Placeholders.Wire(c);
             EngineHost.ComponentAdded(c);
             return c;
         }
@@ -365,7 +365,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || f.IsInitOnly || f.IsLiteral) continue;
+                    if (f.IsNotSerialized || f.IsInitOnly || f.IsLiteral || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
                     if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                     yield return f;
                 }

@@ -1,0 +1,4 @@
+/// <summary>
+/// Answer of the dialog: true for the confirm button.
+/// </summary>
+public delegate void ConfigWindowSeletDelegate(bool bselect);

@@ -1,0 +1,6 @@
+/// <summary>
+/// State of a game setting.
+/// </summary>
+public enum GameSettingState
+{
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Side a battle sprite belongs to.
+/// </summary>
+public enum OwnType
+{
+    Mine = 0,
+    Eremy = 1,
+}

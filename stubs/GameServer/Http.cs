@@ -1,0 +1,93 @@
+// Part of the plain stand-in game server: a tiny HTTP/1.0 server for GET. On the game port + 1 it
+// gives the server list (/servers.txt, pointing at this TCP port); on port 80, when it can bind
+// it, the update folder at the path WWWPathManager names (/SanGuo/WindowsEditor/...).
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+
+namespace GameServer
+{
+    sealed class Http
+    {
+        readonly Server m_server;
+        TcpListener m_list, m_update;
+
+        public Http(Server server) { m_server = server; }
+
+        public void Start(int port)
+        {
+            m_list = Listen(port);
+            try { m_update = Listen(80); }
+            catch (SocketException) { Console.Error.WriteLine("[server] port 80 is taken or not allowed: no update folder"); }
+        }
+
+        TcpListener Listen(int port)
+        {
+            TcpListener l = new TcpListener(IPAddress.Loopback, port);
+            l.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+            l.Start();
+            new Thread(() => Accept(l)) { IsBackground = true, Name = "http" }.Start();
+            return l;
+        }
+
+        public void Stop()
+        {
+            if (m_list != null) m_list.Stop();
+            if (m_update != null) m_update.Stop();
+        }
+
+        void Accept(TcpListener l)
+        {
+            while (true)
+            {
+                TcpClient c;
+                try { c = l.AcceptTcpClient(); }
+                catch (Exception) { return; }
+                ThreadPool.QueueUserWorkItem(_ => Serve(c));
+            }
+        }
+
+        void Serve(TcpClient c)
+        {
+            using (c)
+            {
+                try
+                {
+                    NetworkStream s = c.GetStream();
+                    StreamReader r = new StreamReader(s, Encoding.ASCII);
+                    string first = r.ReadLine() ?? "";
+                    while (!string.IsNullOrEmpty(r.ReadLine())) { }
+                    string[] parts = first.Split(' ');
+                    string path = parts.Length > 1 ? Uri.UnescapeDataString(parts[1].Split('?')[0]) : "/";
+                    byte[] body = Answer(path);
+                    string head = body == null
+                        ? "HTTP/1.0 404 Not Found\r\nContent-Length: 0\r\n\r\n"
+                        : "HTTP/1.0 200 OK\r\nContent-Type: text/plain; charset=utf-8\r\nContent-Length: " + body.Length + "\r\n\r\n";
+                    byte[] h = Encoding.ASCII.GetBytes(head);
+                    s.Write(h, 0, h.Length);
+                    if (body != null) s.Write(body, 0, body.Length);
+                }
+                catch (IOException) { }
+            }
+        }
+
+        byte[] Answer(string path)
+        {
+            if (path == "/servers.txt")
+            {
+                string list = "{\"servers\":[{\"serverid\":1,\"servername\":\"Local\",\"serverip\":\"127.0.0.1\",\"port\":" + m_server.Port
+                    + ",\"status\":0,\"reason\":\"\",\"qq\":\"\",\"minclintversion\":1,\"minclintversionstring\":\"1.0\"}],"
+                    + "\"currentversioncode\":1,\"url\":\"\",\"bgVersion\":0}";
+                return Encoding.UTF8.GetBytes(list);
+            }
+            const string prefix = "/SanGuo/WindowsEditor/";
+            if (!path.StartsWith(prefix)) return null;
+            string root = Path.GetFullPath(m_server.UpdateFolder) + Path.DirectorySeparatorChar;
+            string file = Path.GetFullPath(Path.Combine(root, path.Substring(prefix.Length).TrimStart('/')));
+            return file.StartsWith(root) && File.Exists(file) ? File.ReadAllBytes(file) : null;
+        }
+    }
+}

@@ -1,0 +1,197 @@
+// The host's part (it stands in for Unity's player): registers the scene table (Scenes.cs), loads
+// the first scene and runs frames, about 30 a second. Typed commands, one a line, stand in for the
+// screen and the touch screen:
+//   show               the active labels and inputs of the scene (object path: text), and buttons
+//   click PATH         a click on that object, as NGUI's camera sends it
+//   type PATH TEXT     sets a UIInput's text
+//   wait SECONDS       runs frames for that long
+//   quit               ends (end of input ends too)
+// A PATH is an object's path from its root ("UI Root/Camera/...") or the end of one.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+
+public sealed class PlayerHost
+{
+    public const float FrameTime = 1f / 30f;
+    readonly bool m_realTime;
+
+    /// <param name="dataFolder">the device's storage (persistentDataPath, dataPath)</param>
+    /// <param name="realTime">frames follow the clock; otherwise they run only during wait, without sleeping</param>
+    public PlayerHost(string dataFolder, bool realTime)
+    {
+        m_realTime = realTime;
+        if (dataFolder != null) Application.DataFolder = dataFolder;
+        string device = Path.Combine(AppContext.BaseDirectory, "device.txt");
+        if (File.Exists(device))
+            foreach (string line in File.ReadAllLines(device))
+            {
+                int eq = line.IndexOf('=');
+                if (eq < 0 || line.StartsWith("//")) continue;
+                string key = line.Substring(0, eq).Trim(), value = line.Substring(eq + 1).Trim();
+                if (key == "ucAccount") UCAndroidGameSdk.Account = int.Parse(value);
+                else AndroidJavaObject.Values[key] = value;
+            }
+        Scenes.Register();
+    }
+
+    public void Start() { EngineHost.LoadScene(Scenes.First); }
+
+    public void Frame()
+    {
+        EngineHost.Step(FrameTime);
+        if (m_realTime) Thread.Sleep((int)(FrameTime * 1000));
+    }
+
+    public void Wait(float seconds)
+    {
+        int frames = Math.Max(1, (int)Math.Round(seconds / FrameTime));
+        for (int i = 0; i < frames && !Application.QuitRequested; i++) Frame();
+    }
+
+    /// <summary>Runs one command line and returns what it prints.</summary>
+    public string Execute(string line)
+    {
+        line = line.Trim();
+        if (line.Length == 0 || line.StartsWith("#")) return "";
+        string[] parts = line.Split(new[] { ' ' }, 2);
+        string arg = parts.Length > 1 ? parts[1].Trim() : "";
+        string result;
+        switch (parts[0])
+        {
+            case "show": result = Show(); break;
+            case "click": result = Click(arg); break;
+            case "type": result = Type(arg); break;
+            case "wait":
+                float s;
+                if (!float.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out s)) return "wait: seconds?\n";
+                Wait(s);
+                return "";
+            case "quit": Application.Quit(); return "";
+            default: return "unknown command: " + parts[0] + " (show, click PATH, type PATH TEXT, wait SECONDS, quit)\n";
+        }
+        if (!m_realTime) Frame();
+        return result;
+    }
+
+    static IEnumerable<GameObject> ActiveObjects()
+    {
+        Stack<Transform> stack = new Stack<Transform>();
+        foreach (GameObject r in EngineHost.RootObjects.Reverse()) stack.Push(r.transform);
+        while (stack.Count > 0)
+        {
+            Transform t = stack.Pop();
+            if (!t.gameObject.activeInHierarchy) continue;
+            yield return t.gameObject;
+            for (int i = t.childCount - 1; i >= 0; i--) stack.Push(t.GetChild(i));
+        }
+    }
+
+    static string Show()
+    {
+        StringBuilder sb = new StringBuilder();
+        foreach (GameObject go in ActiveObjects())
+        {
+            UIInput input = go.GetComponents<UIInput>().FirstOrDefault();
+            if (input != null && input.enabled) sb.Append(go.Path).Append(" [input]: ").Append(input.text).Append('\n');
+            UILabel label = go.GetComponents<UILabel>().FirstOrDefault();
+            if (label != null && label.enabled && !string.IsNullOrEmpty(label.text)) sb.Append(go.Path).Append(": ").Append(label.text.Replace("\n", " / ")).Append('\n');
+            else if (IsButton(go)) sb.Append(go.Path).Append(" [button]\n");
+        }
+        return sb.ToString();
+    }
+
+    static bool IsButton(GameObject go)
+    {
+        UIEventListener l = go.GetComponents<UIEventListener>().FirstOrDefault();
+        if (l != null && l.onClick != null) return true;
+        return go.GetComponents<MonoBehaviour>().Any(m => !(m is UIEventListener) && m.GetType().GetMethod("OnClick",
+            System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic) != null);
+    }
+
+    /// <summary>The active object at this path from a root, or else the first whose path ends with it.</summary>
+    public static GameObject Find(string path)
+    {
+        path = path.Trim('/');
+        List<GameObject> all = ActiveObjects().ToList();
+        return all.FirstOrDefault(g => g.Path == path) ?? all.FirstOrDefault(g => g.Path.EndsWith("/" + path));
+    }
+
+    static string Click(string path)
+    {
+        GameObject go = Find(path);
+        if (go == null) return "no active object " + path + "\n";
+        go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+        if (go) go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+        if (go) go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        return "";
+    }
+
+    /// <summary>PATH may hold spaces: the shortest leading part that names an input is the path.</summary>
+    static string Type(string arg)
+    {
+        for (int i = arg.IndexOf(' '); ; i = arg.IndexOf(' ', i + 1))
+        {
+            GameObject go = Find(i < 0 ? arg : arg.Substring(0, i));
+            UIInput input = go == null ? null : go.GetComponents<UIInput>().FirstOrDefault();
+            if (input != null)
+            {
+                input.text = i < 0 ? "" : arg.Substring(i + 1);
+                return "";
+            }
+            if (i < 0) return "no active input " + arg + "\n";
+        }
+    }
+
+    /// <summary>Plays: frames run, commands come from input, output goes to output.</summary>
+    public void Run(TextReader input, TextWriter output)
+    {
+        Start();
+        BlockingCollection<string> lines = new BlockingCollection<string>();
+        new Thread(() =>
+        {
+            string l;
+            while ((l = input.ReadLine()) != null) lines.Add(l);
+            lines.CompleteAdding();
+        }) { IsBackground = true }.Start();
+        while (!Application.QuitRequested)
+        {
+            string line;
+            if (m_realTime)
+            {
+                if (lines.TryTake(out line)) output.Write(Execute(line));
+                else if (lines.IsCompleted) break;
+                else Frame();
+            }
+            else
+            {
+                if (!lines.TryTake(out line, -1)) break;
+                output.Write(Execute(line));
+            }
+            output.Flush();
+        }
+        EngineHost.Quit();
+    }
+}
+
+static class Program
+{
+    static void Main(string[] args)
+    {
+        string data = null;
+        bool realTime = true;
+        for (int i = 0; i < args.Length; i++)
+        {
+            if (args[i] == "--data" && i + 1 < args.Length) data = args[++i];
+            else if (args[i] == "--fast") realTime = false;
+        }
+        new PlayerHost(data, realTime).Run(Console.In, Console.Out);
+        // the player's process ends, and with it the scripts' threads
+        Environment.Exit(0);
+    }
+}

@@ -1,0 +1,104 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Loader;
+using System.Text.Json.Nodes;
+using System.Threading;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The game started as the Player starts it (its scene table and typed commands), in a fresh
+    /// load of the engine, plug-ins, scripts and Player (so no static state leaks between tests),
+    /// against the stand-in server in-process. Frames run without waiting in real time.
+    /// </summary>
+    sealed class GameSession : IDisposable
+    {
+        sealed class Context : AssemblyLoadContext
+        {
+            static readonly string[] Fresh = { "UnityEngine", "Plugins", "Game", "Player" };
+            public Context() : base(true) { }
+            protected override Assembly Load(AssemblyName name)
+            {
+                if (!Fresh.Contains(name.Name)) return null;
+                return LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, name.Name + ".dll"));
+            }
+        }
+
+        public readonly GameServer.Server Server;
+        public readonly string DataFolder;
+        public readonly StringWriter Log = new StringWriter();
+        readonly Context m_context = new Context();
+        readonly object m_host;
+        readonly MethodInfo m_execute, m_frame;
+
+        /// <param name="world">changes to the seed world before the server starts</param>
+        public GameSession(Action<JsonObject> world = null, string dataFolder = null)
+        {
+            GameServer.Server.LogOutput = null;
+            Server = new GameServer.Server(8700);
+            if (world != null) world(Server.World);
+            Server.Start();
+            DataFolder = dataFolder ?? Directory.CreateTempSubdirectory("game-").FullName;
+            Assembly engine = m_context.LoadFromAssemblyName(new AssemblyName("UnityEngine"));
+            engine.GetType("UnityEngine.Debug").GetField("Output").SetValue(null, TextWriter.Synchronized(Log));
+            Type host = m_context.LoadFromAssemblyName(new AssemblyName("Player")).GetType("PlayerHost");
+            m_host = Activator.CreateInstance(host, DataFolder, false);
+            m_execute = host.GetMethod("Execute");
+            m_frame = host.GetMethod("Frame");
+            host.GetMethod("Start").Invoke(m_host, null);
+        }
+
+        /// <summary>A typed command, as in the Player; returns what it prints.</summary>
+        public string Do(string command) { return (string)m_execute.Invoke(m_host, new object[] { command }); }
+
+        public string Show() { return Do("show"); }
+
+        /// <summary>Runs frames (a little real time each, for the network) until the screen shows what is asked.</summary>
+        public string WaitFor(string text, double seconds = 20) { return WaitUntil(s => s.Contains(text), seconds, text); }
+
+        public string WaitUntil(Func<string, bool> done, double seconds = 20, string what = "condition")
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            string screen = Show();
+            while (!done(screen))
+            {
+                if (watch.Elapsed.TotalSeconds > seconds)
+                    Assert.Fail("timed out waiting for " + what + "\n--- screen ---\n" + screen + "\n--- log (end) ---\n" + Tail(Log.ToString()));
+                for (int i = 0; i < 5; i++) m_frame.Invoke(m_host, null);
+                Thread.Sleep(2);
+                screen = Show();
+            }
+            return screen;
+        }
+
+        /// <summary>Runs frames until the server has received a request with this op.</summary>
+        public JsonObject WaitForRequest(int op, double seconds = 20, int skip = 0)
+        {
+            JsonObject found = null;
+            WaitUntil(_ => (found = Server.Received.Where(r => (int)r["op"] == op).Skip(skip).FirstOrDefault()) != null, seconds, "op " + op);
+            return found;
+        }
+
+        static string Tail(string s) { return s.Length > 4000 ? s.Substring(s.Length - 4000) : s; }
+
+        public void Dispose()
+        {
+            try
+            {
+                Type sm = m_context.Assemblies.First(a => a.GetName().Name == "Game").GetType("SocketManager");
+                object socket = sm.GetMethod("GetInstance").Invoke(null, null);
+                sm.GetMethod("DisConnect").Invoke(socket, null);
+                m_context.Assemblies.First(a => a.GetName().Name == "UnityEngine").GetType("UnityEngine.EngineHost").GetMethod("Reset").Invoke(null, null);
+            }
+            finally
+            {
+                Server.Dispose();
+                m_context.Unload();
+            }
+        }
+    }
+}
