@@ -54,7 +54,8 @@ namespace GameServer
         public Server(int port, string worldFile = null, string updateFolder = null)
         {
             string here = AppContext.BaseDirectory;
-            World = JsonNode.Parse(File.ReadAllText(worldFile ?? Path.Combine(here, "world.json"))).AsObject();
+            World = JsonNode.Parse(File.ReadAllText(worldFile ?? Path.Combine(here, "world.json")), null,
+                new System.Text.Json.JsonDocumentOptions { CommentHandling = System.Text.Json.JsonCommentHandling.Skip, AllowTrailingCommas = true }).AsObject();
             UpdateFolder = updateFolder ?? Path.Combine(here, "update");
             m_listener = new TcpListener(IPAddress.Loopback, port);
             Port = port;

@@ -51,19 +51,34 @@ namespace UnityEngine
                 if (!root.m_dontDestroy) DestroyNow(root);
             CurrentScene = name;
             using (SuspendLifeCycle())
+                BuildThenWire(build);
+        }
+
+        static List<Component> s_unwired;
+
+        /// <summary>
+        /// Builds objects as a scene or a prefab holds them: fields are wired after the builder
+        /// has set them, so that only what it left unassigned gets a placeholder.
+        /// </summary>
+        internal static void BuildThenWire(Action build)
+        {
+            List<Component> outer = s_unwired;
+            s_unwired = new List<Component>();
+            try { build(); }
+            finally
             {
-                s_building = true;
-                try { build(); }
-                finally { s_building = false; }
-                // what the scene's builder left unassigned gets its placeholder
-                foreach (Component c in s_pendingLifeCycle.ToArray()) Placeholders.Wire(c);
+                List<Component> list = s_unwired;
+                s_unwired = outer;
+                foreach (Component c in list) Placeholders.Wire(c);
             }
         }
 
-        static bool s_building;
-
-        /// <summary>While a scene is built, its objects' fields are wired after the builder has set them.</summary>
-        internal static bool BuildingScene { get { return s_building; } }
+        /// <summary>Wires the component's fields now, or after the scene or prefab being built.</summary>
+        internal static void WireOrDefer(Component c)
+        {
+            if (s_unwired != null) s_unwired.Add(c);
+            else Placeholders.Wire(c);
+        }
 
         internal static void RequestScene(string name, AsyncOperation op)
         {

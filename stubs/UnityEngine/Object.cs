@@ -196,7 +196,7 @@ namespace UnityEngine
             c.m_gameObject = this;
             c.name = name;
             m_components.Add(c);
-            if (!EngineHost.BuildingScene) Placeholders.Wire(c);
+            EngineHost.WireOrDefer(c);
             EngineHost.ComponentAdded(c);
             return c;
         }

@@ -144,12 +144,8 @@ namespace UnityEngine
             if (type == typeof(Texture2D) || type == typeof(Texture)) return new Texture2D { name = name };
             if (type == typeof(AudioClip)) return new AudioClip { name = name };
             if (type == typeof(Material)) return new Material { name = name };
-            if (typeof(Component).IsAssignableFrom(type))
-            {
-                GameObject prefab = Placeholder(name);
-                return prefab.GetComponent(type);
-            }
-            if (type == typeof(Object) || type == typeof(GameObject)) return Placeholder(name);
+            if (typeof(Component).IsAssignableFrom(type)) return Prefab(path, name).GetComponent(type);
+            if (type == typeof(Object) || type == typeof(GameObject)) return Prefab(path, name);
             if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract)
             {
                 Object o = (Object)Activator.CreateInstance(type);
@@ -157,6 +153,13 @@ namespace UnityEngine
                 return o;
             }
             return null;
+        }
+
+        /// <summary>The prefab's data when a view ships as data (Prefabs.cs), else a blank placeholder.</summary>
+        static GameObject Prefab(string path, string name)
+        {
+            string file = Root == null ? null : Path.Combine(Root, path + ".prefab");
+            return file != null && File.Exists(file) ? Prefabs.Load(file, name) : Placeholder(name);
         }
 
         internal static GameObject Placeholder(string name)

@@ -36,20 +36,95 @@ namespace Game.Tests
         readonly MethodInfo m_execute, m_frame;
 
         /// <param name="world">changes to the seed world before the server starts</param>
+        /// <param name="dataFolder">the device's storage (a new empty folder when null)</param>
         public GameSession(Action<JsonObject> world = null, string dataFolder = null)
         {
             GameServer.Server.LogOutput = null;
-            Server = new GameServer.Server(8700);
+            Server = new GameServer.Server(FreePort());
             if (world != null) world(Server.World);
             Server.Start();
             DataFolder = dataFolder ?? Directory.CreateTempSubdirectory("game-").FullName;
             Assembly engine = m_context.LoadFromAssemblyName(new AssemblyName("UnityEngine"));
             engine.GetType("UnityEngine.Debug").GetField("Output").SetValue(null, TextWriter.Synchronized(Log));
+            engine.GetType("UnityEngine.Resources").GetProperty("Root").SetValue(null, ResourcesFor(Server.Port));
             Type host = m_context.LoadFromAssemblyName(new AssemblyName("Player")).GetType("PlayerHost");
             m_host = Activator.CreateInstance(host, DataFolder, false);
             m_execute = host.GetMethod("Execute");
             m_frame = host.GetMethod("Frame");
-            host.GetMethod("Start").Invoke(m_host, null);
+        }
+
+        /// <summary>Loads the first scene (after any device setting).</summary>
+        public GameSession Start()
+        {
+            m_host.GetType().GetMethod("Start").Invoke(m_host, null);
+            return this;
+        }
+
+        /// <summary>The UC account signed in on the device (1 is a returning player in the seed world).</summary>
+        public GameSession Account(int account)
+        {
+            Type sdk = m_context.Assemblies.First(a => a.GetName().Name == "Plugins").GetType("UCAndroidGameSdk");
+            sdk.GetField("Account").SetValue(null, account);
+            return this;
+        }
+
+        /// <summary>Starts, signs in with the UC account and waits for the main city.</summary>
+        public string LoginToCity()
+        {
+            Start();
+            WaitFor("StartView/PlayBtn");
+            Do("click StartView/PlayBtn");
+            return WaitFor("MainMenuButtons/Build");
+        }
+
+        /// <summary>A TCP port with the next one free too (the server's HTTP).</summary>
+        static int FreePort()
+        {
+            while (true)
+            {
+                System.Net.Sockets.TcpListener a = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+                a.Start();
+                int port = ((System.Net.IPEndPoint)a.LocalEndpoint).Port;
+                a.Stop();
+                if (port >= 65535) continue;
+                try
+                {
+                    System.Net.Sockets.TcpListener b = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, port + 1);
+                    b.Start();
+                    b.Stop();
+                    return port;
+                }
+                catch (System.Net.Sockets.SocketException) { }
+            }
+        }
+
+        /// <summary>A copy of the game's Resources whose settings point at this test's server.</summary>
+        static string ResourcesFor(int port)
+        {
+            string from = Path.Combine(RepoRoot, "Resources");
+            string to = Path.Combine(Directory.CreateTempSubdirectory("res-").FullName, "Resources");
+            foreach (string f in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+            {
+                string dest = Path.Combine(to, Path.GetRelativePath(from, f));
+                Directory.CreateDirectory(Path.GetDirectoryName(dest));
+                File.Copy(f, dest);
+            }
+            foreach (string name in new[] { "LGLoginConfig.txt", "servers.txt" })
+            {
+                string f = Path.Combine(to, "TxtFiles", name);
+                File.WriteAllText(f, File.ReadAllText(f).Replace("127.0.0.1:8701", "127.0.0.1:" + (port + 1)).Replace("\"port\":8700", "\"port\":" + port));
+            }
+            return to;
+        }
+
+        public static string RepoRoot
+        {
+            get
+            {
+                DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory);
+                while (!File.Exists(Path.Combine(d.FullName, "Game.slnx"))) d = d.Parent;
+                return d.FullName;
+            }
         }
 
         /// <summary>A typed command, as in the Player; returns what it prints.</summary>
@@ -59,6 +134,16 @@ namespace Game.Tests
 
         /// <summary>Runs frames (a little real time each, for the network) until the screen shows what is asked.</summary>
         public string WaitFor(string text, double seconds = 20) { return WaitUntil(s => s.Contains(text), seconds, text); }
+
+        /// <summary>Runs frames for this much game time (a little real time each, for the network).</summary>
+        public void Wait(double gameSeconds)
+        {
+            for (int i = 0; i < gameSeconds * 30; i++)
+            {
+                m_frame.Invoke(m_host, null);
+                if (i % 5 == 0) Thread.Sleep(1);
+            }
+        }
 
         public string WaitUntil(Func<string, bool> done, double seconds = 20, string what = "condition")
         {

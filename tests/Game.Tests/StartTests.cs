@@ -11,9 +11,8 @@ namespace Game.Tests
         {
             using (GameSession game = new GameSession())
             {
-                game.WaitFor("StartView/PlayBtn");
-                game.Do("click StartView/PlayBtn");
-                string city = game.WaitFor("lab_name: Liu Bei");
+                string city = game.LoginToCity();
+                Assert.Contains("lab_name: Liu Bei", city);
                 Assert.Contains("lab_level: Lv.3", city);
                 Assert.StartsWith("1:", (string)game.WaitForRequest(121)["sid"]);
                 Assert.Equal(20001, (int)game.WaitForRequest(302)["manorid"]);
