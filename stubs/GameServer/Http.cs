@@ -6,6 +6,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Text.Json.Nodes;
 using System.Threading;
 
 namespace GameServer
@@ -78,10 +79,21 @@ namespace GameServer
         {
             if (path == "/servers.txt")
             {
-                string list = "{\"servers\":[{\"serverid\":1,\"servername\":\"Local\",\"serverip\":\"127.0.0.1\",\"port\":" + m_server.Port
-                    + ",\"status\":0,\"reason\":\"\",\"qq\":\"\",\"minclintversion\":1,\"minclintversionstring\":\"1.0\"}],"
-                    + "\"currentversioncode\":1,\"url\":\"\",\"bgVersion\":0}";
-                return Encoding.UTF8.GetBytes(list);
+                // the world's list when it has one (an entry without a port is this server), else this server alone
+                JsonArray servers = m_server.World["servers"] as JsonArray;
+                if (servers == null)
+                    servers = new JsonArray(new JsonObject { ["serverid"] = 1, ["servername"] = "Local", ["status"] = 0, ["reason"] = "",
+                        ["qq"] = "", ["minclintversion"] = 1, ["minclintversionstring"] = "1.0" });
+                JsonArray list = new JsonArray();
+                foreach (JsonNode n in servers)
+                {
+                    JsonObject e = (JsonObject)n.DeepClone();
+                    if (!e.ContainsKey("serverip")) e["serverip"] = "127.0.0.1";
+                    if (!e.ContainsKey("port")) e["port"] = m_server.Port;
+                    list.Add(e);
+                }
+                JsonObject answer = new JsonObject { ["servers"] = list, ["currentversioncode"] = 1, ["url"] = "", ["bgVersion"] = 0 };
+                return Encoding.UTF8.GetBytes(answer.ToJsonString());
             }
             const string prefix = "/SanGuo/WindowsEditor/";
             if (!path.StartsWith(prefix)) return null;

@@ -50,10 +50,14 @@ namespace GameServer
             return p;
         }
 
-        /// <summary>UC sign-in: the session id names the UC account ("account:session").</summary>
+        /// <summary>
+        /// UC sign-in: the session id names the UC account ("account:session"). The account view's
+        /// log-in and register go out on the same op, with userid and pwd.
+        /// </summary>
         [Op(121)]
         JsonObject UcLogin(Session s, JsonObject req)
         {
+            if (req.ContainsKey("userid")) return Login(s, req);
             string sid = Str(req, "sid");
             int ucid;
             if (!int.TryParse(sid.Split(':')[0], out ucid)) return Error("invalid session");

@@ -6,7 +6,8 @@
 //   type PATH TEXT     sets a UIInput's text
 //   wait SECONDS       runs frames for that long
 //   quit               ends (end of input ends too)
-// A PATH is an object's path from its root ("UI Root/Camera/...") or the end of one.
+// A PATH is an object's path from its root ("UI Root/Camera/...") or the end of one; where
+// siblings share a name, the later ones are told apart as name[1], name[2] ...
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -98,10 +99,10 @@ public sealed class PlayerHost
         foreach (GameObject go in ActiveObjects())
         {
             UIInput input = go.GetComponents<UIInput>().FirstOrDefault();
-            if (input != null && input.enabled) sb.Append(go.Path).Append(" [input]: ").Append(input.text).Append('\n');
+            if (input != null && input.enabled) sb.Append(PathOf(go)).Append(" [input]: ").Append(input.text).Append('\n');
             UILabel label = go.GetComponents<UILabel>().FirstOrDefault();
-            if (label != null && label.enabled && !string.IsNullOrEmpty(label.text)) sb.Append(go.Path).Append(": ").Append(label.text.Replace("\n", " / ")).Append('\n');
-            else if (IsButton(go)) sb.Append(go.Path).Append(" [button]\n");
+            if (label != null && label.enabled && !string.IsNullOrEmpty(label.text)) sb.Append(PathOf(go)).Append(": ").Append(label.text.Replace("\n", " / ")).Append('\n');
+            else if (IsButton(go)) sb.Append(PathOf(go)).Append(" [button]\n");
         }
         return sb.ToString();
     }
@@ -114,12 +115,24 @@ public sealed class PlayerHost
             System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic) != null);
     }
 
+    /// <summary>The object's path from its root, with [n] after a name that earlier siblings share.</summary>
+    public static string PathOf(GameObject go)
+    {
+        Transform t = go.transform, p = t.parent;
+        int same = 0;
+        if (p != null)
+            for (int i = 0; i < p.childCount && p.GetChild(i) != t; i++)
+                if (p.GetChild(i).name == go.name) same++;
+        string name = same > 0 ? go.name + "[" + same + "]" : go.name;
+        return p == null ? name : PathOf(p.gameObject) + "/" + name;
+    }
+
     /// <summary>The active object at this path from a root, or else the first whose path ends with it.</summary>
     public static GameObject Find(string path)
     {
         path = path.Trim('/');
         List<GameObject> all = ActiveObjects().ToList();
-        return all.FirstOrDefault(g => g.Path == path) ?? all.FirstOrDefault(g => g.Path.EndsWith("/" + path));
+        return all.FirstOrDefault(g => PathOf(g) == path) ?? all.FirstOrDefault(g => PathOf(g).EndsWith("/" + path));
     }
 
     static string Click(string path)

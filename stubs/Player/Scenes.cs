@@ -23,7 +23,10 @@ static class Scenes
             GameObject start = Add("UI Root/Camera/LoginMainView/StartView", typeof(StartViewScript));
             GameObject loading = Add("UI Root/Camera/LoginMainView/LodingView", typeof(LoadingViewScript));
             GameObject input = Add("UI Root/Camera/LoginMainView/UserInputView", typeof(UserInputViewScript));
-            input.GetComponent<UserInputViewScript>().startView = start.GetComponent<StartViewScript>();
+            UserInputViewScript inputView = input.GetComponent<UserInputViewScript>();
+            inputView.Input1 = Add("UI Root/Camera/LoginMainView/UserInputView/Input1", typeof(UIInput), typeof(UILabel));
+            inputView.Input2 = Add("UI Root/Camera/LoginMainView/UserInputView/Input2", typeof(UIInput), typeof(UILabel));
+            inputView.startView = start.GetComponent<StartViewScript>();
             LoginMainViewScript login = Add("UI Root/Camera/LoginMainView", typeof(LoginMainViewScript)).GetComponent<LoginMainViewScript>();
             login.StartView = start;
             login.LodingView = loading;

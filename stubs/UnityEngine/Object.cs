@@ -339,12 +339,6 @@ namespace UnityEngine
         {
             return EngineHost.AllSceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
         }
-
-        /// <summary>The path of this object from its root, as the Player's commands name it.</summary>
-        public string Path
-        {
-            get { return m_transform.parent == null ? name : m_transform.parent.gameObject.Path + "/" + name; }
-        }
     }
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }

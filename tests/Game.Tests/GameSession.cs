@@ -37,10 +37,11 @@ namespace Game.Tests
 
         /// <param name="world">changes to the seed world before the server starts</param>
         /// <param name="dataFolder">the device's storage (a new empty folder when null)</param>
-        public GameSession(Action<JsonObject> world = null, string dataFolder = null)
+        /// <param name="updateFolder">the server's update folder (its own when null)</param>
+        public GameSession(Action<JsonObject> world = null, string dataFolder = null, string updateFolder = null)
         {
             GameServer.Server.LogOutput = null;
-            Server = new GameServer.Server(FreePort());
+            Server = new GameServer.Server(FreePort(), null, updateFolder);
             if (world != null) world(Server.World);
             Server.Start();
             DataFolder = dataFolder ?? Directory.CreateTempSubdirectory("game-").FullName;

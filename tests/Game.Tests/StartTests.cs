@@ -1,9 +1,11 @@
+using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Jobs 1 and 2: the start, the server list, log-in to the main city.</summary>
+    /// <summary>Jobs 1 and 2: the update check, the server list, log-in and register.</summary>
     public class StartTests
     {
         [Fact]
@@ -14,8 +16,76 @@ namespace Game.Tests
                 string city = game.LoginToCity();
                 Assert.Contains("lab_name: Liu Bei", city);
                 Assert.Contains("lab_level: Lv.3", city);
+                Assert.Contains("lab_foodNumber: 5000", city);
                 Assert.StartsWith("1:", (string)game.WaitForRequest(121)["sid"]);
                 Assert.Equal(20001, (int)game.WaitForRequest(302)["manorid"]);
+            }
+        }
+
+        [Fact]
+        public void NewerVersionUpdatesTheTextsThenLoadsTheLogin()
+        {
+            string update = Directory.CreateTempSubdirectory("update-").FullName;
+            Directory.CreateDirectory(Path.Combine(update, "TxtFiles"));
+            File.WriteAllText(Path.Combine(update, "versionInfo.txt"), "{\"version\":2,\"basedll\":[],\"txts\":[{\"name\":\"Language\",\"path\":\"/TxtFiles/Language\",\"version\":2}],"
+                + "\"resources\":{\"name\":\"resources\",\"path\":\"/TxtFiles/resources\",\"version\":1}}");
+            File.WriteAllText(Path.Combine(update, "TxtFiles", "Language.txt"), "1000001 = updated");
+            using (GameSession game = new GameSession(updateFolder: update))
+            {
+                game.Start();
+                game.WaitFor("StartView/PlayBtn");
+                Assert.Equal("1000001 = updated", File.ReadAllText(Path.Combine(game.DataFolder, "TxtFiles", "Language.txt")));
+            }
+        }
+
+        [Fact]
+        public void ChosenServerIsTheOneLoggedInto()
+        {
+            using (GameSession game = new GameSession(world => world["servers"] = JsonNode.Parse(
+                "[{\"serverid\":1,\"servername\":\"Gone\",\"port\":1,\"status\":0},{\"serverid\":2,\"servername\":\"Here\",\"status\":0}]")))
+            {
+                game.Start();
+                game.WaitFor("go_PreService(Clone)[1]: Here");
+                game.Do("click StartView/go_LoginBtn");
+                game.Do("click go_ServiceList/go_PreService(Clone)[1]");
+                Assert.Contains("lab_LoginLab: Here", game.Show());
+                game.Do("click StartView/PlayBtn");
+                game.WaitFor("MainMenuButtons/Build");
+                Assert.Contains("lastServerID = 2", File.ReadAllText(Path.Combine(game.DataFolder, "LGLoginConfig.txt")));
+            }
+        }
+
+        [Fact]
+        public void ServerNotOpenIsRefusedWithItsReason()
+        {
+            using (GameSession game = new GameSession(world => world["servers"] = JsonNode.Parse(
+                "[{\"serverid\":1,\"servername\":\"Closed\",\"status\":1,\"reason\":\"Closed for upkeep\"}]")))
+            {
+                game.Start();
+                game.WaitFor("lab_LoginLab: Closed");
+                game.Do("click StartView/PlayBtn");
+                game.WaitFor("Closed for upkeep");
+                Assert.DoesNotContain(game.Server.Received, r => (int)r["op"] == 121);
+            }
+        }
+
+        [Fact]
+        public void RegisterRefusesAnEmptyAccountThenSendsThePasswordsMd5()
+        {
+            using (GameSession game = new GameSession())
+            {
+                game.Start();
+                game.WaitFor("StartView/go_RegisterBtn");
+                game.Do("click StartView/go_RegisterBtn");
+                game.Do("click UserInputView/Confirm");
+                game.WaitFor("Account must be 4-16 letters or digits.");
+                game.Do("type UserInputView/Input1 newlord");
+                game.Do("type UserInputView/Input2 secret1");
+                game.Do("click UserInputView/Confirm");
+                JsonObject register = game.WaitForRequest(121);
+                Assert.Equal("newlord", (string)register["userid"]);
+                Assert.Equal("e52d98c459819a11775936d8dfbb7929", (string)register["pwd"]);
+                Assert.Equal(1, (int)register["loginmode"]);
             }
         }
     }
