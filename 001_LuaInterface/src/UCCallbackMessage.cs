@@ -1,20 +1,7 @@
-using UnityEngine;
-
 /// <summary>
-/// UC SDK 回调接收 (Android 平台, 挂在 "Main Camera" 上, 见 LoginMainViewScript.LGAwake)
+/// UC SDK 回调接收 (Android 平台, 挂在 "Main Camera" 上, 见 LoginMainViewScript.LGAwake): the same
+/// callbacks as UCMsgObjHandle.
 /// </summary>
-public class UCCallbackMessage : MonoBehaviour
+public class UCCallbackMessage : UCMsgObjHandle
 {
-    //登录成功, 带回 sid
-    void OnUCLogin(string sid)
-    {
-        Debug.Log("UC login sid: " + sid);
-        LoginMainViewScript.GetInstance().SendUCLoginMessage(sid);
-    }
-
-    //支付结果 ("paid" / "unpaid"), 到账由服务器通知
-    void OnUCPay(string result)
-    {
-        Debug.Log("UC pay result: " + result);
-    }
 }
