@@ -3,17 +3,13 @@ using UnityEngine;
 
 /// <summary>
 /// Puts buildings into the city under SceneGameController.buildings. A new building from the
-/// building menu hangs above the ground, spinning, as currentOperationObject until the player
-/// drops it and confirms it (AT_Build_Box_Script, SceneGameController.SendMessageCreateBuilding).
+/// building menu is dropped at the look-at point as currentOperationObject, for the player to move,
+/// turn and confirm (AT_Build_Box_Script, SceneGameController.SendMessageCreateBuilding).
 /// </summary>
 public class AddModel : LGClass
 {
     [HideInInspector]
     public DragObject currentOperationObject;
-    /// <summary>
-    /// Height of a new building not yet dropped; above 3 counts as not placed.
-    /// </summary>
-    public float newBuildingHeight = 5f;
 
     static AddModel instance;
 
@@ -49,7 +45,7 @@ public class AddModel : LGClass
     }
 
     /// <summary>
-    /// Hangs the chosen building over the look-at point for the player to place.
+    /// Drops the chosen building at the look-at point, as a drag ending there would.
     /// </summary>
     public void AddNewBuilding(Architeture architeture)
     {
@@ -66,11 +62,12 @@ public class AddModel : LGClass
         {
             return;
         }
-        db.transform.position = CameraManager.GetInstance().LookAtPosition + Vector3.up * newBuildingHeight;
         // Placement only: SceneGameController removes both once the server accepts the building.
         db.gameObject.AddComponent<RotationObject>();
         db.gameObject.AddComponent<HighlightableObject>();
         currentOperationObject = db;
+        GridStorage.GetInstance().OnObjectDrag(CameraManager.GetInstance().LookAtPosition, db);
+        GridStorage.GetInstance().OnObjectDragEnd(db.transform.position, db);
     }
 
     public void RemoveNewBuilding()

@@ -113,6 +113,7 @@ namespace GameServer
         {
             JsonObject m = ManorById(Int(req, "manorid"));
             if (m == null) return Error("no such manor");
+            foreach (JsonObject h in Houses(m)) RefreshStatus(h);
             JsonObject r = Without(m);
             r["now"] = Now;
             return r;

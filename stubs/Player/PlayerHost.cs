@@ -2,11 +2,14 @@
 // the first scene and runs frames, about 30 a second. Typed commands, one a line, stand in for the
 // screen and the touch screen:
 //   show               the active labels and inputs of the scene (object path: text), and buttons
-//   click PATH         a click on that object, as NGUI's camera sends it
+//                      (with their sprite) and objects that carry a collider
+//   click PATH         a click on that object, as NGUI's camera sends it; on an object that carries
+//                      a collider also a tap on the screen where it shows (FingerGestures)
 //   type PATH TEXT     sets a UIInput's text
 //   wait SECONDS       runs frames for that long
 //   quit               ends (end of input ends too)
-// A PATH is an object's path from its root ("UI Root/Camera/...") or the end of one.
+// A PATH is an object's path from its root ("UI Root/Camera/...") or the end of one; "PATH#2" is
+// the second active object of that path, as show numbers them.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -95,40 +98,65 @@ public sealed class PlayerHost
     static string Show()
     {
         StringBuilder sb = new StringBuilder();
+        Dictionary<string, int> seen = new Dictionary<string, int>();
         foreach (GameObject go in ActiveObjects())
         {
+            int n;
+            seen[go.Path] = n = seen.TryGetValue(go.Path, out n) ? n + 1 : 1;
+            string path = n == 1 ? go.Path : go.Path + "#" + n;
             UIInput input = go.GetComponents<UIInput>().FirstOrDefault();
-            if (input != null && input.enabled) sb.Append(go.Path).Append(" [input]: ").Append(input.text).Append('\n');
+            if (input != null && input.enabled) sb.Append(path).Append(" [input]: ").Append(input.text).Append('\n');
             UILabel label = go.GetComponents<UILabel>().FirstOrDefault();
-            if (label != null && label.enabled && !string.IsNullOrEmpty(label.text)) sb.Append(go.Path).Append(": ").Append(label.text.Replace("\n", " / ")).Append('\n');
-            else if (IsButton(go)) sb.Append(go.Path).Append(" [button]\n");
+            if (label != null && label.enabled && !string.IsNullOrEmpty(label.text)) sb.Append(path).Append(": ").Append(label.text.Replace("\n", " / ")).Append('\n');
+            else if (IsButton(go)) sb.Append(path).Append(" [button]").Append(Sprite(go)).Append('\n');
         }
         return sb.ToString();
     }
 
+    /// <summary>The sprite a button shows (on it or a child of it), if any.</summary>
+    static string Sprite(GameObject go)
+    {
+        UISprite sprite = go.GetComponents<UISprite>().Concat(Enumerable.Range(0, go.transform.childCount).SelectMany(i => go.transform.GetChild(i).gameObject.GetComponents<UISprite>()))
+            .FirstOrDefault(x => x.enabled && x.gameObject.activeInHierarchy && !string.IsNullOrEmpty(x.spriteName));
+        return sprite == null ? "" : " " + sprite.spriteName;
+    }
+
     static bool IsButton(GameObject go)
     {
+        if (go.GetComponents<Collider>().Any(c => c.enabled)) return true;
         UIEventListener l = go.GetComponents<UIEventListener>().FirstOrDefault();
         if (l != null && l.onClick != null) return true;
         return go.GetComponents<MonoBehaviour>().Any(m => !(m is UIEventListener) && m.GetType().GetMethod("OnClick",
             System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic) != null);
     }
 
-    /// <summary>The active object at this path from a root, or else the first whose path ends with it.</summary>
+    /// <summary>The active object at this path from a root, or else the first whose path ends with it
+    /// ("PATH#n": the n-th of them).</summary>
     public static GameObject Find(string path)
     {
         path = path.Trim('/');
+        int n, hash = path.LastIndexOf('#');
+        if (hash > 0 && int.TryParse(path.Substring(hash + 1), out n) && n > 0) path = path.Substring(0, hash);
+        else n = 1;
         List<GameObject> all = ActiveObjects().ToList();
-        return all.FirstOrDefault(g => g.Path == path) ?? all.FirstOrDefault(g => g.Path.EndsWith("/" + path));
+        List<GameObject> found = all.Where(g => g.Path == path).ToList();
+        if (found.Count == 0) found = all.Where(g => g.Path.EndsWith("/" + path)).ToList();
+        return found.Count >= n ? found[n - 1] : null;
     }
 
     static string Click(string path)
     {
         GameObject go = Find(path);
         if (go == null) return "no active object " + path + "\n";
+        // an object in the world is touched where the main camera shows it
+        Collider collider = go.GetComponents<Collider>().FirstOrDefault(c => c.enabled);
+        Camera camera = Camera.main;
+        Vector3 screen = collider != null && camera != null ? camera.WorldToScreenPoint(collider.bounds.center) : Vector3.zero;
+        if (collider != null && camera != null) Input.mousePosition = new Vector3(screen.x, screen.y, 0);
         go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
         if (go) go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
         if (go) go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        if (collider != null && camera != null) FingerGestures.Tap(new Vector2(screen.x, screen.y));
         return "";
     }
 

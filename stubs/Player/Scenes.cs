@@ -53,7 +53,11 @@ static class Scenes
             Add("BuildingManager", typeof(BuildingManager));
             GameObject camera = Add("Main Camera", typeof(Camera), typeof(MoveCarema), typeof(DropCarema));
             camera.tag = "MainCamera";
+            // it looks down on the city from CameraManager's normal height and distance (40, 60)
+            camera.transform.position = new Vector3(0, 40, 0);
+            camera.transform.rotation = Quaternion.Euler((float)(Math.Asin(40.0 / 60.0) * 180 / Math.PI), 0, 0);
             GameObject terrain = Add("SceneTerrain", typeof(TerrainController));
+            terrain.GetComponent<TerrainController>().go_Box = (GameObject)Resources.Load("Terrain/TreasureBox");
             Add("UI Root/Camera/MainControll", typeof(MainControll));
             SceneGameController game = Add("SceneGameController", typeof(SceneGameController)).GetComponent<SceneGameController>();
             game.camera = camera.GetComponent<Camera>();

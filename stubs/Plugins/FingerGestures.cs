@@ -1,10 +1,10 @@
 // Stand-in for FingerGestures 2.x (touch gesture plug-in): the global drag/tap events, the finger list,
 // the pinch and rotation recognizers and the samples' base class SampleBase. There is no touch
-// screen here: no finger is ever down, so nothing raises the events.
+// screen here: the host reports taps (Tap); no finger is held down, so drags are never raised.
 using System;
 using UnityEngine;
 
-#pragma warning disable 0067 // no finger ever touches, so the events are never raised
+#pragma warning disable 0067 // no finger is held down, so the drag events are never raised
 
 public class FingerGestures : MonoBehaviour
 {
@@ -24,6 +24,12 @@ public class FingerGestures : MonoBehaviour
     public static event Action<Vector2, Vector2> OnDragMove;
     /// <summary>A finger tapped: finger index, position, tap count.</summary>
     public static event Action<int, Vector2, int> OnFingerTap;
+
+    /// <summary>The host's report of a tap at a screen position.</summary>
+    public static void Tap(Vector2 position)
+    {
+        if (OnFingerTap != null) OnFingerTap(0, position, 1);
+    }
 
     /// <summary>The fingers touching the screen.</summary>
     public static IFingerList Touches { get { return s_touches; } }

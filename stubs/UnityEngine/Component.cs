@@ -245,12 +245,54 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public bool isTrigger;
+
+        /// <summary>The world box around the collider.</summary>
+        public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+
+        /// <summary>Where a ray meets the collider (distance along the ray), for Physics.</summary>
+        internal virtual bool Hit(Ray ray, out float distance) { distance = 0; return false; }
     }
 
     public class BoxCollider : Collider
     {
         public Vector3 center;
         public Vector3 size = Vector3.one;
+
+        public override Bounds bounds
+        {
+            get
+            {
+                Bounds b = new Bounds();
+                for (int i = 0; i < 8; i++)
+                    b.Encapsulate(transform.TransformPoint(center + Vector3.Scale(size * 0.5f, new Vector3((i & 1) == 0 ? -1 : 1, (i & 2) == 0 ? -1 : 1, (i & 4) == 0 ? -1 : 1))));
+                return b;
+            }
+        }
+
+        /// <summary>The slab test in the box's own space, where the box is axis-aligned.</summary>
+        internal override bool Hit(Ray ray, out float distance)
+        {
+            Vector3 lo3 = center - size * 0.5f, hi3 = center + size * 0.5f;
+            Vector3 o3 = transform.InverseTransformPoint(ray.origin);
+            Vector3 d3 = transform.InverseTransformPoint(ray.origin + ray.direction) - o3;
+            float[] o = { o3.x, o3.y, o3.z }, d = { d3.x, d3.y, d3.z }, lo = { lo3.x, lo3.y, lo3.z }, hi = { hi3.x, hi3.y, hi3.z };
+            float near = float.NegativeInfinity, far = float.PositiveInfinity;
+            distance = 0;
+            for (int i = 0; i < 3; i++)
+            {
+                if (Math.Abs(d[i]) < 1e-6f)
+                {
+                    if (o[i] < lo[i] || o[i] > hi[i]) return false;
+                    continue;
+                }
+                float t1 = (lo[i] - o[i]) / d[i], t2 = (hi[i] - o[i]) / d[i];
+                near = Math.Max(near, Math.Min(t1, t2));
+                far = Math.Min(far, Math.Max(t1, t2));
+            }
+            if (near > far || far < 0) return false;
+            distance = Math.Max(near, 0);
+            return true;
+        }
     }
 
     public class SphereCollider : Collider { public float radius = 0.5f; }

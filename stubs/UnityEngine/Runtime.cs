@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's services: Debug (to the console), Application (platform
 // WindowsEditor, data paths given by the host, level loading through the host's scene table),
 // Resources (TextAssets from the root Resources/ folder, blank placeholders for other assets),
-// PlayerPrefs, and plain values for Screen, Input, SystemInfo, Physics and Camera.
+// PlayerPrefs, plain values for Screen, Input and SystemInfo, Physics (rays against box
+// colliders) and Camera (one screen pixel a world unit across the view, looking along forward).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -258,12 +259,33 @@ namespace UnityEngine
         public static float GetAxis(string name) { return 0f; }
     }
 
+    /// <summary>Rays against the active box colliders of the scene, nearest first.</summary>
     public static class Physics
     {
-        public static bool Raycast(Ray ray, out RaycastHit hit) { hit = new RaycastHit(); return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hit, float distance) { hit = new RaycastHit(); return false; }
-        public static RaycastHit[] RaycastAll(Ray ray, float distance) { return new RaycastHit[0]; }
-        public static RaycastHit[] RaycastAll(Ray ray) { return new RaycastHit[0]; }
+        public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray, out hit, float.PositiveInfinity); }
+
+        public static bool Raycast(Ray ray, out RaycastHit hit, float distance)
+        {
+            RaycastHit[] hits = RaycastAll(ray, distance);
+            hit = hits.Length > 0 ? hits[0] : new RaycastHit();
+            return hits.Length > 0;
+        }
+
+        public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray, float.PositiveInfinity); }
+
+        public static RaycastHit[] RaycastAll(Ray ray, float distance)
+        {
+            List<RaycastHit> hits = new List<RaycastHit>();
+            foreach (Component c in EngineHost.AllSceneComponents())
+            {
+                Collider col = c as Collider;
+                float d;
+                if (col != null && col.enabled && col.gameObject.activeInHierarchy && col.Hit(ray, out d) && d <= distance)
+                    hits.Add(new RaycastHit { collider = col, distance = d, point = ray.GetPoint(d) });
+            }
+            hits.Sort((a, b) => a.distance.CompareTo(b.distance));
+            return hits.ToArray();
+        }
     }
 
     public enum TransparencySortMode { Default, Perspective, Orthographic }
@@ -298,7 +320,7 @@ namespace UnityEngine
             set { rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
         }
 
-        public Ray ScreenPointToRay(Vector3 p) { return new Ray(transform.position, transform.forward); }
+        public Ray ScreenPointToRay(Vector3 p) { return new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, 0)), transform.forward); }
         public Vector3 WorldToViewportPoint(Vector3 p) { Vector3 l = transform.InverseTransformPoint(p); return new Vector3(0.5f + l.x / Screen.width, 0.5f + l.y / Screen.height, l.z); }
         public Vector3 ViewportToWorldPoint(Vector3 p) { return transform.TransformPoint(new Vector3((p.x - 0.5f) * Screen.width, (p.y - 0.5f) * Screen.height, p.z)); }
         public Vector3 WorldToScreenPoint(Vector3 p) { Vector3 v = WorldToViewportPoint(p); return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z); }
