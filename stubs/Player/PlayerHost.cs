@@ -2,7 +2,9 @@
 // the first scene and runs frames, about 30 a second. Typed commands, one a line, stand in for the
 // screen and the touch screen:
 //   show               the active labels and inputs of the scene (object path: text), and buttons
-//   click PATH         a click on that object, as NGUI's camera sends it
+//                      (with their sprite) and objects that carry a collider
+//   click PATH         a click on that object, as NGUI's camera sends it; on an object that carries
+//                      a collider also a tap on the screen where it shows (FingerGestures)
 //   type PATH TEXT     sets a UIInput's text
 //   wait SECONDS       runs frames for that long
 //   quit               ends (end of input ends too)
@@ -102,13 +104,22 @@ public sealed class PlayerHost
             if (input != null && input.enabled) sb.Append(PathOf(go)).Append(" [input]: ").Append(input.text).Append('\n');
             UILabel label = go.GetComponents<UILabel>().FirstOrDefault();
             if (label != null && label.enabled && !string.IsNullOrEmpty(label.text)) sb.Append(PathOf(go)).Append(": ").Append(label.text.Replace("\n", " / ")).Append('\n');
-            else if (IsButton(go)) sb.Append(PathOf(go)).Append(" [button]\n");
+            else if (IsButton(go)) sb.Append(PathOf(go)).Append(" [button]").Append(Sprite(go)).Append('\n');
         }
         return sb.ToString();
     }
 
+    /// <summary>The sprite a button shows (on it or a child of it), if any.</summary>
+    static string Sprite(GameObject go)
+    {
+        UISprite sprite = go.GetComponents<UISprite>().Concat(Enumerable.Range(0, go.transform.childCount).SelectMany(i => go.transform.GetChild(i).gameObject.GetComponents<UISprite>()))
+            .FirstOrDefault(x => x.enabled && x.gameObject.activeInHierarchy && !string.IsNullOrEmpty(x.spriteName));
+        return sprite == null ? "" : " " + sprite.spriteName;
+    }
+
     static bool IsButton(GameObject go)
     {
+        if (go.GetComponents<Collider>().Any(c => c.enabled)) return true;
         UIEventListener l = go.GetComponents<UIEventListener>().FirstOrDefault();
         if (l != null && l.onClick != null) return true;
         return go.GetComponents<MonoBehaviour>().Any(m => !(m is UIEventListener) && m.GetType().GetMethod("OnClick",
@@ -139,9 +150,15 @@ public sealed class PlayerHost
     {
         GameObject go = Find(path);
         if (go == null) return "no active object " + path + "\n";
+        // an object in the world is touched where the main camera shows it
+        Collider collider = go.GetComponents<Collider>().FirstOrDefault(c => c.enabled);
+        Camera camera = Camera.main;
+        Vector3 screen = collider != null && camera != null ? camera.WorldToScreenPoint(collider.bounds.center) : Vector3.zero;
+        if (collider != null && camera != null) Input.mousePosition = new Vector3(screen.x, screen.y, 0);
         go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
         if (go) go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
         if (go) go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        if (collider != null && camera != null) FingerGestures.Tap(new Vector2(screen.x, screen.y));
         return "";
     }
 
