@@ -1,7 +1,7 @@
 // Part of the plain stand-in game server: soldiers, technology, generals, the tavern, and the
 // generals' equipment and skill books. Generals are the player's "heros", the bag its "items";
-// the rest (troops, what each building offers, the tavern, training) is per player under
-// World["army"][player id].
+// the rest (troops, what each kind of building offers by houseid, the tavern, training) is per
+// player under World["army"][player id].
 using System;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -38,7 +38,7 @@ namespace GameServer
             if (house == null) return Error("no such building");
             JsonObject r = new JsonObject { ["id"] = Int(house, "id"), ["type"] = Int(house, "housetype"), ["level"] = Int(house, "houselv") };
             if (Int(house, "housetype") == 100) r["soldiers"] = List(ArmyOf(s), "soldiers").DeepClone();
-            JsonNode offers = ArmyOf(s)["buildings"]?[Int(house, "id").ToString()];
+            JsonNode offers = ArmyOf(s)["buildings"]?[Int(house, "houseid").ToString()];
             if (offers != null) foreach (var kv in offers.AsObject()) r[kv.Key] = kv.Value.DeepClone();
             return r;
         }
@@ -59,7 +59,7 @@ namespace GameServer
         JsonObject ManorsWork(Session s, JsonObject req)
         {
             JsonObject manor = OwnManor(s, req), house = HouseById(manor, Int(req, "houseid"));
-            JsonNode offers = house == null ? null : ArmyOf(s)["buildings"]?[Int(house, "id").ToString()]?["soldiers"];
+            JsonNode offers = house == null ? null : ArmyOf(s)["buildings"]?[Int(house, "houseid").ToString()]?["soldiers"];
             JsonObject soldier = offers == null ? null : offers.AsArray().OfType<JsonObject>().FirstOrDefault(x => Int(x, "soldierid") / 100 == Int(req, "type"));
             if (soldier == null) return Error("this building cannot recruit them");
             int num = Int(req, "num");
@@ -72,7 +72,7 @@ namespace GameServer
         JsonObject TechnologyUp(Session s, JsonObject req)
         {
             JsonObject manor = OwnManor(s, req), house = HouseById(manor, Int(req, "playbuildid"));
-            JsonNode techs = house == null ? null : ArmyOf(s)["buildings"]?[Int(house, "id").ToString()]?["tech"];
+            JsonNode techs = house == null ? null : ArmyOf(s)["buildings"]?[Int(house, "houseid").ToString()]?["tech"];
             JsonObject tech = techs == null ? null : techs.AsArray().OfType<JsonObject>().FirstOrDefault(x => Int(x, "soldierid") / 100 == Int(req, "soldiertype"));
             if (tech == null) return Error("this building cannot research it");
             JsonArray cost = tech["upgraderequire"].AsArray();
