@@ -192,24 +192,26 @@ namespace GameServer
             return new JsonObject { ["id"] = Int(h, "id") };
         }
 
-        /// <summary>A factory's production choices: [amount, hours].</summary>
+        /// <summary>A building's info: a factory's production choices [amount, hours], and what the army offers there.</summary>
         [Op(401)]
         JsonObject BuildingInfo(Session s, JsonObject req)
         {
             JsonObject m, h = OwnHouse(s, Int(req, "houseid"), out m);
             if (h == null) return Error("No such building");
-            JsonObject r = new JsonObject { ["id"] = Int(h, "id"), ["type"] = Int(h, "housetype") };
+            JsonObject r = new JsonObject { ["id"] = Int(h, "id"), ["type"] = Int(h, "housetype"), ["level"] = Int(h, "houselv") };
             JsonNode production = City["production"][Str(h, "housetype")];
             if (production != null) r["production"] = production.DeepClone();
+            ArmyInfo(s, h, r);
             return r;
         }
 
-        /// <summary>A factory starts the chosen production (num of the 401 list).</summary>
+        /// <summary>A factory starts the chosen production (num of the 401 list); other buildings recruit.</summary>
         [Op(408)]
         JsonObject ManorsWork(Session s, JsonObject req)
         {
             JsonObject m, h = OwnHouse(s, Int(req, "houseid"), out m);
             if (h == null) return Error("No such building");
+            if (City["production"][Str(h, "housetype")] == null) return Recruit(s, req);
             JsonArray choice = (City["production"][Str(h, "housetype")] as JsonArray)?.OfType<JsonArray>().FirstOrDefault(c => (int)c[0] == Int(req, "num"));
             if (choice == null) return Error("No such production");
             if (h["harvest"] != null) return Error("This building is already working");
