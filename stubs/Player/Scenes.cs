@@ -42,6 +42,9 @@ static class Scenes
             c.cs_SceneOne = Add("UI Root/Camera/CartoonController/SceneOne", typeof(CartoonSceneOne)).GetComponent<CartoonSceneOne>();
             c.cs_SceneTwo = Add("UI Root/Camera/CartoonController/SceneTwo", typeof(CartoonSceneTwo)).GetComponent<CartoonSceneTwo>();
             c.cs_SceneThree = Add("UI Root/Camera/CartoonController/SceneThree", typeof(CartoonSceneThree)).GetComponent<CartoonSceneThree>();
+            // Each scene's tweens call back into its own script, so the scene moves itself.
+            c.cs_SceneOne.go_scene = c.cs_SceneOne.gameObject;
+            c.cs_SceneTwo.go_scene = c.cs_SceneTwo.gameObject;
             Add("MusicPlayer", typeof(MusicPlayer));
         });
 
