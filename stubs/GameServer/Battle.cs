@@ -1,0 +1,186 @@
+// Part of the plain stand-in game server: line-ups (601 own city, 602), dungeon checkpoints (709,
+// 710, 601 type 1, 705), recorded fights (701, 708) and the end of a won fight (715). World key
+// "battle" (see world.json): base rows, per-player line-ups, checkpoints with their recorded fight.
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+    public sealed partial class Server
+    {
+        JsonObject BattleWorld { get { return World["battle"].AsObject(); } }
+
+        /// <summary>The player's battle data (soldiers, generals, saved line-up); null when it has none.</summary>
+        JsonObject BattlePlayer(Session s)
+        {
+            return BattleWorld["players"][Int(s.Player, "id").ToString()] as JsonObject;
+        }
+
+        JsonObject Checkpoint(int copyid)
+        {
+            return BattleWorld["checkpoints"].AsArray().OfType<JsonObject>().FirstOrDefault(c => Int(c, "copyid") == copyid);
+        }
+
+        /// <summary>heroinfo and soldierinfo rows for the heroes and soldiers the troops and ids name.</summary>
+        void AddBaseRows(JsonObject to, JsonArray troops, params int[] heroes)
+        {
+            JsonArray heroRows = to["heroinfo"] as JsonArray ?? new JsonArray();
+            JsonArray soldierRows = to["soldierinfo"] as JsonArray ?? new JsonArray();
+            to["heroinfo"] = heroRows;
+            to["soldierinfo"] = soldierRows;
+            foreach (JsonArray t in troops.OfType<JsonArray>())
+                if ((int)t[1] == 1) AddRow(heroRows, "heroinfo", (int)t[4]);
+                else AddRow(soldierRows, "soldierinfo", (int)t[4]);
+            foreach (int h in heroes) AddRow(heroRows, "heroinfo", h);
+        }
+
+        void AddRow(JsonArray rows, string table, int id)
+        {
+            JsonNode row = BattleWorld[table][id.ToString()];
+            if (row != null && !rows.Any(r => (int)r[0] == id)) rows.Add(row.DeepClone());
+        }
+
+        /// <summary>The player's side as 601 gives it: generals, soldiers not placed, the saved line-up.</summary>
+        JsonObject LeftSide(Session s, JsonObject req)
+        {
+            JsonObject m = OwnManor(s, req);
+            JsonObject r = new JsonObject
+            {
+                ["manorname"] = Str(m, "name"),
+                ["manorlev"] = Int(m, "lev"),
+                ["lplayerinfo"] = Array(Str(s.Player, "name"), Int(s.Player, "icon")),
+            };
+            JsonObject p = BattlePlayer(s);
+            if (p == null)
+            {
+                r["herostandby"] = new JsonArray();
+                return r;
+            }
+            JsonArray ltroops = (JsonArray)p["ltroops"].DeepClone();
+            JsonArray standby = new JsonArray();
+            foreach (var kv in p["soldiers"].AsObject())
+            {
+                int placed = ltroops.OfType<JsonArray>().Count(t => (int)t[1] == 0 && (int)t[4] == int.Parse(kv.Key));
+                standby.Add(Array(int.Parse(kv.Key), (int)kv.Value - placed));
+            }
+            r["lhp"] = Int(p, "lhp");
+            r["heroid"] = Int(p, "heroid");
+            r["herostandby"] = p["herostandby"].DeepClone();
+            r["standby"] = standby;
+            r["ltroops"] = ltroops;
+            AddBaseRows(r, ltroops, p["herostandby"].AsArray().Select(h => (int)h).ToArray());
+            foreach (string id in p["soldiers"].AsObject().Select(kv => kv.Key)) AddRow((JsonArray)r["soldierinfo"], "soldierinfo", int.Parse(id));
+            return r;
+        }
+
+        /// <summary>The battlefield for a line-up: own city (type 0) or a checkpoint (type 1, id = copyid).</summary>
+        [Op(601)]
+        JsonObject BattlefieldInfo(Session s, JsonObject req)
+        {
+            JsonObject r = LeftSide(s, req);
+            if (Int(req, "type") == 1)
+            {
+                JsonObject c = Checkpoint(Int(req, "id"));
+                if (c == null) return Error("no such checkpoint");
+                JsonObject enemy = c["battlefield"].AsObject();
+                foreach (var kv in enemy) r[kv.Key] = kv.Value.DeepClone();
+                AddBaseRows(r, enemy["rtroops"].AsArray());
+            }
+            return r;
+        }
+
+        /// <summary>Saves the own city's line-up.</summary>
+        [Op(602)]
+        JsonObject TroopSet(Session s, JsonObject req)
+        {
+            JsonObject p = BattlePlayer(s);
+            if (p == null) return Error("no troops");
+            p["ltroops"] = req["ltroops"] == null ? new JsonArray() : req["ltroops"].DeepClone();
+            p["heroid"] = Int(req, "heroid");
+            return new JsonObject();
+        }
+
+        /// <summary>Dungeon checkpoints with the player's challenges left.</summary>
+        [Op(709)]
+        JsonObject CheckpointInfo(Session s, JsonObject req)
+        {
+            JsonObject p = BattlePlayer(s);
+            JsonArray list = new JsonArray();
+            foreach (JsonObject c in BattleWorld["checkpoints"].AsArray().OfType<JsonObject>())
+            {
+                JsonObject row = Without(c, "battlefield", "war", "raiders");
+                row["lefttimes"] = p == null ? Int(c, "totaltimes") : Int(p["lefttimes"].AsObject(), Int(c, "copyid").ToString(), Int(c, "totaltimes"));
+                list.Add(row);
+            }
+            return new JsonObject { ["checkpoints"] = list };
+        }
+
+        [Op(710)]
+        JsonObject Raiders(Session s, JsonObject req)
+        {
+            JsonObject c = Checkpoint(Int(req, "copyid"));
+            if (c == null) return Error("no such checkpoint");
+            return new JsonObject { ["copyid"] = Int(c, "copyid"), ["raiders"] = c["raiders"].DeepClone() };
+        }
+
+        /// <summary>A checkpoint fight: spends a march order and a challenge, keeps the fight for 701.</summary>
+        [Op(705)]
+        JsonObject Challenge(Session s, JsonObject req)
+        {
+            if (Int(req, "type") != 1) return Error("unsupported fight");
+            JsonObject c = Checkpoint(Int(req, "id"));
+            JsonObject p = BattlePlayer(s);
+            if (c == null || p == null) return Error("no such checkpoint");
+            string copy = Int(c, "copyid").ToString();
+            int left = Int(p["lefttimes"].AsObject(), copy, Int(c, "totaltimes"));
+            if (Int(s.Player, "prosurplus") <= 0) return Error("No march orders left.");
+            if (left <= 0) return Error("No challenges left today.");
+            s.Player["prosurplus"] = Int(s.Player, "prosurplus") - 1;
+            p["lefttimes"][copy] = left - 1;
+            JsonObject field = req["battlefield"] == null ? new JsonObject() : (JsonObject)req["battlefield"].DeepClone();
+            field["playerid"] = Int(s.Player, "id");
+            field["lplayerinfo"] = Array(Str(s.Player, "name"), Int(s.Player, "icon"));
+            int warid = NextId();
+            BattleWorld["wars"][warid.ToString()] = new JsonObject { ["copyid"] = Int(c, "copyid"), ["battlefield"] = field };
+            return new JsonObject { ["warid"] = warid };
+        }
+
+        /// <summary>A kept fight: the checkpoint's recorded fight with this fight's left side.</summary>
+        JsonObject War(int warid)
+        {
+            JsonObject w = BattleWorld["wars"][warid.ToString()] as JsonObject;
+            JsonObject c = w == null ? null : Checkpoint(Int(w, "copyid"));
+            if (c == null) return Error("no such battle");
+            JsonObject r = (JsonObject)c["war"].DeepClone();
+            JsonObject field = (JsonObject)w["battlefield"].DeepClone();
+            foreach (var kv in c["battlefield"].AsObject()) field[kv.Key] = kv.Value.DeepClone();
+            JsonArray ltroops = field["ltroops"] as JsonArray ?? new JsonArray();
+            AddBaseRows(field, ltroops, Int(field, "heroid"));
+            AddBaseRows(field, field["rtroops"].AsArray());
+            r["id"] = warid;
+            r["battlefield"] = field;
+            return r;
+        }
+
+        [Op(701)]
+        JsonObject WarObj(Session s, JsonObject req) { return War(Int(req, "id")); }
+
+        [Op(708)]
+        JsonObject FbBattleInfo(Session s, JsonObject req) { return War(Int(req, "id")); }
+
+        /// <summary>The end of a won fight: its rewards (settlement [legion,heroexp,gold,food,exp]) go to the manor.</summary>
+        [Op(715)]
+        JsonObject WarEnd(Session s, JsonObject req)
+        {
+            JsonObject w = BattleWorld["wars"][Int(req, "warid").ToString()] as JsonObject;
+            if (w == null || w["ended"] != null) return Error("no such battle");
+            w["ended"] = true;
+            JsonArray reward = Checkpoint(Int(w, "copyid"))["war"]["settlement"].AsArray();
+            JsonObject m = OwnManor(s, new JsonObject());
+            m["gold"] = Int(m, "gold") + (int)reward[2];
+            m["food"] = Int(m, "food") + (int)reward[3];
+            m["levexp"] = Int(m, "levexp") + (int)reward[4];
+            return new JsonObject { ["warid"] = Int(req, "warid") };
+        }
+    }
+}
