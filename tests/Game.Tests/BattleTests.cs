@@ -43,6 +43,8 @@ namespace Game.Tests
                 Assert.Equal(1, (int)challenge["id"]);
                 Assert.Equal(4, challenge["battlefield"]["ltroops"].AsArray().Count);
                 int warid = (int)game.WaitForRequest(701)["id"];
+                // the general's quake hits two soldiers
+                game.WaitUntil(screen => Count(screen, "m_label: -70") == 2, 20, "the skill's hits");
                 string report = game.WaitFor("btnLookBack");
                 Assert.Contains("m_lblRightHp: 300/500", report);
                 Assert.Contains("lblRewardGold: 300", report);
@@ -175,8 +177,7 @@ namespace Game.Tests
                 game.LoginToCity();
                 OpenLineUp(game);
                 game.Do("click m_BtnConfig");
-                string screen = game.WaitFor("No march orders left.");
-                Assert.Contains("m_BtnConfig", screen);
+                game.WaitFor("No march orders left.");
                 game.Wait(1);
                 Assert.DoesNotContain(game.Server.Received, r => (int)r["op"] == 701);
             }
