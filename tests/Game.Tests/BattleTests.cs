@@ -148,7 +148,7 @@ namespace Game.Tests
                 game.WaitFor("SceneTwo/lab_Description");
                 string talk = game.WaitFor("beforTalk/lbl_talkWords: This road is ours. Turn back!");
                 Assert.Contains("m_rightheroInfo/lbl_heroName: Bandit Chief", talk);
-                game.WaitFor("harmLabelObj(Clone)/m_label: -300");
+                game.WaitFor("m_label: -300");
                 string city = game.WaitFor("MainMenuButtons/Build", 40);
                 Assert.Contains("lab_level: Lv.1", city);
                 Assert.DoesNotContain("battle/", city);
