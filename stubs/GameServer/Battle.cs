@@ -73,12 +73,15 @@ namespace GameServer
             return r;
         }
 
-        /// <summary>The battlefield for a line-up: own city (type 0) or a checkpoint (type 1, id = copyid).</summary>
+        /// <summary>The battlefield for a line-up: own city (type 0) or a checkpoint (type 1, id = copyid);
+        /// the other fights' battlefields are not kept here.</summary>
         [Op(601)]
         JsonObject BattlefieldInfo(Session s, JsonObject req)
         {
+            int type = Int(req, "type");
+            if (type != 0 && type != 1) return new JsonObject();
             JsonObject r = LeftSide(s, req);
-            if (Int(req, "type") == 1)
+            if (type == 1)
             {
                 JsonObject c = Checkpoint(Int(req, "id"));
                 if (c == null) return Error("no such checkpoint");
