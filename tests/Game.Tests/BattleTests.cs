@@ -96,16 +96,29 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>Logged in, the news closed, the General Camp tapped and its Line-up option clicked.</summary>
+        static string OpenOwnLineUp(GameSession game)
+        {
+            game.LoginToCity();
+            game.Do("click ActivityView(Clone)/go_CloseBtn");
+            game.Wait(0.5);
+            game.Do("click GeneralCamp(Clone)");
+            Assert.Contains("OptionItem(Clone)[2] [button] btn_lineup", game.WaitFor("OptionItem(Clone)"));
+            game.Do("click OptionItem(Clone)[2]");
+            return game.WaitFor("armyNum");
+        }
+
         [Fact]
-        public void LineUpIsClearedSavedAndLoadedFromTheDevice()
+        public void OwnLineUpIsClearedSavedAndSet()
         {
             string device;
             using (GameSession game = new GameSession())
             {
                 device = game.DataFolder;
-                game.LoginToCity();
-                string lineUp = OpenLineUp(game);
+                string lineUp = OpenOwnLineUp(game);
+                Assert.Equal(0, (int)game.WaitForRequest(601)["type"]);
                 Assert.Contains("armyNum: 3", lineUp);
+                Assert.Contains("m_LefHeroName: Guan Yu", lineUp);
                 game.Do("click m_BtnSave");
                 game.Do("click go_saveTroop/go_troop2");
                 Assert.Contains("Line-up saved.", game.Show());
@@ -115,24 +128,27 @@ namespace Game.Tests
                 Assert.DoesNotContain("armyNum: 3", cleared);
                 game.Do("click m_BtnConfig");
                 Assert.Contains("Place a general on the battlefield first.", game.Show());
-                Assert.DoesNotContain(game.Server.Received, r => (int)r["op"] == 705);
+                Assert.DoesNotContain(game.Server.Received, r => (int)r["op"] == 602);
             }
-            // Another start on the device, with what it keeps of battles (the server list it keeps would name the first server).
+            // Another start on the device, with the line-ups it keeps (the server list it keeps would name the first server).
             string again = Directory.CreateTempSubdirectory("game-").FullName;
             File.Copy(device + "BattleArray.data", again + "BattleArray.data");
-            using (GameSession game = new GameSession(null, again))
+            using (GameSession game = new GameSession(w => w["battle"]["players"]["10001"]["ltroops"] = new JsonArray(), again))
             {
-                game.LoginToCity();
-                OpenLineUp(game);
-                game.Do("click m_BtnClear");
+                Assert.Contains("armyNum: 6", OpenOwnLineUp(game));
                 game.Do("click m_BtnArm");
                 game.Do("click m_BtnArm");
                 Assert.Contains("armyNum: 3", game.Show());
                 game.Do("click m_BtnConfig");
-                // [ishero, x, y, soldier or general] of each troop sent
-                JsonArray troops = game.WaitForRequest(705)["battlefield"]["ltroops"].AsArray();
+                JsonObject set = game.WaitForRequest(602);
+                Assert.Equal(0, (int)set["type"]);
+                Assert.Equal(1, (int)set["heroid"]);
+                Assert.Equal(1, (int)set["herostate"]);
+                // [ishero, x, y, soldier or general] of each troop
                 Assert.Equal(new[] { "0,0,0,101", "0,0,1,101", "0,0,2,101", "1,1,2,1" },
-                    troops.Select(t => string.Join(",", t.AsArray().Skip(1).Select(v => (int)v))).OrderBy(x => x));
+                    set["ltroops"].AsArray().Select(t => string.Join(",", t.AsArray().Skip(1).Select(v => (int)v))).OrderBy(x => x));
+                Assert.Contains("GeneralCamp(Clone)", game.WaitFor("MainMenuButtons/Build"));
+                Assert.Equal(4, game.Server.World["battle"]["players"]["10001"]["ltroops"].AsArray().Count);
             }
         }
 
