@@ -43,8 +43,8 @@ public static class NGUITools
         go.layer = parent.layer;
     }
 
-    /// <summary>Activating activates the object, and its children only when none of them is active (the
-    /// older engines kept no nested state); deactivating hides the object (and with it its children).</summary>
+    /// <summary>Activating also activates the children when none of them is active (else each keeps its
+    /// own state); deactivating hides the object (and with it its children).</summary>
     public static void SetActive(GameObject go, bool state)
     {
         if (go == null) return;
