@@ -128,6 +128,11 @@ namespace Game.Tests
                 Assert.DoesNotContain("armyNum: 3", cleared);
                 game.Do("click m_BtnConfig");
                 Assert.Contains("Place a general on the battlefield first.", game.Show());
+                game.Do("click btnHeroSelect");
+                Assert.Contains("HeroItem(Clone)[1]/lbl_Name: [66CD00]Zhang Fei[-]", game.WaitFor("HeroItem(Clone)[1]"));
+                game.Do("click HeroItem(Clone)[1]");
+                game.Do("click HeroSelectView(Clone)/btnOK");
+                Assert.Contains("m_LefHeroName: Zhang Fei", game.Show());
                 Assert.DoesNotContain(game.Server.Received, r => (int)r["op"] == 602);
             }
             // Another start on the device, with the line-ups it keeps (the server list it keeps would name the first server).
