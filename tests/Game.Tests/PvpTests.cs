@@ -1,0 +1,245 @@
+using System;
+using System.Linq;
+using System.Text.Json.Nodes;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Jobs 24 arena, 25 plunder and marches, 26 prisoners, 27 mines, 28 sub-cities, 33 visiting.</summary>
+    public class PvpTests
+    {
+        static int Now { get { return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds(); } }
+
+        /// <summary>A session whose player's city has this level, logged in to the city.</summary>
+        static GameSession City(int level, Action<JsonObject> world = null)
+        {
+            GameSession game = new GameSession(w =>
+            {
+                w["players"][0]["manors"][0]["lev"] = level;
+                if (world != null) world(w);
+            });
+            game.LoginToCity();
+            return game;
+        }
+
+        static int Count(GameSession game, int op) { return game.Server.Received.Count(r => (int)r["op"] == op); }
+
+        [Fact]
+        public void ArenaAndWarOpenOnlyAboveTheirCityLevels()
+        {
+            using (GameSession game = City(5))
+            {
+                game.Do("click MainMenuButtons/Arena");
+                game.WaitFor("lblTitle: The Arena opens once your city reaches level 6.");
+                Assert.Equal(0, Count(game, 712));
+            }
+            using (GameSession game = City(7))
+            {
+                game.Do("click MainMenuButtons/War");
+                game.WaitFor("lblTitle: War opens once your city reaches level 8.");
+                game.Do("click MainMenuButtons/Arena");
+                game.WaitFor("ArenaItem(Clone)/Name: Lu Bu");
+                Assert.Equal(0, Count(game, 711));
+            }
+        }
+
+        [Fact]
+        public void ArenaListsOpponentsChallengesOneAndReplaysAReport()
+        {
+            using (GameSession game = City(6))
+            {
+                game.Do("click MainMenuButtons/Arena");
+                string arena = game.WaitFor("ArenaItem(Clone)/Name: Yuan Shao");
+                Assert.Contains("go_UserInfo/Rank: 4", arena);
+                Assert.Contains("ArenaItem(Clone)/lab_Office: Title: Marquis", arena);
+                Assert.Equal(0, (int)game.WaitForRequest(712)["type"]);
+
+                game.Do("click ArenaList/ArenaItem(Clone)");
+                game.WaitFor("FriendWindow(Clone)/lblTitle: Yuan Shao");
+                game.Do("click FriendWindow(Clone)/btnFriend");
+                JsonObject challenge = game.WaitForRequest(601);
+                Assert.Equal(10006, (int)challenge["id"]);
+                Assert.Equal(2, (int)challenge["type"]);
+
+                game.Do("click Tabs/Top");
+                game.WaitFor("TopList/TopItem(Clone)/m_lblname: Sun Quan");
+                Assert.Equal(0, (int)game.WaitForRequest(1801)["type"]);
+
+                game.Do("click Tabs/Reports");
+                game.WaitFor("go_ReportItem(Clone)/lab_defName: Lu Bu");
+                game.Do("click go_ReportItem(Clone)/go_Button");
+                game.WaitFor("BattlefieldReport(Clone)/lab_Prestige: 10");
+                game.Do("click BattlefieldReport(Clone)/btnLookBack");
+                Assert.Equal(800101, (int)game.WaitForRequest(701)["id"]);
+            }
+        }
+
+        [Fact]
+        public void ArenaOpponentIsChallengedOnlyOncePerList()
+        {
+            using (GameSession game = City(6))
+            {
+                game.Do("click MainMenuButtons/Arena");
+                game.WaitFor("ArenaItem(Clone)/Name: Yuan Shao");
+                game.Do("click ArenaList/ArenaItem(Clone)");
+                game.Do("click FriendWindow(Clone)/btnFriend");
+                game.WaitForRequest(601);
+                game.Wait(0.5);
+                game.Do("click ArenaList/ArenaItem(Clone)");
+                game.Do("click FriendWindow(Clone)/btnFriend");
+                game.WaitFor("You have already challenged this opponent.");
+                Assert.Equal(1, Count(game, 601));
+            }
+        }
+
+        [Fact]
+        public void ArenaRefreshIsFreeOnceThenBoughtWithDiamonds()
+        {
+            using (GameSession game = City(6))
+            {
+                game.Do("click MainMenuButtons/Arena");
+                game.WaitFor("ArenaItem(Clone)/Name: Yuan Shao");
+                game.Do("click ArenaView(Clone)/RefreshButton");
+                game.WaitFor("lab_RefreshTime: Free refresh in 00:09:");
+                Assert.Equal(1, (int)game.WaitForRequest(712, skip: 1)["type"]);
+
+                game.Do("click ArenaView(Clone)/RefreshButton");
+                game.WaitFor("lab_Title: Spend 10 diamonds to refresh your opponents?");
+                Assert.Equal(0, (int)game.WaitForRequest(714)["confirm"]);
+                game.Do("click pre_ConfigWindow(Clone)/btn_Ok");
+                game.WaitFor("Purchase successful!");
+                Assert.Equal(1, (int)game.WaitForRequest(714, skip: 1)["confirm"]);
+                Assert.Equal(1, game.Server.Received.Count(r => (int)r["op"] == 712 && (int)r["type"] == 1));
+                Assert.Equal(490, (int)game.Server.World["players"][0]["emoney"]);
+            }
+        }
+
+        [Fact]
+        public void PlunderListsCitiesNearestFirstAndAttacksOne()
+        {
+            using (GameSession game = City(8))
+            {
+                game.Do("click MainMenuButtons/War");
+                string list = game.WaitFor("CityItem(Clone)/lab_Name: Lv9 Yuan Shao");
+                Assert.True(list.IndexOf("Lv7 Sun Quan") < list.IndexOf("Lv6 Lu Bu") && list.IndexOf("Lv6 Lu Bu") < list.IndexOf("Lv9 Yuan Shao"));
+                Assert.Contains("CityItem(Clone)/lab_Distance: Distance: 800m", list);
+                Assert.Equal(20001, (int)game.WaitForRequest(711)["manorid"]);
+                game.WaitForRequest(713);
+
+                game.Do("click CityItem(Clone)/spr_CityIcon");
+                string city = game.WaitFor("go_Sign/lab_UseName: Sun Quan");
+                Assert.Contains("go_Sign/lab_UserContext: Sun Quan guards the realm.", city);
+                game.Do("click CityItem(Clone)/go_ClickBtn/spr_Plunder");
+                JsonObject attack = game.WaitForRequest(601);
+                Assert.Equal(10004, (int)attack["id"]);
+                Assert.Equal(3, (int)attack["type"]);
+                Assert.Equal(20004, (int)attack["oppmanorid"]);
+                Assert.DoesNotContain("spr_Plunder", game.Show());
+            }
+        }
+
+        [Fact]
+        public void PlunderListRefreshesOnlyOncePerMinute()
+        {
+            using (GameSession game = City(8))
+            {
+                game.Do("click MainMenuButtons/War");
+                game.WaitFor("CityItem(Clone)/lab_Name: Lv7 Sun Quan");
+                game.Do("click PlunderView(Clone)/go_Refresh");
+                game.WaitForRequest(711, skip: 1);
+                game.Do("click PlunderView(Clone)/go_Refresh");
+                game.WaitFor("You can refresh again later.");
+                Assert.Equal(2, Count(game, 711));
+            }
+        }
+
+        [Fact]
+        public void MarchCountsDownFromTheReplyAndASpeedUpBringsItsPrisoner()
+        {
+            int end = Now + 600;
+            using (GameSession game = City(8, w =>
+            {
+                w["pvp"]["marches"]["10001"] = JsonNode.Parse("[{\"marchid\":5001,\"marchtype\":0,\"opponentid\":10005,\"oppmanorid\":20005,\"name\":\"Lu Bu\","
+                    + "\"lev\":6,\"picid\":5,\"starttime\":" + (end - 660) + ",\"endtime\":" + end + ",\"acceleratetype\":0}]");
+                w["players"][0]["manors"][0]["houses"].AsArray().Add(JsonNode.Parse("{\"id\":21100,\"houseid\":31001,\"houselv\":1,\"housetype\":310,"
+                    + "\"pos\":[40,40],\"size\":[1,1],\"angle\":0,\"status\":0,\"canupgrade\":1,\"reason\":\"\"}"));
+            }))
+            {
+                game.Do("click MainMenuButtons/War");
+                string march = game.WaitFor("pre_MarchItem(Clone)/lab_MarchInfo: Attacking:   00:");
+                Assert.Contains("pre_MarchItem(Clone)/lab_UserName: Attacking Lu Bu", march);
+                string left = march.Split("lab_MarchInfo: Attacking:   ")[1].Substring(0, 8);
+                Assert.InRange(TimeSpan.Parse(left).TotalSeconds, 590, 600);
+
+                game.Do("click pre_MarchItem(Clone)/go_SpeedUp");
+                game.WaitFor("lblContent: Use March Scroll to shorten the march by 0:30:0?");
+                Assert.Equal(5001, (int)game.WaitForRequest(716)["targetid"]);
+                game.Do("click ConfigWindow(Clone)/btnConfig");
+                JsonObject use = game.WaitForRequest(1101);
+                Assert.Equal(70001, (int)use["id"]);
+                Assert.Equal(5001, (int)use["targetid"]);
+                game.WaitForRequest(713, skip: 1);
+                game.WaitUntil(s => !s.Contains("pre_MarchItem(Clone)/lab_UserName"));
+                JsonObject prison = game.Server.World["players"][0]["manors"][0]["houses"].AsArray().OfType<JsonObject>().Last();
+                Assert.Equal(10005, (int)prison["conqueredid"]);
+            }
+        }
+
+        [Fact]
+        public void VisitAnotherLordsCityAndReturnToOnesOwn()
+        {
+            using (GameSession game = City(8))
+            {
+                game.Do("click MainMenuButtons/War");
+                game.WaitFor("CityItem(Clone)/lab_Name: Lv7 Sun Quan");
+                game.Do("click CityItem(Clone)/spr_CityIcon");
+                game.Do("click CityItem(Clone)/go_ClickBtn/spr_Visit");
+                string visit = game.WaitFor("lab_name: Sun Quan");
+                Assert.Equal(10004, (int)game.WaitForRequest(308)["id"]);
+                Assert.Equal(20004, (int)game.WaitForRequest(302, skip: 1)["manorid"]);
+                Assert.Equal(10004, (int)game.WaitForRequest(201, skip: 1)["id"]);
+                Assert.Contains("MainControll/go_ReturnOwnCityButton [button]", visit);
+                Assert.DoesNotContain("lab_level", visit);
+                Assert.DoesNotContain("PlunderView", visit);
+
+                game.Do("click MainControll/go_ReturnOwnCityButton");
+                string home = game.WaitFor("lab_name: Liu Bei");
+                Assert.Contains("lab_level: Lv.8", home);
+                Assert.DoesNotContain("go_ReturnOwnCityButton", home);
+                Assert.Equal(20001, (int)game.WaitForRequest(302, skip: 2)["manorid"]);
+            }
+        }
+
+        [Fact]
+        public void MinesShowTheirHoldersAndAreGivenUpAndOccupied()
+        {
+            using (GameSession game = City(3, w =>
+            {
+                JsonObject mine = w["pvp"]["mines"][0].AsObject();
+                mine["oppid"] = 10001; mine["oppname"] = "Liu Bei"; mine["oppfarmid"] = 20001; mine["etime"] = Now + 3600;
+            }))
+            {
+                game.Do("click MainMenuButtons/Mine");
+                game.WaitFor("MineItem(Clone)/lab_Name: Liu Bei");
+                Assert.Equal(20001, (int)game.WaitForRequest(718)["manorid"]);
+                game.Do("click MineItem(Clone)");
+                string detail = game.WaitFor("mds_MineDetailView/lab_Title: Copper Mine");
+                Assert.Contains("lab_Income: Time: 60  Gold: 200  Food: 300", detail);
+                Assert.DoesNotContain("go_Occupy", detail);
+
+                game.Do("click mds_MineDetailView/go_GiveUp");
+                JsonObject quit = game.WaitForRequest(719);
+                Assert.Equal(1, (int)quit["mine"]);
+                Assert.Equal(10001, (int)quit["playerid"]);
+                game.WaitForRequest(718, skip: 1);
+                game.WaitUntil(s => !s.Contains("lab_Name: Liu Bei"));
+
+                game.Do("click MineItem(Clone)");
+                game.Do("click mds_MineDetailView/go_Occupy");
+                JsonObject attack = game.WaitForRequest(601);
+                Assert.Equal(7, (int)attack["type"]);
+                Assert.Equal(1, (int)attack["id"]);
+            }
+        }
+    }
+}
