@@ -101,15 +101,10 @@ public class DragObject : LGClass
 		{
 			CameraManager.GetInstance().IsDragObject = false;   //当点击上面的建筑物的时候，摄像头是不会运动的
 
-			// Outside build mode a quick press and release (a tap) focuses the building, which then
-			// opens its option box; the camera keeps control.
+			// Outside build mode a press only records the time, so the camera keeps control.
 			if(isDown)						//如果是正在按下，那么把startTime设为按下时的时间
 			{
 				startTime = Time.time;		//开始按下的时候时间固定,如果不是按下，就不会做任何改动
-            }
-            else if(Time.time - startTime < 0.3f && TouchControler.isTouchAble)
-            {
-                ClickControler.FocusAtBuilding(houseInfo.houseid, houseInfo.id);
             }
             return;
 		}
