@@ -24,6 +24,48 @@ namespace Game.Tests
 
         static int Count(GameSession game, int op) { return game.Server.Received.Count(r => (int)r["op"] == op); }
 
+        static JsonObject Player(JsonObject world, int id) { return world["players"].AsArray().OfType<JsonObject>().First(p => (int)p["id"] == id); }
+
+        static JsonArray Houses(JsonObject world, int player) { return Player(world, player)["manors"][0]["houses"].AsArray(); }
+
+        /// <summary>A prison (id) holding a prisoner until release, in the owner's city.</summary>
+        static JsonObject Prison(int id, int prisoner, int prisonerCity, int owner, int ownerCity, int release, JsonObject world)
+        {
+            JsonObject p = Player(world, prisoner);
+            return new JsonObject
+            {
+                ["id"] = id, ["houseid"] = 31001, ["houselv"] = 1, ["housetype"] = 310, ["pos"] = Array(120, 60), ["angle"] = 0, ["status"] = 0,
+                ["canupgrade"] = 0, ["reason"] = "", ["conqueredfarmid"] = prisonerCity, ["conqueredid"] = prisoner, ["conqueredname"] = (string)p["name"],
+                ["conqueredpic"] = (int)p["icon"], ["conqueredreleasetime"] = release, ["endtime"] = release, ["nextcollecttime"] = Now - 10,
+                ["conqueredownerid"] = owner, ["conqueredownerfarmid"] = ownerCity,
+            };
+        }
+
+        static JsonArray Array(params int[] values) { return new JsonArray(values.Select(v => (JsonNode)v).ToArray()); }
+
+        /// <summary>The player's master (as 201 and push 417 give him).</summary>
+        static JsonObject Master(int id, int city, string name, int pic)
+        {
+            return new JsonObject { ["masterid"] = id, ["masterfarmid"] = city, ["mastername"] = name, ["masterpic"] = pic, ["masterreleasetime"] = Now + 3600 };
+        }
+
+        /// <summary>The city ready for taps on its buildings (the news window closed).</summary>
+        static void ReadyForTaps(GameSession game)
+        {
+            game.Do("click ActivityView(Clone)/go_CloseBtn");
+            game.Wait(0.5);
+        }
+
+        /// <summary>Taps a building and then one of its option box's buttons.</summary>
+        static void Option(GameSession game, string building, string button)
+        {
+            game.Do("click " + building);
+            string box = game.WaitFor("OptionItem(Clone)");
+            string item = box.Split('\n').First(l => l.Contains("OptionItem(Clone)") && l.EndsWith("[button] " + button));
+            game.Do("click " + item.Substring(0, item.IndexOf(" [button]")));
+            game.Wait(0.5);
+        }
+
         [Fact]
         public void ArenaAndWarOpenOnlyAboveTheirCityLevels()
         {
@@ -38,7 +80,7 @@ namespace Game.Tests
                 game.Do("click MainMenuButtons/War");
                 game.WaitFor("lblTitle: War opens once your city reaches level 8.");
                 game.Do("click MainMenuButtons/Arena");
-                game.WaitFor("ArenaItem(Clone)/Name: Lu Bu");
+                game.WaitFor("ArenaItem(Clone)/Name#3: Lu Bu");
                 Assert.Equal(0, Count(game, 711));
             }
         }
@@ -51,7 +93,7 @@ namespace Game.Tests
                 game.Do("click MainMenuButtons/Arena");
                 string arena = game.WaitFor("ArenaItem(Clone)/Name: Yuan Shao");
                 Assert.Contains("go_UserInfo/Rank: 4", arena);
-                Assert.Contains("ArenaItem(Clone)/lab_Office: Title: Marquis", arena);
+                Assert.Contains("ArenaItem(Clone)/lab_Office#2: Title: Marquis", arena);
                 Assert.Equal(0, (int)game.WaitForRequest(712)["type"]);
 
                 game.Do("click ArenaList/ArenaItem(Clone)");
@@ -62,7 +104,7 @@ namespace Game.Tests
                 Assert.Equal(2, (int)challenge["type"]);
 
                 game.Do("click Tabs/Top");
-                game.WaitFor("TopList/TopItem(Clone)/m_lblname: Sun Quan");
+                game.WaitFor("TopList/TopItem(Clone)/m_lblname#2: Sun Quan");
                 Assert.Equal(0, (int)game.WaitForRequest(1801)["type"]);
 
                 game.Do("click Tabs/Reports");
@@ -120,7 +162,7 @@ namespace Game.Tests
             using (GameSession game = City(8))
             {
                 game.Do("click MainMenuButtons/War");
-                string list = game.WaitFor("CityItem(Clone)/lab_Name: Lv9 Yuan Shao");
+                string list = game.WaitFor("CityItem(Clone)/lab_Name#3: Lv9 Yuan Shao");
                 Assert.True(list.IndexOf("Lv7 Sun Quan") < list.IndexOf("Lv6 Lu Bu") && list.IndexOf("Lv6 Lu Bu") < list.IndexOf("Lv9 Yuan Shao"));
                 Assert.Contains("CityItem(Clone)/lab_Distance: Distance: 800m", list);
                 Assert.Equal(20001, (int)game.WaitForRequest(711)["manorid"]);
@@ -180,8 +222,8 @@ namespace Game.Tests
                 Assert.Equal(5001, (int)use["targetid"]);
                 game.WaitForRequest(713, skip: 1);
                 game.WaitUntil(s => !s.Contains("pre_MarchItem(Clone)/lab_UserName"));
-                JsonObject prison = game.Server.World["players"][0]["manors"][0]["houses"].AsArray().OfType<JsonObject>().Last();
-                Assert.Equal(10005, (int)prison["conqueredid"]);
+                game.WaitFor("Prison(Clone)/sis_SlaveIcon/lab_Name: Lu Bu");
+                Assert.Equal(10001, (int)Player(game.Server.World, 10005)["masterid"]);
             }
         }
 
@@ -239,6 +281,127 @@ namespace Game.Tests
                 JsonObject attack = game.WaitForRequest(601);
                 Assert.Equal(7, (int)attack["type"]);
                 Assert.Equal(1, (int)attack["id"]);
+            }
+        }
+
+        [Fact]
+        public void PrisonerIsLeviedThenReleasedFromTheOwnPrison()
+        {
+            using (GameSession game = City(3, w =>
+            {
+                Houses(w, 10001).Add(Prison(30101, 10005, 20005, 10001, 20001, Now - 10, w));
+                foreach (var kv in Master(10001, 20001, "Liu Bei", 1)) Player(w, 10005)[kv.Key] = kv.Value.DeepClone();
+            }))
+            {
+                ReadyForTaps(game);
+                game.WaitFor("Prison(Clone)/sis_SlaveIcon/lab_Name: Lu Bu");
+                Option(game, "Prison(Clone)", "btn_levy");
+                Assert.Equal(30101, (int)game.WaitForRequest(415)["id"]);
+                game.WaitFor("lab_moneyNumber: 5200");
+
+                Option(game, "Prison(Clone)", "btn_release");
+                Assert.Equal(30101, (int)game.WaitForRequest(414)["id"]);
+                game.WaitUntil(s => !s.Contains("sis_SlaveIcon/lab_Name: Lu Bu"));
+                Assert.Null(Player(game.Server.World, 10005)["masterid"]);
+            }
+        }
+
+        [Fact]
+        public void PrisonerIsNotReleasedBeforeHisTime()
+        {
+            using (GameSession game = City(3, w => Houses(w, 10001).Add(Prison(30101, 10005, 20005, 10001, 20001, Now + 3600, w))))
+            {
+                ReadyForTaps(game);
+                Option(game, "Prison(Clone)", "btn_release");
+                game.WaitFor("This prisoner cannot be released yet.");
+                Assert.Equal(0, Count(game, 414));
+            }
+        }
+
+        [Fact]
+        public void PrisonerVisitsHisMasterFromTheIconAndPaysHisRansom()
+        {
+            using (GameSession game = City(3, w =>
+            {
+                foreach (var kv in Master(10006, 20006, "Yuan Shao", 6)) Player(w, 10001)[kv.Key] = kv.Value.DeepClone();
+                Houses(w, 10006).Add(Prison(2000602, 10001, 20001, 10006, 20006, Now + 3600, w));
+            }))
+            {
+                ReadyForTaps(game);
+                game.WaitFor("MainCity(Clone)/sis_SlaveIcon/lab_Name: Yuan Shao");
+                game.Do("click MainCity(Clone)/sis_SlaveIcon");
+                game.WaitFor("lab_name: Yuan Shao");
+                game.WaitFor("Prison(Clone)/sis_SlaveIcon/lab_Name: Liu Bei");
+                Assert.Equal(20006, (int)game.WaitForRequest(302, skip: 1)["manorid"]);
+                Assert.Equal(10006, (int)game.WaitForRequest(201, skip: 1)["id"]);
+
+                Option(game, "Prison(Clone)", "btn_ransom");
+                JsonObject quote = game.WaitForRequest(416);
+                Assert.Equal((2000602, 10001, 0), ((int)quote["id"], (int)quote["slaveid"], (int)quote["confirm"]));
+                game.WaitFor("ConfigWindow(Clone)/lab_GoldCost: 50");
+                game.Do("click ConfigWindow(Clone)/btnConfig");
+                Assert.Equal(1, (int)game.WaitForRequest(416, skip: 1)["confirm"]);
+                game.WaitUntil(s => !s.Contains("sis_SlaveIcon/lab_Name: Liu Bei"));
+                Assert.Equal(450, (int)Player(game.Server.World, 10001)["emoney"]);
+            }
+        }
+
+        [Fact]
+        public void PrisonerRevoltsInHisMastersCity()
+        {
+            using (GameSession game = City(3, w =>
+            {
+                foreach (var kv in Master(10006, 20006, "Yuan Shao", 6)) Player(w, 10001)[kv.Key] = kv.Value.DeepClone();
+                Houses(w, 10006).Add(Prison(2000602, 10001, 20001, 10006, 20006, Now + 3600, w));
+            }))
+            {
+                ReadyForTaps(game);
+                game.Do("click MainCity(Clone)/sis_SlaveIcon");
+                game.WaitFor("Prison(Clone)/sis_SlaveIcon/lab_Name: Liu Bei");
+                Option(game, "Prison(Clone)", "btn_revolt");
+                JsonObject battle = game.WaitForRequest(601);
+                Assert.Equal((6, 2000602, 20001), ((int)battle["type"], (int)battle["id"], (int)battle["manorid"]));
+            }
+        }
+
+        [Fact]
+        public void CaughtAndFreedPushesShowAndHideTheMaster()
+        {
+            using (GameSession game = City(3))
+            {
+                ReadyForTaps(game);
+                game.Server.PushNow(10001, 417, Master(10006, 20006, "Yuan Shao", 6));
+                game.WaitFor("MainCity(Clone)/sis_SlaveIcon/lab_Name: Yuan Shao");
+                game.Server.PushNow(10001, 414, new JsonObject { ["type"] = 0, ["ioppid"] = 10006 });
+                game.WaitUntil(s => !s.Contains("sis_SlaveIcon/lab_Name: Yuan Shao"));
+            }
+        }
+
+        [Fact]
+        public void SubCityShowsItsSlotsAndIsActivatedWhenReady()
+        {
+            using (GameSession game = City(3, w =>
+            {
+                Houses(w, 10001).Add(new JsonObject { ["id"] = 30102, ["houseid"] = 13001, ["houselv"] = 1, ["housetype"] = 130, ["pos"] = Array(50, 50),
+                    ["angle"] = 0, ["status"] = 0, ["canupgrade"] = 0, ["reason"] = "" });
+                JsonObject city = w["pvp"]["subcities"]["10001"].AsObject();
+                city["process"] = Array(4, 4);
+                city["status"] = 2;
+            }))
+            {
+                ReadyForTaps(game);
+                Option(game, "Bagua(Clone)", "btn_bagua");
+                string view = game.WaitFor("BaGuaZhenView(Clone)/progressTip: Progress: 4/4");
+                Assert.Contains("Slots/Slot1 [button] head4", view);
+                Assert.Equal(10001, (int)game.WaitForRequest(304)["id"]);
+
+                game.Do("click Slots/Slot1");
+                game.WaitFor("This slot is already in use.");
+                game.Do("click BaGuaZhenView(Clone)/baguaIcon");
+                Assert.Equal(10001, (int)game.WaitForRequest(305)["id"]);
+                game.WaitFor("Sub-city activated!");
+                game.WaitForRequest(304, skip: 1);
+                Assert.Equal(3, (int)game.Server.World["pvp"]["subcities"]["10001"]["status"]);
             }
         }
     }
