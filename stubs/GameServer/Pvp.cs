@@ -57,11 +57,15 @@ namespace GameServer
             };
         }
 
-        /// <summary>The arena board (type 0), 20 a page from page 1, best rank first.</summary>
         [Op(1801)]
         JsonObject RankUser(Session s, JsonObject req)
         {
-            if (Int(req, "type") != 0) return Error("no such board");
+            return Int(req, "type") == 0 ? ArenaBoard(s, req) : Error("no such board");
+        }
+
+        /// <summary>The arena board (1801 type 0), 20 a page from page 1, best rank first.</summary>
+        JsonObject ArenaBoard(Session s, JsonObject req)
+        {
             int page = System.Math.Max(1, Int(req, "page"));
             JsonArray players = new JsonArray();
             foreach (JsonObject p in PvpWorld["arena"].AsObject().Select(kv => PlayerById(int.Parse(kv.Key))).Where(p => p != null)
@@ -76,9 +80,11 @@ namespace GameServer
             return new JsonObject { ["type"] = Int(req, "type"), ["reports"] = PvpList("arenareports", Int(s.Player, "id")).DeepClone() };
         }
 
-        /// <summary>Buying with diamonds: confirm 0 quotes (count, price), 1 pays. Type 1 arena challenges, 2 an arena refresh.</summary>
         [Op(714)]
-        JsonObject Buy(Session s, JsonObject req)
+        JsonObject Buy(Session s, JsonObject req) { return ArenaBuy(s, req); }
+
+        /// <summary>714 types 1 (arena challenges) and 2 (an arena refresh): confirm 0 quotes (count, price), 1 pays.</summary>
+        JsonObject ArenaBuy(Session s, JsonObject req)
         {
             int type = Int(req, "type"), confirm = Int(req, "confirm");
             JsonObject quote = PvpWorld["buy"][type.ToString()] as JsonObject;
@@ -207,9 +213,11 @@ namespace GameServer
             return r;
         }
 
-        /// <summary>Using the speed-up item on a march (targetid): the march ends that much sooner.</summary>
         [Op(1101)]
-        JsonObject ItemUse(Session s, JsonObject req)
+        JsonObject ItemUse(Session s, JsonObject req) { return MarchSpeedUp(s, req); }
+
+        /// <summary>1101 with the speed-up item on a march (targetid): the march ends that much sooner.</summary>
+        JsonObject MarchSpeedUp(Session s, JsonObject req)
         {
             JsonObject m = March(s, Int(req, "targetid"));
             if (m == null || Int(req, "id") != Int(PvpWorld["marchspeedup"].AsObject(), "id")) return Error("no such item");
