@@ -64,7 +64,7 @@ static class Scenes
             camera.transform.rotation = Quaternion.Euler((float)(Math.Asin(40.0 / 60.0) * 180 / Math.PI), 0, 0);
             GameObject terrain = Add("SceneTerrain", typeof(TerrainController));
             terrain.GetComponent<TerrainController>().go_Box = (GameObject)Resources.Load("Terrain/TreasureBox");
-            Add("UI Root/Camera/MainControll", typeof(MainControll));
+            Add("UI Root/Camera/MainControll", typeof(MainControll)).tag = "MainPanel";
             SceneGameController game = Add("SceneGameController", typeof(SceneGameController)).GetComponent<SceneGameController>();
             game.camera = camera.GetComponent<Camera>();
             game.UIcamera = GameObject.Find("UI Root/Camera").GetComponent<Camera>();

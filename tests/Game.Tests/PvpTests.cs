@@ -1,0 +1,408 @@
+using System;
+using System.Linq;
+using System.Text.Json.Nodes;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Jobs 24 arena, 25 plunder and marches, 26 prisoners, 27 mines, 28 sub-cities, 33 visiting.</summary>
+    public class PvpTests
+    {
+        static int Now { get { return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds(); } }
+
+        /// <summary>A session whose player's city has this level, logged in to the city.</summary>
+        static GameSession City(int level, Action<JsonObject> world = null)
+        {
+            GameSession game = new GameSession(w =>
+            {
+                w["players"][0]["manors"][0]["lev"] = level;
+                if (world != null) world(w);
+            });
+            game.LoginToCity();
+            return game;
+        }
+
+        static int Count(GameSession game, int op) { return game.Server.Received.Count(r => (int)r["op"] == op); }
+
+        static JsonObject Player(JsonObject world, int id) { return world["players"].AsArray().OfType<JsonObject>().First(p => (int)p["id"] == id); }
+
+        static JsonArray Houses(JsonObject world, int player) { return Player(world, player)["manors"][0]["houses"].AsArray(); }
+
+        /// <summary>A prison (id) holding a prisoner until release, in the owner's city.</summary>
+        static JsonObject Prison(int id, int prisoner, int prisonerCity, int owner, int ownerCity, int release, JsonObject world)
+        {
+            JsonObject p = Player(world, prisoner);
+            return new JsonObject
+            {
+                ["id"] = id, ["houseid"] = 31001, ["houselv"] = 1, ["housetype"] = 310, ["pos"] = Array(120, 60), ["angle"] = 0, ["status"] = 0,
+                ["canupgrade"] = 0, ["reason"] = "", ["conqueredfarmid"] = prisonerCity, ["conqueredid"] = prisoner, ["conqueredname"] = (string)p["name"],
+                ["conqueredpic"] = (int)p["icon"], ["conqueredreleasetime"] = release, ["endtime"] = release, ["nextcollecttime"] = Now - 10,
+                ["conqueredownerid"] = owner, ["conqueredownerfarmid"] = ownerCity,
+            };
+        }
+
+        static JsonArray Array(params int[] values) { return new JsonArray(values.Select(v => (JsonNode)v).ToArray()); }
+
+        /// <summary>The player's master (as 201 and push 417 give him).</summary>
+        static JsonObject Master(int id, int city, string name, int pic)
+        {
+            return new JsonObject { ["masterid"] = id, ["masterfarmid"] = city, ["mastername"] = name, ["masterpic"] = pic, ["masterreleasetime"] = Now + 3600 };
+        }
+
+        /// <summary>The city ready for taps on its buildings (the news window closed).</summary>
+        static void ReadyForTaps(GameSession game)
+        {
+            game.Do("click ActivityView(Clone)/go_CloseBtn");
+            game.Wait(0.5);
+        }
+
+        /// <summary>Taps a building and then one of its option box's buttons.</summary>
+        static void Option(GameSession game, string building, string button)
+        {
+            game.Do("click " + building);
+            string box = game.WaitFor("OptionItem(Clone)");
+            string item = box.Split('\n').First(l => l.Contains("OptionItem(Clone)") && l.EndsWith("[button] " + button));
+            game.Do("click " + item.Substring(0, item.IndexOf(" [button]")));
+            game.Wait(0.5);
+        }
+
+        [Fact]
+        public void ArenaAndWarOpenOnlyAboveTheirCityLevels()
+        {
+            using (GameSession game = City(5))
+            {
+                game.Do("click MainMenuButtons/Arena");
+                game.WaitFor("lblTitle: The Arena opens once your city reaches level 6.");
+                Assert.Equal(0, Count(game, 712));
+            }
+            using (GameSession game = City(7))
+            {
+                game.Do("click MainMenuButtons/War");
+                game.WaitFor("lblTitle: War opens once your city reaches level 8.");
+                game.Do("click MainMenuButtons/Arena");
+                game.WaitFor("ArenaItem(Clone)[2]/Name: Lu Bu");
+                Assert.Equal(0, Count(game, 711));
+            }
+        }
+
+        [Fact]
+        public void ArenaListsOpponentsChallengesOneAndReplaysAReport()
+        {
+            using (GameSession game = City(6))
+            {
+                game.Do("click MainMenuButtons/Arena");
+                string arena = game.WaitFor("ArenaItem(Clone)/Name: Yuan Shao");
+                Assert.Contains("go_UserInfo/Rank: 4", arena);
+                Assert.Contains("ArenaItem(Clone)[1]/lab_Office: Title: Marquis", arena);
+                Assert.Equal(0, (int)game.WaitForRequest(712)["type"]);
+
+                game.Do("click ArenaList/ArenaItem(Clone)");
+                game.WaitFor("FriendWindow(Clone)/lblTitle: Yuan Shao");
+                game.Do("click FriendWindow(Clone)/btnFriend");
+                JsonObject challenge = game.WaitForRequest(601);
+                Assert.Equal(10006, (int)challenge["id"]);
+                Assert.Equal(2, (int)challenge["type"]);
+
+                game.Do("click Tabs/Top");
+                game.WaitFor("TopList/TopItem(Clone)[1]/m_lblname: Sun Quan");
+                Assert.Equal(0, (int)game.WaitForRequest(1801)["type"]);
+
+                game.Do("click Tabs/Reports");
+                game.WaitFor("go_ReportItem(Clone)/lab_defName: Lu Bu");
+                game.Do("click go_ReportItem(Clone)/go_Button");
+                game.WaitFor("BattlefieldReport(Clone)/lab_Prestige: 10");
+                game.Do("click BattlefieldReport(Clone)/btnLookBack");
+                Assert.Equal(800101, (int)game.WaitForRequest(701)["id"]);
+            }
+        }
+
+        [Fact]
+        public void ArenaOpponentIsChallengedOnlyOncePerList()
+        {
+            using (GameSession game = City(6))
+            {
+                game.Do("click MainMenuButtons/Arena");
+                game.WaitFor("ArenaItem(Clone)/Name: Yuan Shao");
+                game.Do("click ArenaList/ArenaItem(Clone)");
+                game.Do("click FriendWindow(Clone)/btnFriend");
+                game.WaitForRequest(601);
+                game.Wait(0.5);
+                game.Do("click ArenaList/ArenaItem(Clone)");
+                game.Do("click FriendWindow(Clone)/btnFriend");
+                game.WaitFor("You have already challenged this opponent.");
+                Assert.Equal(1, Count(game, 601));
+            }
+        }
+
+        [Fact]
+        public void ArenaRefreshIsFreeOnceThenBoughtWithDiamonds()
+        {
+            using (GameSession game = City(6))
+            {
+                game.Do("click MainMenuButtons/Arena");
+                game.WaitFor("ArenaItem(Clone)/Name: Yuan Shao");
+                game.Do("click ArenaView(Clone)/RefreshButton");
+                game.WaitFor("lab_RefreshTime: Free refresh in 00:09:");
+                Assert.Equal(1, (int)game.WaitForRequest(712, skip: 1)["type"]);
+
+                game.Do("click ArenaView(Clone)/RefreshButton");
+                game.WaitFor("lab_Title: Spend 10 diamonds to refresh your opponents?");
+                Assert.Equal(0, (int)game.WaitForRequest(714)["confirm"]);
+                game.Do("click pre_ConfigWindow(Clone)/btn_Ok");
+                game.WaitFor("Purchase successful!");
+                Assert.Equal(1, (int)game.WaitForRequest(714, skip: 1)["confirm"]);
+                Assert.Equal(1, game.Server.Received.Count(r => (int)r["op"] == 712 && (int)r["type"] == 1));
+                Assert.Equal(490, (int)game.Server.World["players"][0]["emoney"]);
+            }
+        }
+
+        [Fact]
+        public void PlunderListsCitiesNearestFirstAndAttacksOne()
+        {
+            using (GameSession game = City(8))
+            {
+                game.Do("click MainMenuButtons/War");
+                string list = game.WaitFor("CityItem(Clone)[2]/lab_Name: Lv9 Yuan Shao");
+                Assert.True(list.IndexOf("Lv7 Sun Quan") < list.IndexOf("Lv6 Lu Bu") && list.IndexOf("Lv6 Lu Bu") < list.IndexOf("Lv9 Yuan Shao"));
+                Assert.Contains("CityItem(Clone)/lab_Distance: Distance: 800m", list);
+                Assert.Equal(20001, (int)game.WaitForRequest(711)["manorid"]);
+                game.WaitForRequest(713);
+
+                game.Do("click CityItem(Clone)/spr_CityIcon");
+                string city = game.WaitFor("go_Sign/lab_UseName: Sun Quan");
+                Assert.Contains("go_Sign/lab_UserContext: Sun Quan guards the realm.", city);
+                game.Do("click CityItem(Clone)/go_ClickBtn/spr_Plunder");
+                JsonObject attack = game.WaitForRequest(601);
+                Assert.Equal(10004, (int)attack["id"]);
+                Assert.Equal(3, (int)attack["type"]);
+                Assert.Equal(20004, (int)attack["oppmanorid"]);
+                Assert.DoesNotContain("spr_Plunder", game.Show());
+            }
+        }
+
+        [Fact]
+        public void PlunderListRefreshesOnlyOncePerMinute()
+        {
+            using (GameSession game = City(8))
+            {
+                game.Do("click MainMenuButtons/War");
+                game.WaitFor("CityItem(Clone)/lab_Name: Lv7 Sun Quan");
+                game.Do("click PlunderView(Clone)/go_Refresh");
+                game.WaitForRequest(711, skip: 1);
+                game.Do("click PlunderView(Clone)/go_Refresh");
+                game.WaitFor("You can refresh again later.");
+                Assert.Equal(2, Count(game, 711));
+            }
+        }
+
+        [Fact]
+        public void MarchCountsDownFromTheReplyAndASpeedUpBringsItsPrisoner()
+        {
+            int end = Now + 600;
+            using (GameSession game = City(8, w =>
+            {
+                w["pvp"]["marches"]["10001"] = JsonNode.Parse("[{\"marchid\":5001,\"marchtype\":0,\"opponentid\":10005,\"oppmanorid\":20005,\"name\":\"Lu Bu\","
+                    + "\"lev\":6,\"picid\":5,\"starttime\":" + (end - 660) + ",\"endtime\":" + end + ",\"acceleratetype\":0}]");
+                w["players"][0]["manors"][0]["houses"].AsArray().Add(JsonNode.Parse("{\"id\":21100,\"houseid\":31001,\"houselv\":1,\"housetype\":310,"
+                    + "\"pos\":[40,40],\"size\":[1,1],\"angle\":0,\"status\":0,\"canupgrade\":1,\"reason\":\"\"}"));
+            }))
+            {
+                game.Do("click MainMenuButtons/War");
+                string march = game.WaitFor("pre_MarchItem(Clone)/lab_MarchInfo: Attacking:   00:");
+                Assert.Contains("pre_MarchItem(Clone)/lab_UserName: Attacking Lu Bu", march);
+                string left = march.Split("lab_MarchInfo: Attacking:   ")[1].Substring(0, 8);
+                Assert.InRange(TimeSpan.Parse(left).TotalSeconds, 590, 600);
+
+                game.Do("click pre_MarchItem(Clone)/go_SpeedUp");
+                game.WaitFor("lblContent: Use March Scroll to shorten the march by 0:30:0?");
+                Assert.Equal(5001, (int)game.WaitForRequest(716)["targetid"]);
+                game.Do("click ConfigWindow(Clone)/btnConfig");
+                JsonObject use = game.WaitForRequest(1101);
+                Assert.Equal(70001, (int)use["id"]);
+                Assert.Equal(5001, (int)use["targetid"]);
+                game.WaitForRequest(713, skip: 1);
+                game.WaitUntil(s => !s.Contains("pre_MarchItem(Clone)/lab_UserName"));
+                game.WaitFor("Prison(Clone)/sis_SlaveIcon/lab_Name: Lu Bu");
+                Assert.Equal(10001, (int)Player(game.Server.World, 10005)["masterid"]);
+            }
+        }
+
+        [Fact]
+        public void VisitAnotherLordsCityAndReturnToOnesOwn()
+        {
+            using (GameSession game = City(8))
+            {
+                game.Do("click MainMenuButtons/War");
+                game.WaitFor("CityItem(Clone)/lab_Name: Lv7 Sun Quan");
+                game.Do("click CityItem(Clone)/spr_CityIcon");
+                game.Do("click CityItem(Clone)/go_ClickBtn/spr_Visit");
+                string visit = game.WaitFor("lab_name: Sun Quan");
+                Assert.Equal(10004, (int)game.WaitForRequest(308)["id"]);
+                Assert.Equal(20004, (int)game.WaitForRequest(302, skip: 1)["manorid"]);
+                Assert.Equal(10004, (int)game.WaitForRequest(201, skip: 1)["id"]);
+                Assert.Contains("MainControll/go_ReturnOwnCityButton [button]", visit);
+                Assert.DoesNotContain("lab_level", visit);
+                Assert.DoesNotContain("PlunderView", visit);
+
+                game.Do("click MainControll/go_ReturnOwnCityButton");
+                string home = game.WaitFor("lab_name: Liu Bei");
+                Assert.Contains("lab_level: Lv.8", home);
+                Assert.DoesNotContain("go_ReturnOwnCityButton", home);
+                Assert.Equal(20001, (int)game.WaitForRequest(302, skip: 2)["manorid"]);
+            }
+        }
+
+        [Fact]
+        public void MinesShowTheirHoldersAndAreGivenUpAndOccupied()
+        {
+            using (GameSession game = City(3, w =>
+            {
+                JsonObject mine = w["pvp"]["mines"][0].AsObject();
+                mine["oppid"] = 10001; mine["oppname"] = "Liu Bei"; mine["oppfarmid"] = 20001; mine["etime"] = Now + 3600;
+            }))
+            {
+                game.Do("click MainMenuButtons/Mine");
+                game.WaitFor("MineItem(Clone)/lab_Name: Liu Bei");
+                Assert.Equal(20001, (int)game.WaitForRequest(718)["manorid"]);
+                game.Do("click MineItem(Clone)");
+                string detail = game.WaitFor("mds_MineDetailView/lab_Title: Copper Mine");
+                Assert.Contains("lab_Income: Time: 60  Gold: 200  Food: 300", detail);
+                Assert.DoesNotContain("go_Occupy", detail);
+
+                game.Do("click mds_MineDetailView/go_GiveUp");
+                JsonObject quit = game.WaitForRequest(719);
+                Assert.Equal(1, (int)quit["mine"]);
+                Assert.Equal(10001, (int)quit["playerid"]);
+                game.WaitForRequest(718, skip: 1);
+                game.WaitUntil(s => !s.Contains("lab_Name: Liu Bei"));
+
+                game.Do("click MineItem(Clone)");
+                game.Do("click mds_MineDetailView/go_Occupy");
+                JsonObject attack = game.WaitForRequest(601);
+                Assert.Equal(7, (int)attack["type"]);
+                Assert.Equal(1, (int)attack["id"]);
+            }
+        }
+
+        [Fact]
+        public void PrisonerIsLeviedThenReleasedFromTheOwnPrison()
+        {
+            using (GameSession game = City(3, w =>
+            {
+                Houses(w, 10001).Add(Prison(30101, 10005, 20005, 10001, 20001, Now - 10, w));
+                foreach (var kv in Master(10001, 20001, "Liu Bei", 1)) Player(w, 10005)[kv.Key] = kv.Value.DeepClone();
+            }))
+            {
+                ReadyForTaps(game);
+                game.WaitFor("Prison(Clone)/sis_SlaveIcon/lab_Name: Lu Bu");
+                Option(game, "Prison(Clone)", "btn_levy");
+                Assert.Equal(30101, (int)game.WaitForRequest(415)["id"]);
+                game.WaitFor("lab_moneyNumber: 5200");
+
+                Option(game, "Prison(Clone)", "btn_release");
+                Assert.Equal(30101, (int)game.WaitForRequest(414)["id"]);
+                game.WaitUntil(s => !s.Contains("sis_SlaveIcon/lab_Name: Lu Bu"));
+                Assert.Null(Player(game.Server.World, 10005)["masterid"]);
+            }
+        }
+
+        [Fact]
+        public void PrisonerIsNotReleasedBeforeHisTime()
+        {
+            using (GameSession game = City(3, w => Houses(w, 10001).Add(Prison(30101, 10005, 20005, 10001, 20001, Now + 3600, w))))
+            {
+                ReadyForTaps(game);
+                Option(game, "Prison(Clone)", "btn_release");
+                game.WaitFor("This prisoner cannot be released yet.");
+                Assert.Equal(0, Count(game, 414));
+            }
+        }
+
+        [Fact]
+        public void PrisonerVisitsHisMasterFromTheIconAndPaysHisRansom()
+        {
+            using (GameSession game = City(3, w =>
+            {
+                foreach (var kv in Master(10006, 20006, "Yuan Shao", 6)) Player(w, 10001)[kv.Key] = kv.Value.DeepClone();
+                Houses(w, 10006).Add(Prison(2000602, 10001, 20001, 10006, 20006, Now + 3600, w));
+            }))
+            {
+                ReadyForTaps(game);
+                game.WaitFor("MainCity(Clone)/sis_SlaveIcon/lab_Name: Yuan Shao");
+                game.Do("click MainCity(Clone)/sis_SlaveIcon");
+                game.WaitFor("lab_name: Yuan Shao");
+                game.WaitFor("Prison(Clone)/sis_SlaveIcon/lab_Name: Liu Bei");
+                Assert.Equal(20006, (int)game.WaitForRequest(302, skip: 1)["manorid"]);
+                Assert.Equal(10006, (int)game.WaitForRequest(201, skip: 1)["id"]);
+
+                Option(game, "Prison(Clone)", "btn_ransom");
+                JsonObject quote = game.WaitForRequest(416);
+                Assert.Equal((2000602, 10001, 0), ((int)quote["id"], (int)quote["slaveid"], (int)quote["confirm"]));
+                game.WaitFor("ConfigWindow(Clone)/lab_GoldCost: 50");
+                game.Do("click ConfigWindow(Clone)/btnConfig");
+                Assert.Equal(1, (int)game.WaitForRequest(416, skip: 1)["confirm"]);
+                game.WaitUntil(s => !s.Contains("sis_SlaveIcon/lab_Name: Liu Bei"));
+                Assert.Equal(450, (int)Player(game.Server.World, 10001)["emoney"]);
+            }
+        }
+
+        [Fact]
+        public void PrisonerRevoltsInHisMastersCity()
+        {
+            using (GameSession game = City(3, w =>
+            {
+                foreach (var kv in Master(10006, 20006, "Yuan Shao", 6)) Player(w, 10001)[kv.Key] = kv.Value.DeepClone();
+                Houses(w, 10006).Add(Prison(2000602, 10001, 20001, 10006, 20006, Now + 3600, w));
+            }))
+            {
+                ReadyForTaps(game);
+                game.Do("click MainCity(Clone)/sis_SlaveIcon");
+                game.WaitFor("Prison(Clone)/sis_SlaveIcon/lab_Name: Liu Bei");
+                Option(game, "Prison(Clone)", "btn_revolt");
+                JsonObject battle = game.WaitForRequest(601);
+                Assert.Equal((6, 2000602, 20001), ((int)battle["type"], (int)battle["id"], (int)battle["manorid"]));
+            }
+        }
+
+        [Fact]
+        public void CaughtAndFreedPushesShowAndHideTheMaster()
+        {
+            using (GameSession game = City(3))
+            {
+                ReadyForTaps(game);
+                game.Server.PushNow(10001, 417, Master(10006, 20006, "Yuan Shao", 6));
+                game.WaitFor("MainCity(Clone)/sis_SlaveIcon/lab_Name: Yuan Shao");
+                game.Server.PushNow(10001, 414, new JsonObject { ["type"] = 0, ["ioppid"] = 10006 });
+                game.WaitUntil(s => !s.Contains("sis_SlaveIcon/lab_Name: Yuan Shao"));
+            }
+        }
+
+        [Fact]
+        public void SubCityShowsItsSlotsAndIsActivatedWhenReady()
+        {
+            using (GameSession game = City(3, w =>
+            {
+                Houses(w, 10001).Add(new JsonObject { ["id"] = 30102, ["houseid"] = 13001, ["houselv"] = 1, ["housetype"] = 130, ["pos"] = Array(50, 50),
+                    ["angle"] = 0, ["status"] = 0, ["canupgrade"] = 0, ["reason"] = "" });
+                JsonObject city = w["pvp"]["subcities"]["10001"].AsObject();
+                city["process"] = Array(4, 4);
+                city["status"] = 2;
+            }))
+            {
+                ReadyForTaps(game);
+                Option(game, "Bagua(Clone)", "btn_bagua");
+                string view = game.WaitFor("BaGuaZhenView(Clone)/progressTip: Progress: 4/4");
+                Assert.Contains("Slots/Slot1 [button] head4", view);
+                Assert.Equal(10001, (int)game.WaitForRequest(304)["id"]);
+
+                game.Do("click Slots/Slot1");
+                game.WaitFor("This slot is already in use.");
+                game.Do("click BaGuaZhenView(Clone)/baguaIcon");
+                Assert.Equal(10001, (int)game.WaitForRequest(305)["id"]);
+                game.WaitFor("Sub-city activated!");
+                game.WaitForRequest(304, skip: 1);
+                Assert.Equal(3, (int)game.Server.World["pvp"]["subcities"]["10001"]["status"]);
+            }
+        }
+    }
+}
