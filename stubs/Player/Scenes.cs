@@ -54,7 +54,7 @@ static class Scenes
             GameObject camera = Add("Main Camera", typeof(Camera), typeof(MoveCarema), typeof(DropCarema));
             camera.tag = "MainCamera";
             GameObject terrain = Add("SceneTerrain", typeof(TerrainController));
-            Add("UI Root/Camera/MainControll", typeof(MainControll));
+            Add("UI Root/Camera/MainControll", typeof(MainControll)).tag = "MainPanel";
             SceneGameController game = Add("SceneGameController", typeof(SceneGameController)).GetComponent<SceneGameController>();
             game.camera = camera.GetComponent<Camera>();
             game.UIcamera = GameObject.Find("UI Root/Camera").GetComponent<Camera>();
