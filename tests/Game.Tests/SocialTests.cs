@@ -9,6 +9,15 @@ namespace Game.Tests
     {
         static JsonArray Social(GameSession game, string area, int playerId) { return (JsonArray)game.Server.World["social"][area][playerId.ToString()]; }
 
+        /// <summary>Logs in and waits for what the server sends on arrival (118 with 130, 809, 1404).</summary>
+        static string Arrive(GameSession game)
+        {
+            game.LoginToCity();
+            string screen = game.WaitFor("lab_systemMessage: The spring festival begins today.");
+            game.Wait(0.5);
+            return screen;
+        }
+
         static JsonObject Chat(int channel, string sender, int id, string content)
         {
             return new JsonObject { ["sender"] = sender, ["id"] = id, ["channel"] = channel, ["receiver"] = "", ["msg"] = new JsonObject { ["content"] = content }.ToJsonString() };
@@ -20,8 +29,7 @@ namespace Game.Tests
             using (GameSession game = new GameSession())
             {
                 // on arrival: the private chat kept while away (118) on the chat line, the notice (130) in the ticker
-                string city = game.LoginToCity();
-                Assert.Contains("lab_systemMessage: The spring festival begins today.", city);
+                Arrive(game);
                 Assert.Contains("ChatInfoView(Clone)/Content/pre_Content(Clone): [4F92D6]Guan Yu [-]: Brother, the river is guarded.", game.WaitFor("Guan Yu [-]"));
 
                 game.Do("click MainMenuButtons/Chat");
@@ -56,7 +64,7 @@ namespace Game.Tests
         {
             using (GameSession game = new GameSession())
             {
-                game.LoginToCity();
+                Arrive(game);
                 game.Do("click MainMenuButtons/Chat");
                 game.WaitFor("go_PublicText/Send");
                 const string text = "He said \"hold\" \\ then left";
@@ -82,7 +90,7 @@ namespace Game.Tests
         {
             using (GameSession game = new GameSession())
             {
-                game.LoginToCity();
+                Arrive(game);
                 game.Do("click MainMenuButtons/Chat");
                 game.WaitFor("go_PublicText/Send");
                 game.Do("click go_PublicText/Send");
@@ -111,7 +119,7 @@ namespace Game.Tests
         {
             using (GameSession game = new GameSession())
             {
-                game.LoginToCity();
+                Arrive(game);
                 game.Do("click MainMenuButtons/Mail");
                 string screen = game.WaitFor("SysMailList/30001/_titleValue: Welcome");
                 Assert.Contains("lab_SysMailJBiao: 1", screen);
@@ -149,7 +157,7 @@ namespace Game.Tests
         {
             using (GameSession game = new GameSession())
             {
-                game.LoginToCity();
+                Arrive(game);
                 game.Do("click MainMenuButtons/Mail");
                 game.WaitFor("SysMailList/30001");
                 game.Do("click Tabs/Attack");
@@ -173,9 +181,12 @@ namespace Game.Tests
         {
             using (GameSession game = new GameSession())
             {
-                game.LoginToCity();
+                Arrive(game);
                 game.Server.PushNow(10001, 809, new JsonObject { ["newmailnums"] = new JsonArray(5, 2, 3, 0, 0) });
-                game.Wait(1);
+                // the mail list comes after the push: once it shows, the counts are in; they show when the window opens
+                game.Do("click MainMenuButtons/Mail");
+                game.WaitFor("SysMailList/30001");
+                game.Do("click MailView(Clone)/Cancel");
                 game.Do("click MainMenuButtons/Mail");
                 string screen = game.WaitFor("SysMailList/30001");
                 Assert.Contains("lab_SysMailJBiao: 2", screen);
@@ -191,12 +202,13 @@ namespace Game.Tests
         {
             using (GameSession game = new GameSession())
             {
-                game.LoginToCity();
+                Arrive(game);
                 game.Do("click MainMenuButtons/Mail");
                 game.WaitFor("SysMailList/30001");
                 game.Do("click Tabs/Player");
+                game.WaitFor("UserMailList/30002");
                 game.Do("click UserMailList/30002");
-                game.WaitFor("m_ButtonReply");
+                game.WaitFor("SeeMailView(Clone)/Form: Guan Yu");
                 game.Do("click m_ButtonReply");
                 game.WaitFor("WriteMailView(Clone)/go_OKBtn");
                 game.Do("click go_OKBtn");
@@ -222,7 +234,7 @@ namespace Game.Tests
             using (GameSession game = new GameSession())
             {
                 // Cao Cao's request waits (1404 on arrival): the friends window opens on the requests
-                game.LoginToCity();
+                Arrive(game);
                 game.Do("click MainMenuButtons/Friend");
                 game.WaitFor("RequestList/RequestItem(Clone)/Name: Cao Cao [e06731]Lv9[-]");
                 game.Do("click RequestItem(Clone)/AddItem");
@@ -248,14 +260,14 @@ namespace Game.Tests
         [Fact]
         public void FriendsFromChatAndMail()
         {
-            using (GameSession game = new GameSession(w => w["social"]["friends"]["10001"] = new JsonArray()))
+            using (GameSession game = new GameSession(w => { w["social"]["friends"]["10001"] = new JsonArray(); w["social"]["requests"]["10001"] = new JsonArray(); }))
             {
-                // no request waiting: the friends window opens on the (empty) list; a name is asked by name
-                game.LoginToCity();
+                // no request waiting: the friends window opens on the (empty) list; a friend is asked by name
+                Arrive(game);
                 game.Do("click MainMenuButtons/Friend");
                 game.WaitFor("SubTabs/AddByName");
-                Assert.DoesNotContain("FriendItem(Clone)", game.Show());
                 Assert.Equal(0, (int)game.WaitForRequest(1401)["type"]);
+                Assert.DoesNotContain(game.Server.Received, r => (int)r["op"] == 1401 && (int)r["type"] == 1);
                 game.Do("click SubTabs/AddByName");
                 game.Do("type AddFriend/Name Guan Yu");
                 game.Do("click AddFriend/Add");
@@ -280,8 +292,9 @@ namespace Game.Tests
                 game.Do("click MainMenuButtons/Mail");
                 game.WaitFor("SysMailList/30001");
                 game.Do("click Tabs/Player");
+                game.WaitFor("UserMailList/30002");
                 game.Do("click UserMailList/30002");
-                game.WaitFor("m_ButtonAddFriend");
+                game.WaitFor("SeeMailView(Clone)/Form: Guan Yu");
                 game.Do("click m_ButtonAddFriend");
                 game.WaitFor("MailFriendWindow(Clone)/Title: Write to Guan Yu");
                 game.Do("click MailFriendWindow(Clone)/MsgBtn");
