@@ -10,12 +10,11 @@ namespace Game.Tests
         static JsonArray Social(GameSession game, string area, int playerId) { return (JsonArray)game.Server.World["social"][area][playerId.ToString()]; }
 
         /// <summary>Logs in and waits for what the server sends on arrival (118 with 130, 809, 1404).</summary>
-        static string Arrive(GameSession game)
+        static void Arrive(GameSession game)
         {
             game.LoginToCity();
-            string screen = game.WaitFor("lab_systemMessage: The spring festival begins today.");
+            game.WaitFor("lab_systemMessage: The spring festival begins today.");
             game.Wait(0.5);
-            return screen;
         }
 
         static JsonObject Chat(int channel, string sender, int id, string content)
