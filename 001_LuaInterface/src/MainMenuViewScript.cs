@@ -58,6 +58,7 @@ public class MainMenuViewScript : DNMonoBehaviour {
 	{
 		UIEventListener.Get ( go_MonarchButton	).onClick = MonarchButtonOnClickHandler;
 		UIEventListener.Get ( go_chargeButton 	).onClick = ChongZhiBtnOnClickHandler;
+		UIEventListener.Get ( go_addToken		).onClick = JunLinBuyOnClickHandler;
 		UIEventListener.Get ( go_Money			).onClick = MoneyOnClickHandler;
 		UIEventListener.Get ( go_Food			).onClick = FoodOnClickHandler;
 		UIEventListener.Get ( go_Exp			).onClick = ExpOnClickHandler;

@@ -4,6 +4,8 @@
 //   show               the active labels and inputs of the scene (object path: text), and buttons
 //   click PATH         a click on that object, as NGUI's camera sends it
 //   type PATH TEXT     sets a UIInput's text
+//   drag PATH X1 Y1 X2 Y2  a finger pressed on that object at screen point X1 Y1, moved to X2 Y2
+//                      over 5 frames (OnPress, OnDrag with the pointer there), lifted
 //   wait SECONDS       runs frames for that long
 //   quit               ends (end of input ends too)
 // A PATH is an object's path from its root ("UI Root/Camera/...") or the end of one.
@@ -67,13 +69,14 @@ public sealed class PlayerHost
             case "show": result = Show(); break;
             case "click": result = Click(arg); break;
             case "type": result = Type(arg); break;
+            case "drag": result = Drag(arg); break;
             case "wait":
                 float s;
                 if (!float.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out s)) return "wait: seconds?\n";
                 Wait(s);
                 return "";
             case "quit": Application.Quit(); return "";
-            default: return "unknown command: " + parts[0] + " (show, click PATH, type PATH TEXT, wait SECONDS, quit)\n";
+            default: return "unknown command: " + parts[0] + " (show, click PATH, type PATH TEXT, drag PATH X1 Y1 X2 Y2, wait SECONDS, quit)\n";
         }
         if (!m_realTime) Frame();
         return result;
@@ -129,6 +132,30 @@ public sealed class PlayerHost
         go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
         if (go) go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
         if (go) go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        return "";
+    }
+
+    string Drag(string arg)
+    {
+        string[] p = arg.Split(' ');
+        float[] xy = new float[4];
+        for (int i = 0; i < 4; i++)
+            if (p.Length < 5 || !float.TryParse(p[p.Length - 4 + i], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out xy[i])) return "drag: PATH X1 Y1 X2 Y2?\n";
+        string path = string.Join(" ", p, 0, p.Length - 4);
+        GameObject go = Find(path);
+        if (go == null) return "no active object " + path + "\n";
+        Vector3 from = new Vector3(xy[0], xy[1], 0), to = new Vector3(xy[2], xy[3], 0);
+        Input.mousePosition = from;
+        go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+        for (int i = 1; i <= 5 && go; i++)
+        {
+            Frame();
+            Vector3 at = from + (to - from) * (i / 5f);
+            Vector2 delta = at - Input.mousePosition;
+            Input.mousePosition = at;
+            go.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
+        }
+        if (go) go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
         return "";
     }
 

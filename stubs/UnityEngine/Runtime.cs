@@ -240,13 +240,14 @@ namespace UnityEngine
         public void Stop() { m_status = LocationServiceStatus.Stopped; }
     }
 
-    /// <summary>No touch screen here: the host sends clicks to objects instead.</summary>
+    /// <summary>No touch screen here: the host sends clicks and drags to objects, moving the one
+    /// pointer (mousePosition; GetTouch gives a touch where it is).</summary>
     public static class Input
     {
         static readonly LocationService s_location = new LocationService();
         public static LocationService location { get { return s_location; } }
         public static int touchCount { get { return 0; } }
-        public static Touch GetTouch(int i) { return new Touch(); }
+        public static Touch GetTouch(int i) { return new Touch { position = mousePosition }; }
         public static Vector3 mousePosition = Vector3.zero;
         public static bool GetMouseButtonDown(int b) { return false; }
         public static bool GetMouseButtonUp(int b) { return false; }

@@ -68,6 +68,12 @@ namespace Game.Tests
             return this;
         }
 
+        /// <summary>A type of the session's own load of an assembly (Game, Plugins, UnityEngine, Player).</summary>
+        public Type SessionType(string assembly, string name)
+        {
+            return m_context.Assemblies.First(a => a.GetName().Name == assembly).GetType(name, true);
+        }
+
         /// <summary>Starts, signs in with the UC account and waits for the main city.</summary>
         public string LoginToCity()
         {
