@@ -189,24 +189,6 @@ namespace GameServer
             return category == 1 || category == 2 ? 1 : 2;
         }
 
-        /// <summary>A page of a bag tab (perpage 0: the whole tab).</summary>
-        [Op(1001)]
-        JsonObject BagInfo(Session s, JsonObject req)
-        {
-            JsonObject[] tab = Items(s).OfType<JsonObject>().Where(x => TabOf(x) == Int(req, "tab")).ToArray();
-            int perpage = Int(req, "perpage"), page = Int(req, "page");
-            JsonObject[] shown = perpage > 0 ? tab.Skip(page * perpage).Take(perpage).ToArray() : tab;
-            JsonArray items = new JsonArray();
-            foreach (JsonObject item in shown) items.Add(Without(item, "tab", "skill"));
-            int max = perpage > 0 ? Math.Max(1, (tab.Length + perpage - 1) / perpage) : 1;
-            return new JsonObject
-            {
-                ["tab"] = Int(req, "tab"),
-                ["items"] = items,
-                ["pageinfo"] = new JsonObject { ["now"] = page, ["max"] = max, ["perpage"] = perpage, ["total"] = shown.Length },
-            };
-        }
-
         /// <summary>Puts on an equipment; what the general wore in that slot goes back to the bag.</summary>
         [Op(1201)]
         JsonObject EquipmentEquip(Session s, JsonObject req)

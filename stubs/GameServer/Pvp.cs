@@ -80,9 +80,6 @@ namespace GameServer
             return new JsonObject { ["type"] = Int(req, "type"), ["reports"] = PvpList("arenareports", Int(s.Player, "id")).DeepClone() };
         }
 
-        [Op(714)]
-        JsonObject Buy(Session s, JsonObject req) { return ArenaBuy(s, req); }
-
         /// <summary>714 types 1 (arena challenges) and 2 (an arena refresh): confirm 0 quotes (count, price), 1 pays.</summary>
         JsonObject ArenaBuy(Session s, JsonObject req)
         {
@@ -212,9 +209,6 @@ namespace GameServer
             r["targetid"] = Int(req, "targetid");
             return r;
         }
-
-        [Op(1101)]
-        JsonObject ItemUse(Session s, JsonObject req) { return MarchSpeedUp(s, req); }
 
         /// <summary>1101 with the speed-up item on a march (targetid): the march ends that much sooner.</summary>
         JsonObject MarchSpeedUp(Session s, JsonObject req)
