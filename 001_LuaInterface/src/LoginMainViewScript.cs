@@ -999,6 +999,7 @@ OnlineAwards tempAwards = new OnlineAwards();
         Dictionary<string, object> dicInfo = new Dictionary<string, object>();
         dicInfo["sid"] = sid;
         SendOP(OpManager.OP_UC_LOGIN, dicInfo, true);
+        CommonData.Login.loginInfo = new Dictionary<string, object>(dicInfo);
         bLogining = true;
         m_lastSendNetTime = Time.realtimeSinceStartup;
         Invoke("RestLogingInfo", 2.0f);
