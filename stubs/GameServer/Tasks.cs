@@ -13,12 +13,12 @@ namespace GameServer
     {
         JsonObject TasksArea { get { return World["tasks"].AsObject(); } }
 
-        /// <summary>The player's own task data (made empty for a player the seed world lacks).</summary>
+        /// <summary>The player's own task data; a copy of "start" at the player's first request.</summary>
         JsonObject TaskData(JsonObject player)
         {
             JsonObject players = TasksArea["players"].AsObject();
             string id = Int(player, "id").ToString();
-            if (players[id] == null) players[id] = new JsonObject();
+            if (players[id] == null) players[id] = TasksArea["start"].DeepClone();
             return players[id].AsObject();
         }
 
@@ -90,8 +90,9 @@ namespace GameServer
         {
             JsonObject mine = TaskData(s.Player);
             JsonArray list = Int(req, "type") == 0
-                ? (mine["daychests"] == null ? new JsonArray() : Array(mine["daychests"].DeepClone()))
+                ? (mine["daychests"] == null ? new JsonArray() : Array(Without(mine["daychests"].AsObject(), "prizes")))
                 : (JsonArray)List(mine, "signin").DeepClone();
+            if (Int(req, "type") == 0 && list.Count > 0) list[0]["playerid"] = Int(s.Player, "id");
             return new JsonObject { ["type"] = Int(req, "type"), ["playerdayreward"] = list };
         }
 

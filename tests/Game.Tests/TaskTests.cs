@@ -19,8 +19,6 @@ namespace Game.Tests
             return game;
         }
 
-        static JsonObject Mine(GameSession game) { return game.Server.World["tasks"]["players"]["10001"].AsObject(); }
-
         /// <summary>Opens the own profile and lets its replies (218 and the VIP ones, 906/221) arrive.</summary>
         static string OpenProfile(GameSession game)
         {
@@ -77,7 +75,7 @@ namespace Game.Tests
         [Fact]
         public void TaskDetailsComeFromTheReply()
         {
-            using (GameSession game = City(w => w["tasks"]["players"]["10001"]["tasks"] = JsonNode.Parse(
+            using (GameSession game = City(w => w["tasks"]["start"]["tasks"] = JsonNode.Parse(
                 "[{\"id\":9,\"taskid\":100103,\"taskname\":\"A Growing City\",\"taskstar\":3,\"taskexplain\":\"Level 5.\",\"status\":0,\"isget\":0,\"reward\":[1000,0,7,100,0]}]")))
             {
                 game.Do("click MainMenuButtons/Task");
