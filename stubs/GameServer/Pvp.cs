@@ -57,12 +57,6 @@ namespace GameServer
             };
         }
 
-        [Op(1801)]
-        JsonObject RankUser(Session s, JsonObject req)
-        {
-            return Int(req, "type") == 0 ? ArenaBoard(s, req) : Error("no such board");
-        }
-
         /// <summary>The arena board (1801 type 0), 20 a page from page 1, best rank first.</summary>
         JsonObject ArenaBoard(Session s, JsonObject req)
         {
