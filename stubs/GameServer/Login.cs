@@ -10,6 +10,7 @@ namespace GameServer
         /// <summary>The login reply: the account's ids, and its userid/pwd only when it is new.</summary>
         JsonObject LoginReply(Session s, JsonObject player, bool isNew)
         {
+            if (s.Player != player) PushNow(Int(player, "id"), 104, new JsonObject()); // the account's other sessions: logged in elsewhere
             s.Player = player;
             DayOfWeek day = DateTime.Now.DayOfWeek;
             int weekday = World.ContainsKey("weekday") ? Int(World, "weekday") : (day == DayOfWeek.Saturday || day == DayOfWeek.Sunday ? 1 : 0);

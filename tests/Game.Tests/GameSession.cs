@@ -28,7 +28,7 @@ namespace Game.Tests
             }
         }
 
-        public readonly GameServer.Server Server;
+        public GameServer.Server Server { get; private set; }
         public readonly string DataFolder;
         public readonly StringWriter Log = new StringWriter();
         readonly Context m_context = new Context();
@@ -51,6 +51,18 @@ namespace Game.Tests
             m_host = Activator.CreateInstance(host, DataFolder, false);
             m_execute = host.GetMethod("Execute");
             m_frame = host.GetMethod("Frame");
+        }
+
+        /// <summary>Stops the server: connections drop and new ones are refused until RestartServer.</summary>
+        public void StopServer() { Server.Dispose(); }
+
+        /// <summary>A new server on the same port, with the world as the stopped one left it.</summary>
+        public void RestartServer()
+        {
+            string world = Path.Combine(Directory.CreateTempSubdirectory("world-").FullName, "world.json");
+            File.WriteAllText(world, Server.World.ToJsonString());
+            Server = new GameServer.Server(Server.Port, world);
+            Server.Start();
         }
 
         /// <summary>Loads the first scene (after any device setting).</summary>
