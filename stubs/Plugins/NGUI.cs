@@ -43,13 +43,15 @@ public static class NGUITools
         go.layer = parent.layer;
     }
 
-    /// <summary>Activating also activates every child; deactivating hides the object (and with it its children).</summary>
+    /// <summary>Activating keeps the children's own states, unless all of them are inactive: then it
+    /// activates them too (and so on down); deactivating hides the object (and with it its children).</summary>
     public static void SetActive(GameObject go, bool state)
     {
         if (go == null) return;
         if (state)
         {
             go.SetActive(true);
+            foreach (Transform child in go.transform) if (child.gameObject.activeSelf) return;
             foreach (Transform child in go.transform) SetActive(child.gameObject, true);
         }
         else go.SetActive(false);

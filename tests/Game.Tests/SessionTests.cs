@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using System.Threading;
@@ -64,6 +65,60 @@ namespace Game.Tests
                 game.Do("click ConfigWindow(Clone)/btnConfig");
                 game.Do("click StartView/PlayBtn");
                 game.WaitFor("MainMenuButtons/Build");
+            }
+        }
+
+        /// <summary>Job 48: settings: music off is saved to LGLoginConfig.txt on closing; the help tab shows one page per topic.</summary>
+        [Fact]
+        public void SettingsSaveTheMusicAndTheHelpTabShowsItsPages()
+        {
+            using (GameSession game = new GameSession())
+            {
+                game.LoginToCity();
+                game.Do("click MainMenuButtons/Setup");
+                game.Do("click go_BackgroundEffect/Off");
+                game.Do("click go_SoundEffect/Off");
+                game.Do("click go_SettingView/go_OKBtn");
+                string config = File.ReadAllText(Path.Combine(game.DataFolder, "LGLoginConfig.txt"));
+                Assert.Contains("iMuisicBgOn=0", config);
+                Assert.Contains("iMuisicClickOn=0", config);
+                Assert.Contains("iGravitySensorOn=1", config);
+
+                game.Do("click MainMenuButtons/Setup");
+                game.Do("click tbc_tapButtons/Help");
+                string help = game.Show();
+                Assert.Contains("ResourcePage/lab_Text: ", help);
+                Assert.DoesNotContain("go_SoundEffect", help);
+                game.Do("click shv_HelpView/Hero");
+                help = game.Show();
+                Assert.Contains("HeroPage/lab_Text: ", help);
+                Assert.DoesNotContain("ResourcePage", help);
+            }
+        }
+
+        /// <summary>Job 48: switching account (settings) returns to the login screen, where another account plays.</summary>
+        [Fact]
+        public void SwitchingAccountReturnsToTheLoginScreen()
+        {
+            using (GameSession game = new GameSession(world =>
+            {
+                JsonObject other = (JsonObject)world["players"][0].DeepClone();
+                other["id"] = 10002;
+                other["ucid"] = 2;
+                other["userid"] = "lord2";
+                other["name"] = "Cao Cao";
+                other["manors"][0]["id"] = 20002;
+                world["players"].AsArray().Add(other);
+            }))
+            {
+                game.LoginToCity();
+                game.Do("click MainMenuButtons/Setup");
+                game.Do("click go_GOBack");
+                Assert.Contains("lblContent: Return to the login screen?", game.Show());
+                game.Do("click ConfigWindow(Clone)/btnConfig");
+                game.WaitFor("StartView/PlayBtn");
+                game.Account(2).Do("click StartView/PlayBtn");
+                Assert.Contains("lab_name: Cao Cao", game.WaitFor("MainMenuButtons/Build"));
             }
         }
     }
