@@ -121,5 +121,107 @@ namespace Game.Tests
                 Assert.Contains("lab_name: Cao Cao", game.WaitFor("MainMenuButtons/Build"));
             }
         }
+
+        /// <summary>Liu Bei with the guide at this key step (and his city at this level).</summary>
+        static GameSession GuideSession(int isteached, int level = 3)
+        {
+            return new GameSession(world =>
+            {
+                world["players"][0]["isteached"] = isteached;
+                world["players"][0]["manors"][0]["lev"] = level;
+            });
+        }
+
+        static JsonObject Player(GameSession game) { return (JsonObject)game.Server.World["players"][0]; }
+
+        /// <summary>Job 49: the guide starts from the server's saved step and shows its steps from TxtFiles/Guide; skipping part one saves key step 11.</summary>
+        [Fact]
+        public void GuideGoesStepByStepFromItsDataAndSkippingPartOneSavesTheKeyStep()
+        {
+            using (GameSession game = GuideSession(0))
+            {
+                game.Start();
+                game.WaitFor("StartView/PlayBtn");
+                game.Do("click StartView/PlayBtn");
+                Assert.DoesNotContain("MainMenuButtons/Build", game.WaitFor("lab_PromptLab: Shall I show you how to rule it?"));
+                game.Do("click go_StartButton");
+                game.WaitForRequest(2002);
+                game.WaitFor("lab_Description: Tap Build to choose a building.");
+                game.Do("click MainMenuButtons/Build");
+                Assert.Contains("lab_Description: Choose the Gold Mine.", game.Show());
+
+                game.Do("click go_PassButton");
+                Assert.Contains("Skip the tutorial?", game.Show());
+                game.Do("click ConfigWindow(Clone)/btnConfig");
+                JsonObject saved = game.WaitForRequest(2001);
+                Assert.Equal(11, (int)saved["isteached"]);
+                Assert.Equal(0, (int)saved["jump"]);
+                string city = game.WaitFor("MainMenuButtons/Build");
+                Assert.DoesNotContain("BeginnersGuide", city);
+                Assert.Equal(11, (int)Player(game)["isteached"]);
+            }
+        }
+
+        /// <summary>A step advances on a click on what it points at, not on the mask around it, the skip button or while a dialog is open.</summary>
+        [Fact]
+        public void GuideStepAdvancesOnlyOnTheRightClick()
+        {
+            using (GameSession game = GuideSession(1))
+            {
+                game.Start();
+                game.WaitFor("StartView/PlayBtn");
+                game.Do("click StartView/PlayBtn");
+                game.WaitFor("go_StartButton");
+                game.Do("click go_StartButton");
+                game.WaitFor("lab_Description: Tap Build to choose a building.");
+                game.Do("click GuideMask(Clone)/spr_BG");
+                game.Do("click go_PassButton");
+                game.Do("click ConfigWindow(Clone)/btnCancel");
+                Assert.Contains("lab_Description: Tap Build to choose a building.", game.Show());
+                game.Do("click MainMenuButtons/Build");
+                Assert.Contains("lab_Description: Choose the Gold Mine.", game.Show());
+            }
+        }
+
+        /// <summary>Job 49: the last part (key step 12, city level 8) ends with the guide finished (99).</summary>
+        [Fact]
+        public void FinishingTheLastPartOfTheGuideSaves99()
+        {
+            using (GameSession game = GuideSession(12, 8))
+            {
+                game.Start();
+                game.WaitFor("StartView/PlayBtn");
+                game.Do("click StartView/PlayBtn");
+                game.WaitFor("lab_PromptLab: Ready for your first real battle?");
+                game.Do("click go_StartButton");
+                Assert.Contains("lab_TipLab: Upgrade your Main City to unlock more buildings.", game.Show());
+                game.Do("click MainMenuButtons/Build");
+                JsonObject saved = game.WaitForRequest(2001);
+                Assert.Equal(99, (int)saved["isteached"]);
+                Assert.Equal(1, (int)saved["jump"]);
+                game.WaitFor("lab_PromptLab: The tutorial is complete. Good luck, my lord!");
+                game.Do("click go_EndButton");
+                Assert.DoesNotContain("BeginnersGuide", game.Show());
+                Assert.Equal(99, (int)Player(game)["isteached"]);
+            }
+        }
+
+        /// <summary>Job 49: skipping the last part saves 99 and the guide goes.</summary>
+        [Fact]
+        public void SkippingTheLastPartOfTheGuideSaves99()
+        {
+            using (GameSession game = GuideSession(12, 8))
+            {
+                game.Start();
+                game.WaitFor("StartView/PlayBtn");
+                game.Do("click StartView/PlayBtn");
+                game.WaitFor("go_PassButton");
+                game.Do("click go_PassButton");
+                game.Do("click ConfigWindow(Clone)/btnConfig");
+                Assert.Equal(99, (int)game.WaitForRequest(2001)["isteached"]);
+                Assert.DoesNotContain("BeginnersGuide", game.WaitUntil(s => !s.Contains("BeginnersGuide"), what: "the guide to go"));
+                Assert.Equal(99, (int)Player(game)["isteached"]);
+            }
+        }
     }
 }
