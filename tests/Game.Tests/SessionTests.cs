@@ -34,7 +34,7 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>While the server is down, what the player asks is queued; after the reconnect it goes out after the login.</summary>
+        /// <summary>Job 3: while the server is down, what the player asks is queued; after the reconnect it goes out after the login.</summary>
         [Fact]
         public void MessagesSentWhileDisconnectedAreQueuedAndResentAfterTheReconnect()
         {
@@ -52,7 +52,7 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>Job 3: logged in elsewhere (104) returns to the login screen, which stays offline until the player plays again.</summary>
+        /// <summary>Job 3: logged in elsewhere (104) returns to the login screen with its notice; playing again logs in.</summary>
         [Fact]
         public void LoggedInElsewhereReturnsToTheLoginScreen()
         {
