@@ -1,6 +1,8 @@
 // Part of the plain stand-in game server: line-ups (601 own city, 602), dungeon checkpoints (709,
-// 710, 601 type 1, 705), recorded fights (701, 708) and the end of a won fight (715). World key
-// "battle" (see world.json): base rows, per-player line-ups, checkpoints with their recorded fight.
+// 710, 601 type 1, 705), fights against another lord (601/705 types 2 arena, 3 plunder, 6 prison,
+// 7 mine), recorded fights (701, 708) and the end of a won fight (715). World key "battle" (see
+// world.json): base rows, per-player line-ups, checkpoints with their recorded fight, the recorded
+// fight against a lord, kept fights.
 using System.Linq;
 using System.Text.Json.Nodes;
 
@@ -73,13 +75,42 @@ namespace GameServer
             return r;
         }
 
-        /// <summary>The battlefield for a line-up: own city (type 0) or a checkpoint (type 1, id = copyid);
-        /// the other fights' battlefields are not kept here.</summary>
+        /// <summary>Adds the right side of a fight against a lord (type, id as 601's): arena and plunder
+        /// name him, a prison's fight is against its owner, a mine's against its holder; his line-up
+        /// defends. A free mine has no right side. False when there is no such lord or line-up.</summary>
+        bool AddOpponentSide(JsonObject to, int type, int id)
+        {
+            int lordId = id;
+            if (type == 6) lordId = House(id) == null ? 0 : Int(House(id), "conqueredownerid");
+            if (type == 7)
+            {
+                if (Mine(id) == null) return false;
+                lordId = Int(Mine(id), "oppid");
+                if (lordId == 0) return true;
+            }
+            JsonObject lord = PlayerById(lordId);
+            JsonObject p = BattleWorld["players"][lordId.ToString()] as JsonObject;
+            if (lord == null || p == null) return false;
+            JsonObject m = (JsonObject)lord["manors"][0];
+            to["rplayerid"] = lordId;
+            to["rplayerinfo"] = Array(Str(lord, "name"), Int(lord, "icon"));
+            to["rmanorid"] = Int(m, "id");
+            to["rmanorname"] = Str(m, "name");
+            to["rmanorlev"] = Int(m, "lev");
+            to["rheroid"] = Int(p, "heroid");
+            to["rhp"] = Int(p, "lhp");
+            to["rtroops"] = p["ltroops"].DeepClone();
+            AddBaseRows(to, to["rtroops"].AsArray(), Int(p, "heroid"));
+            return true;
+        }
+
+        /// <summary>The battlefield for a line-up: own city (type 0), a checkpoint (type 1, id = copyid)
+        /// or a lord's city, prison or mine (types 2, 3, 6, 7; a free mine has no right side).</summary>
         [Op(601)]
         JsonObject BattlefieldInfo(Session s, JsonObject req)
         {
             int type = Int(req, "type");
-            if (type != 0 && type != 1) return new JsonObject();
+            if (type != 0 && type != 1 && type != 2 && type != 3 && type != 6 && type != 7) return new JsonObject();
             JsonObject r = LeftSide(s, req);
             if (type == 1)
             {
@@ -89,6 +120,7 @@ namespace GameServer
                 foreach (var kv in enemy) r[kv.Key] = kv.Value.DeepClone();
                 AddBaseRows(r, enemy["rtroops"].AsArray());
             }
+            else if (type != 0 && !AddOpponentSide(r, type, Int(req, "id"))) return Error("no such lord");
             return r;
         }
 
@@ -126,40 +158,68 @@ namespace GameServer
             return new JsonObject { ["copyid"] = Int(c, "copyid"), ["raiders"] = c["raiders"].DeepClone() };
         }
 
-        /// <summary>A checkpoint fight: spends a march order and a challenge, keeps the fight for 701.</summary>
+        /// <summary>A fight (type, id as 601's): a checkpoint's spends a march order and a challenge; the
+        /// fight with both sides is kept for 701.</summary>
         [Op(705)]
         JsonObject Challenge(Session s, JsonObject req)
         {
-            if (Int(req, "type") != 1) return Error("unsupported fight");
-            JsonObject c = Checkpoint(Int(req, "id"));
-            JsonObject p = BattlePlayer(s);
-            if (c == null || p == null) return Error("no such checkpoint");
-            string copy = Int(c, "copyid").ToString();
-            int left = Int(p["lefttimes"].AsObject(), copy, Int(c, "totaltimes"));
-            if (Int(s.Player, "prosurplus") <= 0) return Error("No march orders left.");
-            if (left <= 0) return Error("No challenges left today.");
-            s.Player["prosurplus"] = Int(s.Player, "prosurplus") - 1;
-            p["lefttimes"][copy] = left - 1;
+            int type = Int(req, "type");
             JsonObject field = req["battlefield"] == null ? new JsonObject() : (JsonObject)req["battlefield"].DeepClone();
             field["playerid"] = Int(s.Player, "id");
             field["lplayerinfo"] = Array(Str(s.Player, "name"), Int(s.Player, "icon"));
+            JsonObject war = new JsonObject { ["type"] = type, ["id"] = Int(req, "id") };
+            if (type == 1)
+            {
+                JsonObject c = Checkpoint(Int(req, "id"));
+                JsonObject p = BattlePlayer(s);
+                if (c == null || p == null) return Error("no such checkpoint");
+                string copy = Int(c, "copyid").ToString();
+                int left = Int(p["lefttimes"].AsObject(), copy, Int(c, "totaltimes"));
+                if (Int(s.Player, "prosurplus") <= 0) return Error("No march orders left.");
+                if (left <= 0) return Error("No challenges left today.");
+                s.Player["prosurplus"] = Int(s.Player, "prosurplus") - 1;
+                p["lefttimes"][copy] = left - 1;
+                war["copyid"] = Int(c, "copyid");
+            }
+            else if (type != 2 && type != 6 && type != 7) return Error("unsupported fight");
+            else if (!AddOpponentSide(field, type, Int(req, "id"))) return Error("no such lord");
+            if (type == 2)
+            {
+                // an arena challenge spent; the opponent shows as challenged until the list is refreshed (712)
+                JsonObject arena = PvpObject("arena", Int(s.Player, "id"));
+                if (arena["num"] is JsonArray num) num[0] = (int)num[0] - 1;
+                if (!(arena["challenged"] is JsonArray)) arena["challenged"] = new JsonArray();
+                arena["challenged"].AsArray().Add(Int(req, "id"));
+            }
+            war["battlefield"] = field;
             int warid = NextId();
-            BattleWorld["wars"][warid.ToString()] = new JsonObject { ["copyid"] = Int(c, "copyid"), ["battlefield"] = field };
+            BattleWorld["wars"][warid.ToString()] = war;
             return new JsonObject { ["warid"] = warid };
         }
 
-        /// <summary>A kept fight: the checkpoint's recorded fight with this fight's left side.</summary>
+        /// <summary>A kept fight's recorded steps and end: its checkpoint's, or else the fight against a lord.</summary>
+        JsonObject Recorded(JsonObject war)
+        {
+            if (war == null) return null;
+            if (war["copyid"] == null) return BattleWorld["lordwar"].AsObject();
+            JsonObject c = Checkpoint(Int(war, "copyid"));
+            return c == null ? null : c["war"].AsObject();
+        }
+
+        /// <summary>A kept fight: its recorded fight with its battlefield (a checkpoint's right side added).</summary>
         JsonObject War(int warid)
         {
             JsonObject w = BattleWorld["wars"][warid.ToString()] as JsonObject;
-            JsonObject c = w == null ? null : Checkpoint(Int(w, "copyid"));
-            if (c == null) return Error("no such battle");
-            JsonObject r = (JsonObject)c["war"].DeepClone();
+            JsonObject recorded = Recorded(w);
+            if (recorded == null) return Error("no such battle");
+            JsonObject r = (JsonObject)recorded.DeepClone();
             JsonObject field = (JsonObject)w["battlefield"].DeepClone();
-            foreach (var kv in c["battlefield"].AsObject()) field[kv.Key] = kv.Value.DeepClone();
-            JsonArray ltroops = field["ltroops"] as JsonArray ?? new JsonArray();
-            AddBaseRows(field, ltroops, Int(field, "heroid"));
-            AddBaseRows(field, field["rtroops"].AsArray());
+            if (w["copyid"] != null)
+                foreach (var kv in Checkpoint(Int(w, "copyid"))["battlefield"].AsObject()) field[kv.Key] = kv.Value.DeepClone();
+            AddBaseRows(field, field["ltroops"] as JsonArray ?? new JsonArray(), Int(field, "heroid"));
+            AddBaseRows(field, field["rtroops"] as JsonArray ?? new JsonArray(), Int(field, "rheroid"));
+            // a free mine's fight has no right side
+            if (field["rtroops"] == null) r["steps"] = new JsonArray(r["steps"].AsArray().Where(st => (int)st[1] == 0).Select(st => st.DeepClone()).ToArray());
             r["id"] = warid;
             r["battlefield"] = field;
             return r;
@@ -171,18 +231,29 @@ namespace GameServer
         [Op(708)]
         JsonObject FbBattleInfo(Session s, JsonObject req) { return War(Int(req, "id")); }
 
-        /// <summary>The end of a won fight: its rewards (settlement [legion,heroexp,gold,food,exp]) go to the manor.</summary>
+        /// <summary>The end of a won fight: its rewards (settlement [legion,heroexp,gold,food,exp]) go to
+        /// the manor; a prison's fight frees its prisoner, a mine's takes the mine.</summary>
         [Op(715)]
         JsonObject WarEnd(Session s, JsonObject req)
         {
             JsonObject w = BattleWorld["wars"][Int(req, "warid").ToString()] as JsonObject;
-            if (w == null || w["ended"] != null) return Error("no such battle");
+            if (Recorded(w) == null || w["ended"] != null) return Error("no such battle");
             w["ended"] = true;
-            JsonArray reward = Checkpoint(Int(w, "copyid"))["war"]["settlement"].AsArray();
+            JsonArray reward = Recorded(w)["settlement"].AsArray();
             JsonObject m = OwnManor(s, new JsonObject());
             m["gold"] = Int(m, "gold") + (int)reward[2];
             m["food"] = Int(m, "food") + (int)reward[3];
             m["levexp"] = Int(m, "levexp") + (int)reward[4];
+            if (Int(w, "type") == 6 && House(Int(w, "id")) != null) Free(House(Int(w, "id")));
+            JsonObject mine = Int(w, "type") == 7 ? Mine(Int(w, "id")) : null;
+            if (mine != null)
+            {
+                mine["oppid"] = Int(s.Player, "id");
+                mine["oppname"] = Str(s.Player, "name");
+                mine["oppfarmid"] = Int(m, "id");
+                mine["stime"] = Now;
+                mine["etime"] = Now + Int(mine, "continuetime") * 60;
+            }
             return new JsonObject { ["warid"] = Int(req, "warid") };
         }
     }

@@ -36,19 +36,24 @@ namespace GameServer
             };
         }
 
-        /// <summary>Arena: the player's record first, then the opponents; type 1 refreshes them (the free refresh closes for a while).</summary>
+        /// <summary>Arena: the player's record first, then the opponents (type 1: challenged since the last
+        /// refresh, 705); type 1 refreshes them (the free refresh closes for a while).</summary>
         [Op(712)]
         JsonObject ArenaInfo(Session s, JsonObject req)
         {
             int me = Int(s.Player, "id"), type = Int(req, "type");
             JsonObject mine = PvpObject("arena", me);
             if (type == 1) mine["nextfreshopptime"] = Now + Int(PvpWorld, "arenarefreshtime");
+            if (type == 1) mine.Remove("challenged");
             if (type != 0) return new JsonObject { ["type"] = type };
             JsonArray players = Array(ArenaEntry(s.Player));
             foreach (string id in PvpWorld["arena"].AsObject().Select(kv => kv.Key).Where(id => id != me.ToString()))
             {
                 JsonObject p = PlayerById(int.Parse(id));
-                if (p != null) players.Add(ArenaEntry(p));
+                if (p == null) continue;
+                JsonObject entry = ArenaEntry(p);
+                if (mine["challenged"] is JsonArray done && Contains(done, Int(p, "id"))) entry["type"] = 1;
+                players.Add(entry);
             }
             return new JsonObject
             {
@@ -271,6 +276,8 @@ namespace GameServer
             return new JsonObject { ["id"] = Int(req, "id") };
         }
 
+        JsonObject Mine(int id) { return PvpWorld["mines"].AsArray().OfType<JsonObject>().FirstOrDefault(m => Int(m, "id") == id); }
+
         [Op(718)]
         JsonObject MineList(Session s, JsonObject req)
         {
@@ -281,7 +288,7 @@ namespace GameServer
         [Op(719)]
         JsonObject MineQuit(Session s, JsonObject req)
         {
-            JsonObject mine = PvpWorld["mines"].AsArray().OfType<JsonObject>().FirstOrDefault(m => Int(m, "id") == Int(req, "mine"));
+            JsonObject mine = Mine(Int(req, "mine"));
             if (mine == null || Int(mine, "oppid") != Int(s.Player, "id")) return Error("not your mine");
             foreach (string k in new[] { "oppid", "oppfarmid", "stime", "etime" }) mine[k] = 0;
             mine["oppname"] = "";

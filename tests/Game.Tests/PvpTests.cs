@@ -86,7 +86,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ArenaListsOpponentsChallengesOneAndReplaysAReport()
+        public void ArenaListsOpponentsAndReplaysAReport()
         {
             using (GameSession game = City(6))
             {
@@ -95,13 +95,6 @@ namespace Game.Tests
                 Assert.Contains("go_UserInfo/Rank: 4", arena);
                 Assert.Contains("ArenaItem(Clone)[1]/lab_Office: Title: Marquis", arena);
                 Assert.Equal(0, (int)game.WaitForRequest(712)["type"]);
-
-                game.Do("click ArenaList/ArenaItem(Clone)");
-                game.WaitFor("FriendWindow(Clone)/lblTitle: Yuan Shao");
-                game.Do("click FriendWindow(Clone)/btnFriend");
-                JsonObject challenge = game.WaitForRequest(601);
-                Assert.Equal(10006, (int)challenge["id"]);
-                Assert.Equal(2, (int)challenge["type"]);
 
                 game.Do("click Tabs/Top");
                 game.WaitFor("TopList/TopItem(Clone)[1]/m_lblname: Sun Quan");
@@ -113,24 +106,67 @@ namespace Game.Tests
                 game.WaitFor("BattlefieldReport(Clone)/lab_Prestige: 10");
                 game.Do("click BattlefieldReport(Clone)/btnLookBack");
                 Assert.Equal(800101, (int)game.WaitForRequest(701)["id"]);
+                // the recorded fight plays
+                Assert.Contains("m_rightheroInfo/lbl_heroName: Gao Shun", game.WaitFor("m_lblRightName: Lu Bu"));
+                game.WaitFor("m_lblRightHp: 300/500");
+                game.Do("click m_btnSkip");
+                game.WaitFor("ArenaView(Clone)/Tabs/Reports");
+                Assert.Equal(0, Count(game, 715));
             }
         }
 
         [Fact]
-        public void ArenaOpponentIsChallengedOnlyOncePerList()
+        public void ArenaChallengeIsFoughtToItsResultOncePerList()
         {
             using (GameSession game = City(6))
             {
                 game.Do("click MainMenuButtons/Arena");
-                game.WaitFor("ArenaItem(Clone)/Name: Yuan Shao");
+                game.WaitFor("go_UserInfo/Times: 5");
                 game.Do("click ArenaList/ArenaItem(Clone)");
+                game.WaitFor("FriendWindow(Clone)/lblTitle: Yuan Shao");
                 game.Do("click FriendWindow(Clone)/btnFriend");
-                game.WaitForRequest(601);
-                game.Wait(0.5);
+                JsonObject battlefield = game.WaitForRequest(601);
+                Assert.Equal((2, 10006), ((int)battlefield["type"], (int)battlefield["id"]));
+                string lineUp = game.WaitFor("armyNum");
+                Assert.Contains("m_lblRightName: Yuan Shao", lineUp);
+                Assert.Contains("m_lblRightLv: 9", lineUp);
+
+                game.Do("click m_BtnConfig");
+                JsonObject challenge = game.WaitForRequest(705);
+                Assert.Equal((2, 10006), ((int)challenge["type"], (int)challenge["id"]));
+                int warid = (int)game.WaitForRequest(701)["id"];
+                Assert.Contains("m_rightheroInfo/lbl_heroName: Yan Liang", game.WaitFor("m_rightheroInfo"));
+                string report = game.WaitFor("btnLookBack");
+                Assert.Contains("lblRewardGold: 200", report);
+                Assert.Equal(warid, (int)game.WaitForRequest(715)["warid"]);
+
+                game.Do("click btnClose");
+                string arena = game.WaitFor("go_UserInfo/Times: 4");
+                Assert.Contains("lab_moneyNumber: 5200", arena);
+
                 game.Do("click ArenaList/ArenaItem(Clone)");
                 game.Do("click FriendWindow(Clone)/btnFriend");
                 game.WaitFor("You have already challenged this opponent.");
                 Assert.Equal(1, Count(game, 601));
+            }
+        }
+
+        [Fact]
+        public void MineHeldByALordIsWonAndTaken()
+        {
+            using (GameSession game = City(3))
+            {
+                game.Do("click MainMenuButtons/Mine");
+                game.WaitFor("MineItem(Clone)[1]/lab_Name: Yuan Shao");
+                game.Do("click MineItem(Clone)[1]");
+                game.Do("click mds_MineDetailView/go_Occupy");
+                Assert.Contains("m_lblRightName: Yuan Shao", game.WaitFor("armyNum"));
+                game.Do("click m_BtnConfig");
+                JsonObject fight = game.WaitForRequest(705);
+                Assert.Equal((7, 2, 20006), ((int)fight["type"], (int)fight["id"], (int)fight["oppmanorid"]));
+                game.WaitFor("btnLookBack");
+                game.WaitForRequest(715);
+                game.WaitUntil(_ => (int)game.Server.World["pvp"]["mines"][1]["oppid"] == 10001, what: "the mine taken");
             }
         }
 
@@ -177,6 +213,14 @@ namespace Game.Tests
                 Assert.Equal(3, (int)attack["type"]);
                 Assert.Equal(20004, (int)attack["oppmanorid"]);
                 Assert.DoesNotContain("spr_Plunder", game.Show());
+
+                // the line-up against his city sends the attack (706) and the march starts
+                Assert.Contains("m_lblRightName: Sun Quan", game.WaitFor("armyNum"));
+                game.Do("click m_BtnConfig");
+                JsonObject set = game.WaitForRequest(706);
+                Assert.Equal((3, 10004, 20004, 1), ((int)set["type"], (int)set["attackeid"], (int)set["defdendcity"], (int)set["Herostate"]));
+                Assert.Equal(4, set["ltroops"].AsArray().Count);
+                game.WaitFor("pre_MarchItem(Clone)/lab_UserName: Attacking Sun Quan");
             }
         }
 
@@ -361,6 +405,36 @@ namespace Game.Tests
                 Option(game, "Prison(Clone)", "btn_revolt");
                 JsonObject battle = game.WaitForRequest(601);
                 Assert.Equal((6, 2000602, 20001), ((int)battle["type"], (int)battle["id"], (int)battle["manorid"]));
+
+                // the fight against the master's line-up, won: he is free
+                Assert.Contains("m_lblRightName: Yuan Shao", game.WaitFor("armyNum"));
+                game.Do("click m_BtnConfig");
+                JsonObject fight = game.WaitForRequest(705);
+                Assert.Equal((6, 2000602, 10001), ((int)fight["type"], (int)fight["id"], (int)fight["slaveid"]));
+                game.WaitFor("btnLookBack");
+                game.WaitForRequest(715);
+                game.WaitUntil(_ => Player(game.Server.World, 10001)["masterid"] == null, what: "the prisoner freed");
+                Assert.Null(Houses(game.Server.World, 10006).Last()["conqueredid"]);
+            }
+        }
+
+        [Fact]
+        public void PrisonerInAnotherLordsPrisonIsRescued()
+        {
+            using (GameSession game = City(8, w => Houses(w, 10006).Add(Prison(2000602, 10005, 20005, 10006, 20006, Now + 3600, w))))
+            {
+                ReadyForTaps(game);
+                game.Do("click MainMenuButtons/War");
+                game.WaitFor("CityItem(Clone)[2]/lab_Name: Lv9 Yuan Shao");
+                game.Do("click CityItem(Clone)[2]/spr_CityIcon");
+                game.Do("click CityItem(Clone)[2]/go_ClickBtn/spr_Visit");
+                game.WaitFor("Prison(Clone)/sis_SlaveIcon/lab_Name: Lu Bu");
+                Option(game, "Prison(Clone)", "btn_rescue");
+                Assert.Contains("m_lblRightName: Yuan Shao", game.WaitFor("armyNum"));
+                game.Do("click m_BtnConfig");
+                JsonObject fight = game.WaitForRequest(705);
+                Assert.Equal((6, 2000602, 10005, 20006), ((int)fight["type"], (int)fight["id"], (int)fight["slaveid"], (int)fight["oppmanorid"]));
+                game.WaitFor("btnLookBack");
             }
         }
 

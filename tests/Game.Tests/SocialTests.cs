@@ -169,9 +169,11 @@ namespace Game.Tests
                 Assert.Contains("enemySoliderList/pre_SoliderItem(Clone)/SoldierNumber: 12", report);
                 Assert.Equal(30003, (int)game.WaitForRequest(804)["id"]);
 
-                // the replay asks for the recorded battle of the report
+                // the replay asks for the recorded battle of the report, and it plays
                 game.Do("click btnLookBack");
                 Assert.Equal(40001, (int)game.WaitForRequest(701)["id"]);
+                Assert.Contains("m_leftheroInfo/lbl_heroName: Zhang Fei", game.WaitFor("m_rightheroInfo/lbl_heroName: Xiahou Dun"));
+                game.WaitFor("m_lblRightHp: 300/500");
             }
         }
 
