@@ -134,19 +134,20 @@ namespace Game.Tests
 
         static JsonObject Player(GameSession game) { return (JsonObject)game.Server.World["players"][0]; }
 
-        /// <summary>Job 49: the guide starts from the server's saved step and shows its steps from TxtFiles/Guide; skipping part one saves key step 11.</summary>
+        /// <summary>Jobs 49, 50: a new player, after the intro cartoon, gets the guide from the server's saved step and its steps from TxtFiles/Guide; skipping part one saves key step 11.</summary>
         [Fact]
         public void GuideGoesStepByStepFromItsDataAndSkippingPartOneSavesTheKeyStep()
         {
-            using (GameSession game = GuideSession(0))
+            using (GameSession game = new GameSession())
             {
-                game.Start();
+                game.Account(77).Start();
                 game.WaitFor("StartView/PlayBtn");
                 game.Do("click StartView/PlayBtn");
-                Assert.DoesNotContain("MainMenuButtons/Build", game.WaitFor("lab_PromptLab: Shall I show you how to rule it?"));
+                game.WaitFor("m_label: -300");
+                Assert.DoesNotContain("MainMenuButtons/Build", game.WaitFor("lab_PromptLab: Shall I show you how to rule it?", 40));
                 game.Do("click go_StartButton");
                 game.WaitForRequest(2002);
-                game.WaitFor("lab_Description: Tap Build to choose a building.");
+                Assert.Contains("buildings/MainCity(Clone)", game.WaitFor("lab_Description: Tap Build to choose a building."));
                 game.Do("click MainMenuButtons/Build");
                 Assert.Contains("lab_Description: Choose the Gold Mine.", game.Show());
 
@@ -158,7 +159,7 @@ namespace Game.Tests
                 Assert.Equal(0, (int)saved["jump"]);
                 string city = game.WaitFor("MainMenuButtons/Build");
                 Assert.DoesNotContain("BeginnersGuide", city);
-                Assert.Equal(11, (int)Player(game)["isteached"]);
+                Assert.Equal(11, (int)game.Server.World["players"].AsArray().Last()["isteached"]);
             }
         }
 
