@@ -12,17 +12,14 @@ namespace Game.Tests
 
         static int Emoney(GameSession game) { return (int)Player(game)["emoney"]; }
 
-        /// <summary>
-        /// The wheel opens from a building's Lottery option (AT_Option_Script, the city's option
-        /// table); this does what that option does.
-        /// </summary>
+        /// <summary>The news closed, the Tavern tapped and its Lottery option clicked.</summary>
         static void OpenWheel(GameSession game)
         {
-            Type windowType = game.SessionType("Game", "WindowType");
-            object view = game.SessionType("Game", "ResourcesManager").GetMethod("GetMainSceneWindowObject", new[] { windowType })
-                .Invoke(null, new[] { Enum.Parse(windowType, "WindowType_LotteryView") });
-            object wheel = view.GetType().GetMethod("GetComponent", new[] { typeof(Type) }).Invoke(view, new object[] { game.SessionType("Game", "LotteryView") });
-            wheel.GetType().GetMethod("InitUI").Invoke(wheel, new object[] { false, 0 });
+            game.Do("click ActivityView(Clone)/go_CloseBtn");
+            game.Wait(0.5);
+            game.Do("click Tavern(Clone)");
+            Assert.Contains("OptionItem(Clone)[2] [button] btn_lottery", game.WaitFor("OptionItem(Clone)"));
+            game.Do("click OptionItem(Clone)[2]");
         }
 
         [Fact]
