@@ -192,7 +192,7 @@ namespace GameServer
             return new JsonObject { ["id"] = Int(h, "id") };
         }
 
-        /// <summary>A building's info: a factory's production choices [amount, hours], and what the army offers there.</summary>
+        /// <summary>A building's info: a factory's production choices [amount, hours], what the army offers there, a prison's work crews.</summary>
         [Op(401)]
         JsonObject BuildingInfo(Session s, JsonObject req)
         {
@@ -202,15 +202,17 @@ namespace GameServer
             JsonNode production = City["production"][Str(h, "housetype")];
             if (production != null) r["production"] = production.DeepClone();
             ArmyInfo(s, h, r);
+            PrisonWorks(h, r);
             return r;
         }
 
-        /// <summary>A factory starts the chosen production (num of the 401 list); other buildings recruit.</summary>
+        /// <summary>A factory starts the chosen production (num of the 401 list); a prisoner works (type 200); other buildings recruit.</summary>
         [Op(408)]
         JsonObject ManorsWork(Session s, JsonObject req)
         {
             JsonObject m, h = OwnHouse(s, Int(req, "houseid"), out m);
             if (h == null) return Error("No such building");
+            if (Int(req, "type") == 200) return PrisonWork(h, req);
             if (City["production"][Str(h, "housetype")] == null) return Recruit(s, req);
             JsonArray choice = (City["production"][Str(h, "housetype")] as JsonArray)?.OfType<JsonArray>().FirstOrDefault(c => (int)c[0] == Int(req, "num"));
             if (choice == null) return Error("No such production");
