@@ -136,7 +136,7 @@ namespace Game.Tests
                 game.LoginToCity();
                 game.Do("click go_MonarchButton");
                 game.WaitForRequest(906);
-                game.WaitFor("lab_RewardGold: X 2000");
+                Assert.Contains("go_GetVipReward [button] btnUnSelBg", game.WaitFor("lab_RewardGold: X 2000"));
                 game.Do("click go_BuyVip");
                 game.WaitFor("Please choose a VIP card first.");
 
@@ -148,8 +148,7 @@ namespace Game.Tests
                 game.WaitFor("VIP time left: 6d 23:");
                 Assert.Contains("lab_goldNumber: 400", game.WaitFor("lab_vipLevel: 1"));
 
-                game.WaitForRequest(221, skip: 1);
-                game.Wait(0.5);
+                game.WaitFor("go_GetVipReward [button] btnBg");
                 game.Do("click go_GetVipReward");
                 Assert.Equal(1, (int)game.WaitForRequest(221, skip: 2)["type"]);
                 game.WaitFor("Reward claimed!");
