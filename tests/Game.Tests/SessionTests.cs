@@ -149,7 +149,7 @@ namespace Game.Tests
                 game.WaitForRequest(2002);
                 Assert.Contains("buildings/MainCity(Clone)", game.WaitFor("lab_Description: Tap Build to choose a building."));
                 game.Do("click MainMenuButtons/Build");
-                Assert.Contains("lab_Description: Choose the Gold Mine.", game.Show());
+                game.WaitFor("lab_Description: Choose the Gold Mine.");
 
                 game.Do("click go_PassButton");
                 Assert.Contains("Skip the tutorial?", game.Show());
@@ -180,7 +180,7 @@ namespace Game.Tests
                 game.Do("click ConfigWindow(Clone)/btnCancel");
                 Assert.Contains("lab_Description: Tap Build to choose a building.", game.Show());
                 game.Do("click MainMenuButtons/Build");
-                Assert.Contains("lab_Description: Choose the Gold Mine.", game.Show());
+                game.WaitFor("lab_Description: Choose the Gold Mine.");
             }
         }
 
