@@ -256,7 +256,7 @@ namespace Game.Tests
                 JsonObject learn = game.WaitForRequest(514);
                 Assert.Equal((30001, 40002), ((int)learn["heroid"], (int)learn["skillbookid"]));
                 game.WaitForRequest(1001, skip: 1);
-                game.Wait(0.5);
+                game.Settle();
                 Click(game, "spr_CurrentSkillIcon");
                 Assert.Contains("PackageTip(Clone)/Name: [3A5FCD]Arrow Rain[-]", game.WaitFor("PackageTip(Clone)/Infos: Level: 3"));
                 Assert.Null(Player(game)["items"].AsArray().OfType<JsonObject>().FirstOrDefault(i => (int)i["id"] == 40002));
@@ -332,7 +332,7 @@ namespace Game.Tests
                 game.Do("click ges_EquipmentView/go_EquipBtn");
                 game.Do("click ges_EquipmentView/go_EquipBtn");
                 game.WaitForRequest(1001, skip: 1);
-                game.Wait(0.5);
+                game.Settle();
                 Assert.Equal(1, Count(game, 1201));
             }
         }

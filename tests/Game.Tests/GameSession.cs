@@ -164,6 +164,21 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>Runs frames until every request sent has had its reply handled.</summary>
+        public void Settle(double seconds = 20)
+        {
+            Type sm = m_context.Assemblies.First(a => a.GetName().Name == "Game").GetType("SocketManager");
+            object events = sm.GetProperty("EventManager").GetValue(sm.GetMethod("GetInstance").Invoke(null, null));
+            BindingFlags f = BindingFlags.Instance | BindingFlags.NonPublic;
+            System.Collections.IDictionary requests = (System.Collections.IDictionary)events.GetType().GetField("m_requests", f).GetValue(events);
+            System.Collections.ICollection received = (System.Collections.ICollection)events.GetType().GetField("m_received", f).GetValue(events);
+            WaitUntil(_ =>
+            {
+                lock (events.GetType().GetField("m_lock", f).GetValue(events))
+                    return received.Count == 0 && requests.Values.Cast<System.Collections.ICollection>().All(q => q.Count == 0);
+            }, seconds, "the replies");
+        }
+
         public string WaitUntil(Func<string, bool> done, double seconds = 20, string what = "condition")
         {
             Stopwatch watch = Stopwatch.StartNew();

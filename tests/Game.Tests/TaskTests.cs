@@ -25,7 +25,7 @@ namespace Game.Tests
             game.Do("click go_MonarchButton");
             string screen = game.WaitFor("MonarchInfoView(Clone)/lab_Rank: County Magistrate");
             game.WaitForRequest(221);
-            game.Wait(1);
+            game.Settle();
             return screen;
         }
 
