@@ -302,8 +302,15 @@ namespace GameServer
             return (JsonObject)PvpObject("subcities", Int(s.Player, "id")).DeepClone();
         }
 
-        /// <summary>Filling a slot: a friend is invited (his slot waits for his answer, 810); a hired helper
-        /// (isnpc 1) is quoted (confirm 0: value) and then paid for.</summary>
+        /// <summary>The hireable helper as a row of the invite list (1401 type 3): type 2.</summary>
+        JsonObject SubCityHelper()
+        {
+            JsonObject h = PvpWorld["helper"].AsObject();
+            return new JsonObject { ["id"] = Int(h, "id"), ["name"] = Str(h, "name"), ["pic"] = Int(h, "icon"), ["type"] = 2 };
+        }
+
+        /// <summary>Filling a slot: a friend is invited by a mail (type 2, subtype 2) and his slot waits
+        /// for his answer (810); the helper (isnpc 1) is quoted (confirm 0: value) and then paid for.</summary>
         [Op(306)]
         JsonObject SubCityInvite(Session s, JsonObject req)
         {
@@ -312,7 +319,7 @@ namespace GameServer
             int price = Int(PvpWorld, "helperprice");
             if (npc && Int(req, "confirm") == 0) return new JsonObject { ["value"] = price };
             if (npc && Int(s.Player, "emoney") < price) return Error("Not enough diamonds.");
-            JsonObject who = PlayerById(Int(req, "invitedid"));
+            JsonObject who = npc ? PvpWorld["helper"].AsObject() : PlayerById(Int(req, "invitedid"));
             JsonArray friends = city["friends"] as JsonArray;
             if (friends == null) city["friends"] = friends = new JsonArray();
             JsonObject old = friends.OfType<JsonObject>().FirstOrDefault(f => Int(f, "id") == Int(req, "replaceid"));
@@ -322,6 +329,16 @@ namespace GameServer
             {
                 s.Player["emoney"] = Int(s.Player, "emoney") - price;
                 Joined(city, Int(req, "invitedid"));
+            }
+            else if (who != null)
+            {
+                Social["mails"].AsArray().Add(new JsonObject
+                {
+                    ["id"] = NextId(), ["owner"] = Int(who, "id"), ["type"] = 2, ["subtype"] = 2,
+                    ["sender"] = Str(s.Player, "name"), ["senderID"] = Int(s.Player, "id"), ["icon"] = Int(s.Player, "icon"),
+                    ["title"] = Str(PvpWorld, "invitetitle"), ["content"] = Str(PvpWorld, "invitetitle"), ["time"] = Now, ["read"] = 0,
+                });
+                PushNow(Int(who, "id"), 809, MailCounts(Int(who, "id")));
             }
             return new JsonObject();
         }

@@ -175,7 +175,7 @@ namespace GameServer
             };
         }
 
-        /// <summary>type 0 friends, 1 requests to the player, 3 friends to invite, 4 others to meet.</summary>
+        /// <summary>type 0 friends, 1 requests to the player, 3 friends to invite (and the sub-city's helper), 4 others to meet.</summary>
         [Op(1401)]
         JsonObject FriendList(Session s, JsonObject req)
         {
@@ -187,6 +187,7 @@ namespace GameServer
             else list = friends.Select(n => PlayerById((int)n));
             JsonArray result = new JsonArray();
             foreach (JsonObject p in list.Where(p => p != null)) result.Add(FriendEntry(p, type == 1 || type == 4 ? 0 : 1));
+            if (type == 3) result.Add(SubCityHelper());
             return new JsonObject { ["type"] = type, ["friends"] = result };
         }
 

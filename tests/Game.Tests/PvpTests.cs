@@ -41,6 +41,12 @@ namespace Game.Tests
             };
         }
 
+        static JsonObject Bagua()
+        {
+            return new JsonObject { ["id"] = 30102, ["houseid"] = 13001, ["houselv"] = 1, ["housetype"] = 130, ["pos"] = Array(50, 50),
+                ["angle"] = 0, ["status"] = 0, ["canupgrade"] = 0, ["reason"] = "" };
+        }
+
         static JsonArray Array(params int[] values) { return new JsonArray(values.Select(v => (JsonNode)v).ToArray()); }
 
         /// <summary>The player's master (as 201 and push 417 give him).</summary>
@@ -456,8 +462,7 @@ namespace Game.Tests
         {
             using (GameSession game = City(3, w =>
             {
-                Houses(w, 10001).Add(new JsonObject { ["id"] = 30102, ["houseid"] = 13001, ["houselv"] = 1, ["housetype"] = 130, ["pos"] = Array(50, 50),
-                    ["angle"] = 0, ["status"] = 0, ["canupgrade"] = 0, ["reason"] = "" });
+                Houses(w, 10001).Add(Bagua());
                 JsonObject city = w["pvp"]["subcities"]["10001"].AsObject();
                 city["process"] = Array(4, 4);
                 city["status"] = 2;
@@ -476,6 +481,50 @@ namespace Game.Tests
                 game.WaitFor("Sub-city activated!");
                 game.WaitForRequest(304, skip: 1);
                 Assert.Equal(3, (int)game.Server.World["pvp"]["subcities"]["10001"]["status"]);
+            }
+        }
+
+        [Fact]
+        public void SubCityInviteGoesByMailAndIsAcceptedFromIt()
+        {
+            using (GameSession game = City(3, w => { Houses(w, 10001).Add(Bagua()); Player(w, 10002)["isteached"] = 99; }))
+            {
+                ReadyForTaps(game);
+                Option(game, "Bagua(Clone)", "btn_bagua");
+                game.WaitFor("progressTip: Progress: 1/4");
+                game.Do("click Slots/Slot3");
+                string list = game.WaitFor("inviteListItem(Clone)/nameLabel: Guan Yu");
+                Assert.Equal(3, (int)game.WaitForRequest(1401)["type"]);
+                Assert.DoesNotContain("Zhuge Liang", list); // the helper's row is kept for hiring, not shown
+                game.Wait(0.1);
+                game.Do("click inviteListItem(Clone)");
+                game.Do("click InviteFriendList(Clone)/inviteBtn");
+                JsonObject invite = game.WaitForRequest(306);
+                Assert.Equal((10001, 10002, 0), ((int)invite["id"], (int)invite["invitedid"], (int)invite["isnpc"]));
+                game.WaitForRequest(304, skip: 1);
+                game.WaitFor("Slots/Slot3 [button] head2");
+
+                // Guan Yu signs in on the device and accepts from the mail
+                game.Do("click BaGuaZhenView(Clone)/closeBtn");
+                game.Do("click MainMenuButtons/Setup");
+                game.Do("click go_GOBack");
+                game.Do("click ConfigWindow(Clone)/btnConfig");
+                game.WaitFor("StartView/PlayBtn");
+                game.Account(10002).Do("click StartView/PlayBtn");
+                game.WaitFor("lab_name: Guan Yu");
+                game.Do("click MainMenuButtons/Mail");
+                game.Do("click Tabs/Player");
+                int mail = (int)game.Server.World["social"]["mails"].AsArray().Last()["id"];
+                Assert.Contains("UserMailList/" + mail + "/_fromValue: Liu Bei", game.WaitFor("UserMailList/" + mail + "/_titleValue: Join my sub-city"));
+                game.Do("click UserMailList/" + mail);
+                game.WaitFor("SeeMailView(Clone)/m_ButtonAgreeInvite");
+                game.Do("click SeeMailView(Clone)/m_ButtonAgreeInvite");
+                JsonObject accept = game.WaitForRequest(810);
+                Assert.Equal((10001, 10002), ((int)accept["id"], (int)accept["invitedid"]));
+                game.WaitFor("Invitation accepted.");
+                JsonObject city = game.Server.World["pvp"]["subcities"]["10001"].AsObject();
+                Assert.Equal(1, (int)city["friends"].AsArray().Last()["status"]);
+                Assert.Equal(2, (int)city["process"][0]);
             }
         }
     }
