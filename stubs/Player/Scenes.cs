@@ -64,6 +64,10 @@ static class Scenes
             camera.transform.rotation = Quaternion.Euler((float)(Math.Asin(40.0 / 60.0) * 180 / Math.PI), 0, 0);
             GameObject terrain = Add("SceneTerrain", typeof(TerrainController));
             terrain.GetComponent<TerrainController>().go_Box = (GameObject)Resources.Load("Terrain/TreasureBox");
+            // the ground (top at y 0), which a dragged building finds by a ray (DragObject: "Terrain")
+            BoxCollider ground = Add("SceneTerrain/Terrain", typeof(BoxCollider)).GetComponent<BoxCollider>();
+            ground.center = new Vector3(0, -0.5f, 0);
+            ground.size = new Vector3(1000, 1, 1000);
             Add("UI Root/Camera/MainControll", typeof(MainControll)).tag = "MainPanel";
             SceneGameController game = Add("SceneGameController", typeof(SceneGameController)).GetComponent<SceneGameController>();
             game.camera = camera.GetComponent<Camera>();

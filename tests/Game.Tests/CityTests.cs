@@ -94,19 +94,37 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>The tapped building sits mid-screen; in move mode a screen pixel is a world unit
+        /// on the ground, so 6 pixels right is two cells (3 units each) east.</summary>
         [Fact]
-        public void MoveTurnsTheBuildingAndSendsItsPlace()
+        public void MoveDragsAndTurnsTheBuildingAndSendsItsPlace()
         {
             using (GameSession game = InCity())
             {
                 Tap(game, "Mill1(Clone)");
                 Click(game, "OptionItem(Clone)[3]");
+                Assert.Equal("", game.Do("drag Mill1(Clone) 480 320 486 320"));
                 Click(game, "BuildDialogBox(Clone)/Rotation");
                 Click(game, "BuildDialogBox(Clone)/Confirm");
                 JsonObject move = game.WaitForRequest(406);
-                Assert.Equal("[[30003,150,100,90]]", move["pos"].ToJsonString());
+                Assert.Equal("[[30003,170,100,90]]", move["pos"].ToJsonString());
                 game.WaitForRequest(302, skip: 1);
+                Assert.Equal("[170,100]", House(game.Server.World, 30003)["pos"].ToJsonString());
                 Assert.Equal(90, (int)House(game.Server.World, 30003)["angle"]);
+            }
+        }
+
+        [Fact]
+        public void BuildingDroppedOnAnotherGoesBack()
+        {
+            using (GameSession game = InCity())
+            {
+                Tap(game, "Mill1(Clone)");
+                Click(game, "OptionItem(Clone)[3]");
+                game.Do("drag Mill1(Clone) 480 320 465 330"); // onto the Main City
+                Click(game, "BuildDialogBox(Clone)/Confirm");
+                game.Wait(1);
+                Assert.DoesNotContain(game.Server.Received, r => (int)r["op"] == 406);
             }
         }
 
