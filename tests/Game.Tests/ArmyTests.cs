@@ -13,7 +13,7 @@ namespace Game.Tests
         {
             GameSession game = new GameSession(world);
             game.LoginToCity();
-            Click(game, "ActivityView(Clone)/go_CloseBtn");
+            game.CloseNews();
             return game;
         }
 

@@ -100,8 +100,7 @@ namespace Game.Tests
         static string OpenOwnLineUp(GameSession game)
         {
             game.LoginToCity();
-            game.Do("click ActivityView(Clone)/go_CloseBtn");
-            game.Wait(0.5);
+            game.CloseNews();
             game.Do("click GeneralCamp(Clone)");
             Assert.Contains("OptionItem(Clone)[2] [button] btn_lineup", game.WaitFor("OptionItem(Clone)"));
             game.Do("click OptionItem(Clone)[2]");

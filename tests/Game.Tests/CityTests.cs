@@ -13,8 +13,7 @@ namespace Game.Tests
         {
             GameSession game = new GameSession(world);
             game.LoginToCity();
-            game.Do("click ActivityView(Clone)/go_CloseBtn");
-            game.Wait(0.5);
+            game.CloseNews();
             return game;
         }
 

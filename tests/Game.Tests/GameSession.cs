@@ -96,6 +96,13 @@ namespace Game.Tests
             return WaitFor("MainMenuButtons/Build");
         }
 
+        /// <summary>Closes the news window that opens after log-in (it keeps taps off the city).</summary>
+        public void CloseNews()
+        {
+            Do("click ActivityView(Clone)/go_CloseBtn");
+            Wait(0.5);
+        }
+
         /// <summary>A TCP port with the next one free too (the server's HTTP).</summary>
         static int FreePort()
         {

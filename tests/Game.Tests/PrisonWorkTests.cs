@@ -21,8 +21,7 @@ namespace Game.Tests
             })))
             {
                 game.LoginToCity();
-                game.Do("click ActivityView(Clone)/go_CloseBtn");
-                game.Wait(0.5);
+                game.CloseNews();
                 game.Do("click Prison(Clone)");
                 Assert.Contains("OptionItem(Clone)[1] [button] btn_work", game.WaitFor("OptionItem(Clone)"));
                 game.Do("click OptionItem(Clone)[1]");

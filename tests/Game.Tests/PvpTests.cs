@@ -55,13 +55,6 @@ namespace Game.Tests
             return new JsonObject { ["masterid"] = id, ["masterfarmid"] = city, ["mastername"] = name, ["masterpic"] = pic, ["masterreleasetime"] = Now + 3600 };
         }
 
-        /// <summary>The city ready for taps on its buildings (the news window closed).</summary>
-        static void ReadyForTaps(GameSession game)
-        {
-            game.Do("click ActivityView(Clone)/go_CloseBtn");
-            game.Wait(0.5);
-        }
-
         /// <summary>Taps a building and then one of its option box's buttons.</summary>
         static void Option(GameSession game, string building, string button)
         {
@@ -343,7 +336,7 @@ namespace Game.Tests
                 foreach (var kv in Master(10001, 20001, "Liu Bei", 1)) Player(w, 10005)[kv.Key] = kv.Value.DeepClone();
             }))
             {
-                ReadyForTaps(game);
+                game.CloseNews();
                 game.WaitFor("Prison(Clone)/sis_SlaveIcon/lab_Name: Lu Bu");
                 Option(game, "Prison(Clone)", "btn_levy");
                 Assert.Equal(30101, (int)game.WaitForRequest(415)["id"]);
@@ -361,7 +354,7 @@ namespace Game.Tests
         {
             using (GameSession game = City(3, w => Houses(w, 10001).Add(Prison(30101, 10005, 20005, 10001, 20001, Now + 3600, w))))
             {
-                ReadyForTaps(game);
+                game.CloseNews();
                 Option(game, "Prison(Clone)", "btn_release");
                 game.WaitFor("This prisoner cannot be released yet.");
                 Assert.Equal(0, Count(game, 414));
@@ -377,7 +370,7 @@ namespace Game.Tests
                 Houses(w, 10006).Add(Prison(2000602, 10001, 20001, 10006, 20006, Now + 3600, w));
             }))
             {
-                ReadyForTaps(game);
+                game.CloseNews();
                 game.WaitFor("MainCity(Clone)/sis_SlaveIcon/lab_Name: Yuan Shao");
                 game.Do("click MainCity(Clone)/sis_SlaveIcon");
                 game.WaitFor("lab_name: Yuan Shao");
@@ -405,7 +398,7 @@ namespace Game.Tests
                 Houses(w, 10006).Add(Prison(2000602, 10001, 20001, 10006, 20006, Now + 3600, w));
             }))
             {
-                ReadyForTaps(game);
+                game.CloseNews();
                 game.Do("click MainCity(Clone)/sis_SlaveIcon");
                 game.WaitFor("Prison(Clone)/sis_SlaveIcon/lab_Name: Liu Bei");
                 Option(game, "Prison(Clone)", "btn_revolt");
@@ -429,7 +422,7 @@ namespace Game.Tests
         {
             using (GameSession game = City(8, w => Houses(w, 10006).Add(Prison(2000602, 10005, 20005, 10006, 20006, Now + 3600, w))))
             {
-                ReadyForTaps(game);
+                game.CloseNews();
                 game.Do("click MainMenuButtons/War");
                 game.WaitFor("CityItem(Clone)[2]/lab_Name: Lv9 Yuan Shao");
                 game.Do("click CityItem(Clone)[2]/spr_CityIcon");
@@ -449,7 +442,7 @@ namespace Game.Tests
         {
             using (GameSession game = City(3))
             {
-                ReadyForTaps(game);
+                game.CloseNews();
                 game.Server.PushNow(10001, 417, Master(10006, 20006, "Yuan Shao", 6));
                 game.WaitFor("MainCity(Clone)/sis_SlaveIcon/lab_Name: Yuan Shao");
                 game.Server.PushNow(10001, 414, new JsonObject { ["type"] = 0, ["ioppid"] = 10006 });
@@ -468,7 +461,7 @@ namespace Game.Tests
                 city["status"] = 2;
             }))
             {
-                ReadyForTaps(game);
+                game.CloseNews();
                 Option(game, "Bagua(Clone)", "btn_bagua");
                 string view = game.WaitFor("BaGuaZhenView(Clone)/progressTip: Progress: 4/4");
                 Assert.Contains("Slots/Slot1 [button] head4", view);
@@ -489,7 +482,7 @@ namespace Game.Tests
         {
             using (GameSession game = City(3, w => { Houses(w, 10001).Add(Bagua()); Player(w, 10002)["isteached"] = 99; }))
             {
-                ReadyForTaps(game);
+                game.CloseNews();
                 Option(game, "Bagua(Clone)", "btn_bagua");
                 game.WaitFor("progressTip: Progress: 1/4");
                 game.Do("click Slots/Slot3");

@@ -15,8 +15,7 @@ namespace Game.Tests
         /// <summary>The news closed, the Tavern tapped and its Lottery option clicked.</summary>
         static void OpenWheel(GameSession game)
         {
-            game.Do("click ActivityView(Clone)/go_CloseBtn");
-            game.Wait(0.5);
+            game.CloseNews();
             game.Do("click Tavern(Clone)");
             Assert.Contains("OptionItem(Clone)[2] [button] btn_lottery", game.WaitFor("OptionItem(Clone)"));
             game.Do("click OptionItem(Clone)[2]");
