@@ -454,16 +454,10 @@ public class UIDraggablePanel : IgnoreTimeScale
     /// <summary>Called on every drag of the panel's contents.</summary>
     [NonSerialized] public Action onDragHandler;
 
-    Vector2 mDragAmount;
-
     public UIPanel panel { get { return GetComponent<UIPanel>(); } }
-
-    /// <summary>The last drag amount set (0..1 on each axis); the content's size is art, so nothing moves.</summary>
-    public Vector2 dragAmount { get { return mDragAmount; } }
 
     public void SetDragAmount(float x, float y, bool updateScrollbars)
     {
-        mDragAmount = new Vector2(x, y);
         if (updateScrollbars) UpdateScrollbars(false);
     }
 
@@ -534,9 +528,6 @@ public abstract class UITweener : IgnoreTimeScale
     [NonSerialized] public OnFinished onFinished;
 
     float mFactor;
-
-    /// <summary>How far the tween has run, 0..1.</summary>
-    public float tweenFactor { get { return mFactor; } }
 
     protected abstract void OnUpdate(float factor);
 

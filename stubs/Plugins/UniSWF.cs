@@ -28,8 +28,6 @@ namespace pumpkin.display
 
         public void gotoAndPlay(int frame) { play(); }
 
-        public void stop() { m_playing = false; }
-
         /// <summary>Stops this clip and the clips inside it.</summary>
         public void stopAll() { m_playing = false; }
     }

@@ -36,8 +36,6 @@ namespace UnityEngine
         /// <summary>Registers a scene: its builder creates the root objects and adds the scripts it holds.</summary>
         public static void RegisterScene(string name, Action build) { s_scenes[name] = build; }
 
-        public static bool HasScene(string name) { return s_scenes.ContainsKey(name); }
-
         /// <summary>Loads a scene at once (the first scene at start).</summary>
         public static void LoadScene(string name)
         {
@@ -529,8 +527,6 @@ namespace UnityEngine
         bool m_done;
         public bool isDone { get { return m_done; } }
         public float progress { get { return m_done ? 1f : 0.5f; } }
-        public bool allowSceneActivation = true;
-        public int priority;
         internal void Finish() { m_done = true; }
     }
 
@@ -542,10 +538,8 @@ namespace UnityEngine
         public static float time { get { return s_time; } }
         public static float deltaTime { get { return s_delta; } }
         public static float realtimeSinceStartup { get { return s_realtime; } }
-        public static float timeSinceLevelLoad { get { return s_time; } }
         public static float unscaledDeltaTime { get; private set; }
         public static int frameCount { get { return s_frames; } }
-        public static float fixedDeltaTime = 0.02f;
 
         internal static void Advance(float dt)
         {

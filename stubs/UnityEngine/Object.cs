@@ -21,8 +21,6 @@ namespace UnityEngine
             set { m_name = value; }
         }
 
-        public HideFlags hideFlags { get; set; }
-
         public int GetInstanceID() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 
         internal static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.m_destroyed; }
@@ -50,8 +48,6 @@ namespace UnityEngine
             if (t > 0f) { EngineHost.Schedule(t, () => Destroy(obj)); return; }
             EngineHost.QueueDestroy(obj);
         }
-
-        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) EngineHost.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -97,8 +93,6 @@ namespace UnityEngine
 
         public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
     }
-
-    public enum HideFlags { None = 0, HideInHierarchy = 1, DontSave = 4, HideAndDontSave = 13 }
 
     public sealed class GameObject : Object
     {

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's services: Debug (to the console), Application (platform
 // WindowsEditor, data paths given by the host, level loading through the host's scene table),
 // Resources (TextAssets from the root Resources/ folder, blank placeholders for other assets),
-// PlayerPrefs, plain values for Screen, Input and SystemInfo, Physics (rays against box
+// plain values for Screen, Input and SystemInfo, Physics (rays against box
 // colliders) and Camera (one screen pixel a world unit across the view, looking along forward).
 using System;
 using System.Collections.Generic;
@@ -13,7 +13,6 @@ namespace UnityEngine
     {
         /// <summary>Where the log goes; the host may point it elsewhere (standard error by default).</summary>
         public static TextWriter Output = Console.Error;
-        public static bool isDebugBuild = true;
 
         static void Write(string level, object message)
         {
@@ -31,7 +30,6 @@ namespace UnityEngine
         public static void LogException(Exception ex) { Write("Exception: ", ex); }
         public static void DrawLine(Vector3 a, Vector3 b) { }
         public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
-        public static void Break() { }
     }
 
     public enum RuntimePlatform
@@ -62,16 +60,11 @@ namespace UnityEngine
         }
 
         public static RuntimePlatform platform { get { return RuntimePlatform.WindowsEditor; } }
-        public static bool isEditor { get { return true; } }
         public static bool isPlaying { get { return true; } }
         public static string persistentDataPath { get { return DataFolder; } }
         public static string dataPath { get { return DataFolder; } }
-        public static string temporaryCachePath { get { return DataFolder; } }
-        public static string streamingAssetsPath { get { return Path.Combine(DataFolder, "StreamingAssets"); } }
         public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static int targetFrameRate = -1;
-        public static bool runInBackground;
-        public static string loadedLevelName { get { return EngineHost.CurrentScene; } }
 
         /// <summary>Set by Quit; the host ends its loop.</summary>
         public static bool QuitRequested { get; internal set; }
@@ -86,7 +79,6 @@ namespace UnityEngine
         }
 
         public static void Quit() { QuitRequested = true; }
-        public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
     }
 
     public static class Resources
@@ -171,25 +163,6 @@ namespace UnityEngine
         }
 
         public static AsyncOperation UnloadUnusedAssets() { AsyncOperation op = new AsyncOperation(); op.Finish(); return op; }
-        public static void UnloadAsset(Object o) { }
-    }
-
-    public static class PlayerPrefs
-    {
-        static readonly Dictionary<string, object> s_values = new Dictionary<string, object>();
-        public static void SetInt(string key, int v) { s_values[key] = v; }
-        public static int GetInt(string key) { return GetInt(key, 0); }
-        public static int GetInt(string key, int d) { object v; return s_values.TryGetValue(key, out v) && v is int ? (int)v : d; }
-        public static void SetFloat(string key, float v) { s_values[key] = v; }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-        public static float GetFloat(string key, float d) { object v; return s_values.TryGetValue(key, out v) && v is float ? (float)v : d; }
-        public static void SetString(string key, string v) { s_values[key] = v; }
-        public static string GetString(string key) { return GetString(key, ""); }
-        public static string GetString(string key, string d) { object v; return s_values.TryGetValue(key, out v) && v is string ? (string)v : d; }
-        public static bool HasKey(string key) { return s_values.ContainsKey(key); }
-        public static void DeleteKey(string key) { s_values.Remove(key); }
-        public static void DeleteAll() { s_values.Clear(); }
-        public static void Save() { }
     }
 
     public static class Screen
@@ -197,7 +170,6 @@ namespace UnityEngine
         public static int width = 960;
         public static int height = 640;
         public static bool fullScreen;
-        public static int sleepTimeout;
         public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
     }
 
@@ -205,8 +177,6 @@ namespace UnityEngine
     {
         public static string deviceUniqueIdentifier { get { return "device-" + Environment.MachineName; } }
         public static string graphicsDeviceName { get { return "stand-in"; } }
-        public static string deviceModel { get { return "stand-in"; } }
-        public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
     }
 
     public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, Home = 278 }
@@ -214,7 +184,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
         public Vector2 deltaPosition;
         public TouchPhase phase;
@@ -251,12 +220,7 @@ namespace UnityEngine
         public static Touch GetTouch(int i) { return new Touch { position = mousePosition }; }
         public static Vector3 mousePosition = Vector3.zero;
         public static bool GetMouseButtonDown(int b) { return false; }
-        public static bool GetMouseButtonUp(int b) { return false; }
-        public static bool GetMouseButton(int b) { return false; }
         public static bool GetKeyDown(KeyCode k) { return false; }
-        public static bool GetKey(KeyCode k) { return false; }
-        public static bool multiTouchEnabled = true;
-        public static Vector3 acceleration { get { return Vector3.zero; } }
         public static float GetAxis(string name) { return 0f; }
     }
 
@@ -290,18 +254,12 @@ namespace UnityEngine
     }
 
     public enum TransparencySortMode { Default, Perspective, Orthographic }
-    public enum CameraClearFlags { Skybox = 1, Color = 2, Depth = 3, Nothing = 4 }
 
     public class Camera : Behaviour
     {
         public float fieldOfView = 60f;
-        public float orthographicSize = 5f;
-        public bool orthographic;
-        public float nearClipPlane = 0.3f, farClipPlane = 1000f;
+        public float farClipPlane = 1000f;
         public float depth;
-        public int cullingMask = -1;
-        public Color backgroundColor = Color.black;
-        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
         public Rect rect = new Rect(0, 0, 1, 1);
         public TransparencySortMode transparencySortMode;
 

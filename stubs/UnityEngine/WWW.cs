@@ -76,7 +76,6 @@ namespace UnityEngine
             }
         }
 
-        public Texture2D texture { get { return new Texture2D(); } }
         public void Dispose() { }
     }
 
