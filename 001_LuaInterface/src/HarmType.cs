@@ -3,6 +3,5 @@
 /// </summary>
 public enum HarmType
 {
-    Normal = 0,
     Critical = 1,
 }

@@ -9,9 +9,4 @@ public class ResConfig
     public string path = string.Empty;
     public List<string> dependence = new List<string>();
     public float version;
-
-    public ResConfig()
-    {
-
-    }
 }

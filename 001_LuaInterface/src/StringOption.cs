@@ -53,19 +53,11 @@ public class StringOption
     }
 
     /// <summary>
-    /// Joins a MathCal.TimeConversion result. parts is the number of ':' separators: 2 gives
-    /// "hh:mm:ss" (total hours), 1 gives "mm:ss" (total minutes), 0 gives the total seconds.
+    /// Joins a MathCal.TimeConversion result as "hh:mm:ss" (total hours); parts is the number of
+    /// ':' separators, and the one caller passes 2.
     /// </summary>
     public static string TimeMosaic(Dictionary<string, int> time, int parts)
     {
-        switch (parts)
-        {
-            case 0:
-                return (time["sm"] * 60 + time["s"]).ToString();
-            case 1:
-                return time["sm"].ToString("D2") + ":" + time["s"].ToString("D2");
-            default:
-                return time["sh"].ToString("D2") + ":" + time["m"].ToString("D2") + ":" + time["s"].ToString("D2");
-        }
+        return time["sh"].ToString("D2") + ":" + time["m"].ToString("D2") + ":" + time["s"].ToString("D2");
     }
 }

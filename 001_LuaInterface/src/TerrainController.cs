@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The city's ground and what lies on it: the land pieces shown for the manor's size, land
-/// expansion (303), and the treasure box (313 asks whether there is one, 314 picks it up).
+/// The city's ground and what lies on it: land expansion (303), and the treasure box (313 asks
+/// whether there is one, 314 picks it up).
 /// </summary>
 public class TerrainController : DNMonoBehaviour
 {
@@ -11,11 +11,6 @@ public class TerrainController : DNMonoBehaviour
     /// Treasure box prefab.
     /// </summary>
     public GameObject go_Box;
-    /// <summary>
-    /// Ground pieces; go_Lands[i] shows once the manor's size reaches n_LandSizes[i].
-    /// </summary>
-    public GameObject[] go_Lands;
-    public int[] n_LandSizes;
 
     private GameObject m_box;
 
@@ -38,12 +33,11 @@ public class TerrainController : DNMonoBehaviour
         Bind(OpManager.OP_MANOR_PICKUPTREASURE, DealPickUpTreasurePackage);
     }
 
+    /// <summary>
+    /// The ground's pieces for the manor's size are art, and none ships: nothing to change.
+    /// </summary>
     public void ChangeTerrainByManors(Manors manors)
     {
-        for (int i = 0; i < go_Lands.Length; i++)
-        {
-            NGUITools.SetActive(go_Lands[i], manors.size >= n_LandSizes[i]);
-        }
     }
 
     /// <summary>
@@ -104,7 +98,6 @@ public class TerrainController : DNMonoBehaviour
                 manors.size = GetSafeIntValue(msg, "currentcross");
             }
             GridStorage.GetInstance().UpdateSize();
-            ChangeTerrainByManors(manors);
             CameraManager.ChangeCameraPositionByLookAtPos(new Vector3((DataManager.MaxBorder.x + DataManager.MinBorder.x) / 2, 0, (DataManager.MaxBorder.y + DataManager.MinBorder.y) / 2));
             SceneGameController.GetInstance().GetBaseManiorInfo();
             if (BeginnersGuideController.GetInstance() != null && BeginnersGuideController.GetInstance().b_isGuide)

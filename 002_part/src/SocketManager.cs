@@ -230,6 +230,7 @@ public class SocketManager
             }
         }
 
+        // a test's reset (EngineHost.Reset) may have destroyed SocketController, which unsubscribes, before this thread ends
         if (OnError != null) OnError(SocketError.SocketDisConnect);
         MyDebug.Log("receive Over");
     }
@@ -457,7 +458,7 @@ public class SocketManager
         }
         catch (Exception)
         {
-            if (OnError != null) OnError(SocketError.SocketDisConnect);
+            OnError(SocketError.SocketDisConnect);
             DisConnect();
             Debug.Log("Send Error");
             return;

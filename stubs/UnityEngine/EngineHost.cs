@@ -27,9 +27,6 @@ namespace UnityEngine
         static string s_pendingScene;
         static AsyncOperation s_pendingOperation;
 
-        /// <summary>Set while a loaded asset (a prefab placeholder) is built.</summary>
-        internal static bool CreatingAsset;
-
         /// <summary>The scene loaded last.</summary>
         public static string CurrentScene { get; private set; }
 

@@ -110,7 +110,7 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
 
-        public GameObject(string name) : this(name, EngineHost.CreatingAsset) { }
+        public GameObject(string name) : this(name, false) { }
 
         public GameObject(string name, params Type[] components) : this(name)
         {
