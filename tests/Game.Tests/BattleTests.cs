@@ -1,6 +1,8 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -235,6 +237,26 @@ namespace Game.Tests
                 Assert.Contains("m_lblRightHp: 0/500", report);
                 game.WaitForRequest(715);
             }
+        }
+
+        /// <summary>How a soldier moves in a battle, which the screen's labels do not show.</summary>
+        [Fact]
+        public void SoldierWalksFromItsWalkStepAndStopsAtItsStandStep()
+        {
+            EngineHost.Reset();
+            SoldierSprite soldier = new GameObject("soldier").AddComponent<SoldierSprite>();
+            SoldierInfo info = new SoldierInfo();
+            info.SoldierActions.Add(new SoldierAction { startTime = 0, actionSpeed = 60, actionType = 0, actionParams = new List<List<int>>() });
+            info.SoldierActions.Add(new SoldierAction { startTime = 1000, actionType = AnimationType.AnimationStand, actionParams = new List<List<int>>() });
+            soldier.SoldierInfos = info;
+            soldier.BeginBattle();
+            for (int i = 0; i < 15; i++) EngineHost.Step(1f / 30);
+            Assert.InRange(soldier.transform.localPosition.x, 20f, 40f);
+            for (int i = 0; i < 30; i++) EngineHost.Step(1f / 30);
+            float stood = soldier.transform.localPosition.x;
+            Assert.InRange(stood, 55f, 65f);
+            for (int i = 0; i < 30; i++) EngineHost.Step(1f / 30);
+            Assert.Equal(stood, soldier.transform.localPosition.x);
         }
     }
 }

@@ -205,7 +205,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ChargeThroughUcLeavesMoneyUnchangedWhenUnpaid()
+        public void ChargeThroughUcLeavesMoneyUnchangedUntilPaidThenRefreshes()
         {
             using (GameSession game = new GameSession())
             {
@@ -219,15 +219,7 @@ namespace Game.Tests
                 game.Wait(1);
                 Assert.Contains("lab_goldNumber: 500", game.Show());
                 Assert.Equal(500, Emoney(game));
-            }
-        }
 
-        [Fact]
-        public void PaidChargeIsPushedAndRefreshed()
-        {
-            using (GameSession game = new GameSession())
-            {
-                game.LoginToCity();
                 game.SessionType("Plugins", "UCAndroidGameSdk").GetProperty("PayAnswersPaid").SetValue(null, true);
                 game.Do("click go_chargeButton");
                 game.WaitFor("Go to the payment page to buy diamonds?");
