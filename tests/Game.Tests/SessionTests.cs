@@ -163,7 +163,7 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>A step advances on a click on what it points at, not on the mask around it, the skip button or while a dialog is open.</summary>
+        /// <summary>A step advances on a click on what it points at, not on the mask around it (whose tap finds no building), the skip button or while a dialog is open.</summary>
         [Fact]
         public void GuideStepAdvancesOnlyOnTheRightClick()
         {
@@ -181,6 +181,7 @@ namespace Game.Tests
                 Assert.Contains("lab_Description: Tap Build to choose a building.", game.Show());
                 game.Do("click MainMenuButtons/Build");
                 game.WaitFor("lab_Description: Choose the Gold Mine.");
+                Assert.DoesNotContain("NullReferenceException", game.Log.ToString());
             }
         }
 
