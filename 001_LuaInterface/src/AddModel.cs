@@ -45,7 +45,8 @@ public class AddModel : LGClass
     }
 
     /// <summary>
-    /// Drops the chosen building at the look-at point, as a drag ending there would.
+    /// Drops the chosen building at the look-at point, as a drag ending there would; where that
+    /// place is taken it stays lifted until dragged to a free one.
     /// </summary>
     public void AddNewBuilding(Architeture architeture)
     {
@@ -66,6 +67,8 @@ public class AddModel : LGClass
         db.gameObject.AddComponent<RotationObject>();
         db.gameObject.AddComponent<HighlightableObject>();
         currentOperationObject = db;
+        // Where a drop puts it back (its Start has not run yet): lifted over the look-at point, above height 3, not placed.
+        db.origPos = CameraManager.GetInstance().LookAtPosition + Vector3.up * 5;
         GridStorage.GetInstance().OnObjectDrag(CameraManager.GetInstance().LookAtPosition, db);
         GridStorage.GetInstance().OnObjectDragEnd(db.transform.position, db);
     }

@@ -75,6 +75,17 @@ namespace Game.Tests
                 string city = game.WaitFor("lab_moneyNumber: 4800");
                 Assert.Contains("buildings/Goldmine1(Clone)[1] [button]", city);
                 Assert.Equal(8, Manor(game.Server.World)["houses"].AsArray().Count);
+
+                // a second one, whose place at the look-at point is taken, stays lifted until dragged to a free one
+                Click(game, "MainMenuButtons/Build");
+                game.WaitFor("lblarchitectureName: Gold Mine");
+                Click(game, "al_List/m_prefabItem");
+                Assert.DoesNotContain("BuildDialogBox(Clone)/Confirm", game.Show());
+                Assert.Equal("", game.Do("drag Goldmine1(Clone)[2] 480 320 486 320"));
+                game.Wait(0.5);
+                Click(game, "BuildDialogBox(Clone)/Confirm");
+                create = game.WaitForRequest(402, skip: 1);
+                Assert.Equal((120, 100), ((int)create["x"], (int)create["y"]));
             }
         }
 
