@@ -1,8 +1,12 @@
 // Part of the plain stand-in game server: a tiny HTTP/1.0 server for GET. On the game port + 1 it
-// gives the server list (/servers.txt, pointing at this TCP port); on port 80, when it can bind
-// it, the update folder at the path WWWPathManager names (/SanGuo/WindowsEditor/...).
+// gives the server list (/servers.txt, pointing at this TCP port) and stands in for the place-name
+// lookup that HelperLocation.cs asks (/maps/api/geocode/json?latlng=..: the nearest place of a
+// small table); on port 80, when it can bind it, the update folder at the path WWWPathManager
+// names (/SanGuo/WindowsEditor/...).
 using System;
+using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -63,7 +67,8 @@ namespace GameServer
                     while (!string.IsNullOrEmpty(r.ReadLine())) { }
                     string[] parts = first.Split(' ');
                     string path = parts.Length > 1 ? Uri.UnescapeDataString(parts[1].Split('?')[0]) : "/";
-                    byte[] body = Answer(path);
+                    string query = parts.Length > 1 && parts[1].Contains('?') ? Uri.UnescapeDataString(parts[1].Substring(parts[1].IndexOf('?') + 1)) : "";
+                    byte[] body = Answer(path, query);
                     string head = body == null
                         ? "HTTP/1.0 404 Not Found\r\nContent-Length: 0\r\n\r\n"
                         : "HTTP/1.0 200 OK\r\nContent-Type: text/plain; charset=utf-8\r\nContent-Length: " + body.Length + "\r\n\r\n";
@@ -75,8 +80,24 @@ namespace GameServer
             }
         }
 
-        byte[] Answer(string path)
+        /// <summary>The place-name lookup's small table: name, latitude, longitude.</summary>
+        static readonly (string, double, double)[] Places =
         {
+            ("Chengdu, Sichuan, China", 30.66, 104.07), ("Beijing, China", 39.90, 116.41), ("Xi'an, Shaanxi, China", 34.34, 108.94),
+            ("Wuhan, Hubei, China", 30.59, 114.31), ("Nanjing, Jiangsu, China", 32.06, 118.80), ("Guangzhou, Guangdong, China", 23.13, 113.26),
+        };
+
+        byte[] Answer(string path, string query)
+        {
+            if (path == "/maps/api/geocode/json")
+            {
+                // latlng=LAT,LON: the place nearest to it
+                string[] at = query.Split('&').First(p => p.StartsWith("latlng=")).Substring(7).Split(',');
+                double lat = double.Parse(at[0], CultureInfo.InvariantCulture), lon = double.Parse(at[1], CultureInfo.InvariantCulture);
+                string place = Places.OrderBy(p => (p.Item2 - lat) * (p.Item2 - lat) + (p.Item3 - lon) * (p.Item3 - lon)).First().Item1;
+                JsonObject answer = new JsonObject { ["results"] = new JsonArray(new JsonObject { ["formatted_address"] = place }), ["status"] = "OK" };
+                return Encoding.UTF8.GetBytes(answer.ToJsonString());
+            }
             if (path == "/servers.txt")
             {
                 // the world's list when it has one (an entry without a port is this server), else this server alone

@@ -38,11 +38,22 @@ public sealed class PlayerHost
             {
                 int eq = line.IndexOf('=');
                 if (eq < 0 || line.StartsWith("//")) continue;
-                string key = line.Substring(0, eq).Trim(), value = line.Substring(eq + 1).Trim();
-                if (key == "ucAccount") UCAndroidGameSdk.Account = int.Parse(value);
-                else AndroidJavaObject.Values[key] = value;
+                Device(line.Substring(0, eq).Trim(), line.Substring(eq + 1).Trim());
             }
         Scenes.Register();
+    }
+
+    /// <summary>One of the device's answers, as a line of device.txt gives it.</summary>
+    public static void Device(string key, string value)
+    {
+        if (key == "ucAccount") UCAndroidGameSdk.Account = int.Parse(value);
+        else if (key == "location") LocationService.Position = value == "off" ? (LocationInfo?)null : new LocationInfo
+        {
+            latitude = float.Parse(value.Split(',')[0], System.Globalization.CultureInfo.InvariantCulture),
+            longitude = float.Parse(value.Split(',')[1], System.Globalization.CultureInfo.InvariantCulture),
+        };
+        else if (key.StartsWith("host ")) WWW.Hosts[key.Substring(5)] = value;
+        else AndroidJavaObject.Values[key] = value;
     }
 
     public void Start() { EngineHost.LoadScene(Scenes.First); }

@@ -1,8 +1,9 @@
 // Stand-in for the Unity engine's services: Debug (to the console), Application (platform
 // WindowsEditor, data paths given by the host, level loading through the host's scene table),
 // Resources (TextAssets from the root Resources/ folder, blank placeholders for other assets),
-// PlayerPrefs, plain values for Screen, Input and SystemInfo, Physics (rays against box
-// colliders) and Camera (one screen pixel a world unit across the view, looking along forward).
+// PlayerPrefs, plain values for Screen, Input (its location from the host) and SystemInfo, Physics
+// (rays against box colliders) and Camera (one screen pixel a world unit across the view, looking
+// along forward).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -229,14 +230,16 @@ namespace UnityEngine
         public double timestamp;
     }
 
-    /// <summary>The device's location service: this machine has none, so it is off.</summary>
+    /// <summary>The device's location service: off, or on at the position the host sets.</summary>
     public class LocationService
     {
+        /// <summary>The position the device reports (a setting of the host); null: the service is off.</summary>
+        public static LocationInfo? Position;
         LocationServiceStatus m_status = LocationServiceStatus.Stopped;
-        public bool isEnabledByUser { get { return false; } }
+        public bool isEnabledByUser { get { return Position != null; } }
         public LocationServiceStatus status { get { return m_status; } }
-        public LocationInfo lastData { get { return new LocationInfo(); } }
-        public void Start() { m_status = LocationServiceStatus.Failed; }
+        public LocationInfo lastData { get { return m_status == LocationServiceStatus.Running ? Position.Value : new LocationInfo(); } }
+        public void Start() { m_status = Position != null ? LocationServiceStatus.Running : LocationServiceStatus.Failed; }
         public void Start(float accuracy, float distance) { Start(); }
         public void Stop() { m_status = LocationServiceStatus.Stopped; }
     }

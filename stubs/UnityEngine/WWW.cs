@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine's WWW (a real HTTP GET or POST through HttpClient, and file://),
+// Stand-in for the Unity engine's WWW (a real HTTP GET or POST through HttpClient, and file://;
+// a host named in Hosts is asked at the address given there, as a hosts file would point it),
 // its AssetBundles (empty: the bundles hold art, which is not written), and the Android Java
 // bridge (this machine is no device: calls answer with the values the host sets, or nothing).
 using System;
@@ -12,6 +13,8 @@ namespace UnityEngine
     public class WWW : IDisposable
     {
         static readonly HttpClient s_http = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
+        /// <summary>Host names answered at another address (host:port), a setting of the host.</summary>
+        public static readonly Dictionary<string, string> Hosts = new Dictionary<string, string>();
         readonly string m_url;
         volatile bool m_done;
         byte[] m_bytes = new byte[0];
@@ -35,6 +38,8 @@ namespace UnityEngine
                 Uri uri;
                 if (!Uri.TryCreate(m_url, UriKind.Absolute, out uri)) { m_error = "Malformed URL"; return; }
                 if (uri.IsFile) { m_bytes = File.ReadAllBytes(uri.LocalPath); return; }
+                string to;
+                if (Hosts.TryGetValue(uri.Host, out to)) uri = new Uri(uri.Scheme + "://" + to + uri.PathAndQuery);
                 HttpResponseMessage r = postData == null
                     ? s_http.GetAsync(uri).Result
                     : s_http.PostAsync(uri, new ByteArrayContent(postData)).Result;

@@ -52,6 +52,8 @@ namespace Game.Tests
             m_host = Activator.CreateInstance(host, DataFolder, false);
             m_execute = host.GetMethod("Execute");
             m_frame = host.GetMethod("Frame");
+            // the place-name lookup's host, answered by this test's server
+            Device("host maps.google.com", "127.0.0.1:" + (Server.Port + 1));
         }
 
         /// <summary>Stops the server: connections drop and new ones are refused until RestartServer.</summary>
@@ -78,6 +80,13 @@ namespace Game.Tests
         {
             Type sdk = m_context.Assemblies.First(a => a.GetName().Name == "Plugins").GetType("UCAndroidGameSdk");
             sdk.GetField("Account").SetValue(null, account);
+            return this;
+        }
+
+        /// <summary>A device setting, as a line of the Player's device.txt gives it.</summary>
+        public GameSession Device(string key, string value)
+        {
+            m_host.GetType().GetMethod("Device").Invoke(null, new object[] { key, value });
             return this;
         }
 

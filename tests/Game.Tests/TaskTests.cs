@@ -302,15 +302,16 @@ namespace Game.Tests
         [Fact]
         public void MonarchProfileEditsSignatureAndHead()
         {
-            using (GameSession game = City())
+            using (GameSession game = new GameSession())
             {
+                game.Device("location", "off").LoginToCity();
                 string screen = OpenProfile(game);
                 Assert.Contains("MonarchInfoView(Clone)/lab_Name: Liu Bei", screen);
                 Assert.Contains("MonarchInfoView(Clone)/lab_CityNum: 1", screen);
                 Assert.Contains("Signature/lab_Signature: No signature yet.", screen);
                 Assert.Equal(10001, (int)game.WaitForRequest(218)["id"]);
 
-                // no location service on this device
+                // the device's location service is off
                 game.Do("click go_relocate");
                 game.WaitFor("Location request cancelled.");
                 Assert.DoesNotContain(game.Server.Received, r => (int)r["op"] == 115);
@@ -329,6 +330,27 @@ namespace Game.Tests
                 game.WaitForRequest(218, skip: 2);
                 game.WaitFor("Signature/lab_Signature: For the people");
                 Assert.Equal(3, (int)game.Server.World["players"][0]["icon"]);
+            }
+        }
+
+        /// <summary>Job 43: at log-in the device's position goes to the place-name lookup (the stand-in server's nearest place) and to the server (115), and the profile shows the place; relocating names the device's new position.</summary>
+        [Fact]
+        public void TheProfileShowsThePlaceNearestToTheDevice()
+        {
+            using (GameSession game = new GameSession())
+            {
+                game.Device("location", "39.8, 116.5").LoginToCity();
+                JsonObject sent = game.WaitForRequest(115);
+                Assert.Equal("Beijing, China", (string)sent["address"]);
+                Assert.Equal("[116.5,39.8]", sent["lbs"].ToJsonString());
+                Assert.Contains("MonarchInfoView(Clone)/lab_Address: Beijing, China", OpenProfile(game));
+
+                game.Device("location", "30.5, 114.2");
+                game.Do("click go_relocate");
+                Assert.Contains("MonarchInfoView(Clone)/lab_Address: Wuhan, Hubei, China", game.WaitFor("Location updated."));
+                game.WaitForRequest(115, skip: 1);
+                game.Settle();
+                Assert.Equal("Wuhan, Hubei, China", (string)game.Server.World["players"][0]["address"]);
             }
         }
 
