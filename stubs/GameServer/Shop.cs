@@ -247,7 +247,7 @@ namespace GameServer
             return new JsonObject();
         }
 
-        /// <summary>Sells items (ids) for their kind's sellprice in gold.</summary>
+        /// <summary>Sells items (ids) for the sellprice the bag lists (the item's own, else its kind's) in gold.</summary>
         [Op(1206)]
         JsonObject ItemSell(Session s, JsonObject req)
         {
@@ -257,7 +257,7 @@ namespace GameServer
             if (sold.Length == 0) return Error("no such item");
             foreach (JsonObject x in sold)
             {
-                manor["gold"] = Int(manor, "gold") + Int(ItemKind(Int(x, "itemid")), "sellprice") * Int(x, "num");
+                manor["gold"] = Int(manor, "gold") + Int(x, "sellprice", Int(ItemKind(Int(x, "itemid")), "sellprice")) * Int(x, "num");
                 Items(s).Remove(x);
             }
             return new JsonObject();

@@ -189,6 +189,13 @@ namespace Game.Tests
                 Assert.Equal(30002, (int)game.WaitForRequest(1206)["ids"][0]);
                 game.WaitFor("Item sold.");
                 game.WaitFor("lab_moneyNumber: 5025");
+                game.Do("click ItemListView/item(Clone)");
+                Assert.Contains("Description: A plain iron helmet.", game.Show());
+                game.Do("click WarehouseView(Clone)/Sell");
+                game.WaitFor("lab_Gold: 50");
+                game.Do("click btnConfig");
+                Assert.Equal(40001, (int)game.WaitForRequest(1206, skip: 1)["ids"][0]);
+                game.WaitFor("lab_moneyNumber: 5075");
 
                 game.Do("click Pms/Props");
                 game.WaitFor("item(Clone)/Num: 3");
@@ -200,7 +207,7 @@ namespace Game.Tests
                 Assert.Equal(1, (int)use["num"]);
                 string screen = game.WaitFor("Item used.");
                 Assert.Contains("item(Clone)/Num: 2", screen);
-                game.WaitFor("lab_moneyNumber: 6025");
+                game.WaitFor("lab_moneyNumber: 6075");
             }
         }
 
