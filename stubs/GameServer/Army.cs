@@ -84,7 +84,7 @@ namespace GameServer
             return r;
         }
 
-        /// <summary>Training (confirm 3: the costs; 0: new points; 1: keep them; 2: drop them).</summary>
+        /// <summary>Training (confirm 3: the costs; 0: new points, for the kind's cost in gold; 1: keep them; 2: drop them).</summary>
         [Op(504)]
         JsonObject HeroWash(Session s, JsonObject req)
         {
@@ -98,6 +98,7 @@ namespace GameServer
                     r["moneycost"] = List(army, "washcost").DeepClone();
                     break;
                 case 0:
+                    if (!Pay(s, OwnManor(s, req), 1, (int)List(army, "washcost")[Int(req, "washingtype")])) return Error("not enough money");
                     hero["point"] = List(army, "washpoints")[Int(req, "washingtype")].DeepClone();
                     r["value"] = hero["point"].DeepClone();
                     break;
@@ -137,7 +138,8 @@ namespace GameServer
             return new JsonObject { ["heroes"] = List(Tavern(s), "heroes").DeepClone() };
         }
 
-        /// <summary>A search in a slot: the next general of the pool is offered there.</summary>
+        /// <summary>A search in a slot, for its moneysearch (slot 0 in gold, the others in diamonds, as the window shows them):
+        /// the next general of the pool is offered there.</summary>
         [Op(510)]
         JsonObject GeneralUpdate(Session s, JsonObject req)
         {
@@ -145,6 +147,7 @@ namespace GameServer
             int type = Int(req, "type");
             if (type < 0 || type >= slots.Count) return Error("no such slot");
             if (pool.Count == 0) return Error("no general answered");
+            if (!Pay(s, OwnManor(s, req), type == 0 ? 1 : 0, Int(slots[type].AsObject(), "moneysearch"))) return Error("not enough money");
             JsonNode hero = pool[0];
             pool.RemoveAt(0);
             JsonObject search = Without(slots[type].AsObject());
@@ -153,7 +156,8 @@ namespace GameServer
             return new JsonObject { ["type"] = type };
         }
 
-        /// <summary>Hires (recruit 0) or sends away (1) the general on offer; the slot is searchable again.</summary>
+        /// <summary>Hires (recruit 0, for his money, or the big hero's cost, of his moneytype) or sends away (1) the general
+        /// on offer; the slot is searchable again.</summary>
         [Op(511)]
         JsonObject GeneralRecruit(Session s, JsonObject req)
         {
@@ -163,6 +167,7 @@ namespace GameServer
             if (hero == null && big != null && Int(big, "id") == Int(req, "id")) hero = big;
             if (hero == null) return Error("no such general on offer");
             int recruit = Int(req, "recruit");
+            if (recruit == 0 && !Pay(s, OwnManor(s, req), Int(hero, "moneytype"), hero == big ? Int(Tavern(s), "bigherocost") : Int(hero, "money"))) return Error("not enough money");
             if (hero == big) Tavern(s).Remove("bighero");
             else slots[slots.IndexOf(hero)] = new JsonObject { ["moneysearch"] = Int(hero, "moneysearch") };
             if (recruit == 0) Heros(s).Add(Without(hero, "money", "moneytype", "moneysearch"));

@@ -181,6 +181,7 @@ namespace Game.Tests
                 Click(game, "Normal/go_Find");
                 Assert.Equal(0, (int)game.WaitForRequest(510)["type"]);
                 Assert.Contains("Normal/lab_price: 100", game.WaitFor("Normal/lblheroName: [3A5FCD]Diao Chan[-]"));
+                game.WaitFor("lab_moneyNumber: 4990");
                 Click(game, "Normal/go_Zhao");
                 game.WaitFor("lblContent: Spend 100 gold to recruit [3A5FCD]Diao Chan[-]?");
                 Click(game, "btnCancel");
@@ -192,6 +193,20 @@ namespace Game.Tests
                 game.WaitFor("ErrorMsgWindow(Clone)/label: The general joined you!");
                 game.WaitFor("udgp_dragPanel/Normal/go_Find [button]");
                 Assert.Equal("Diao Chan", (string)Hero(game, 30011)["name"]);
+                game.WaitFor("lab_moneyNumber: 4890");
+            }
+        }
+
+        [Fact]
+        public void SearchBeyondTheGoldIsRefused()
+        {
+            using (GameSession game = InCity(world => world["players"][0]["manors"][0]["gold"] = 5))
+            {
+                FromBuilding(game, "Tavern(Clone)", "btn_recruitgenerals", "udgp_dragPanel/Normal/lab_price: 10");
+                Click(game, "Normal/go_Find");
+                string after = game.WaitFor("ErrorMsgWindow(Clone)/label: not enough money");
+                Assert.Contains("udgp_dragPanel/Normal/go_Find [button]", after);
+                Assert.Equal(5, (int)Player(game)["manors"][0]["gold"]);
             }
         }
 
@@ -207,6 +222,7 @@ namespace Game.Tests
             game.WaitFor("GeneralTrainView(Clone)/lab_AddFroce: [469149]+5[-]");
             JsonObject roll = game.WaitForRequest(504, skip: 1);
             Assert.Equal((30001, 1, 0), ((int)roll["id"], (int)roll["washingtype"], (int)roll["confirm"]));
+            game.WaitFor("lab_moneyNumber: 4950");
         }
 
         [Fact]
