@@ -12,6 +12,7 @@ namespace GameServer
         {
             if (s.Player != player) PushNow(Int(player, "id"), 104, new JsonObject()); // the account's other sessions: logged in elsewhere
             s.Player = player;
+            s.LoginTime = Now;
             DayOfWeek day = DateTime.Now.DayOfWeek;
             int weekday = World.ContainsKey("weekday") ? Int(World, "weekday") : (day == DayOfWeek.Saturday || day == DayOfWeek.Sunday ? 1 : 0);
             JsonObject r = new JsonObject

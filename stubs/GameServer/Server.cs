@@ -31,6 +31,7 @@ namespace GameServer
         internal Socket Socket;
         internal readonly List<JsonObject> Pending = new List<JsonObject>();
         public JsonObject Player;
+        internal int LoginTime;
         internal readonly object SendLock = new object();
     }
 

@@ -130,12 +130,15 @@ namespace GameServer
             return new JsonObject();
         }
 
+        /// <summary>The time served (seconds): before this log-in, and since.</summary>
+        int OnlineTime(Session s) { return Int(TaskData(s.Player), "onlinetime") + Now - s.LoginTime; }
+
         /// <summary>The online-time rewards and the time served (seconds).</summary>
         [Op(1612)]
         JsonObject OnlineRewards(Session s, JsonObject req)
         {
             JsonObject mine = TaskData(s.Player);
-            return new JsonObject { ["list"] = List(mine, "online").DeepClone(), ["time"] = Int(mine, "onlinetime") };
+            return new JsonObject { ["list"] = List(mine, "online").DeepClone(), ["time"] = OnlineTime(s) };
         }
 
         [Op(1611)]
@@ -144,6 +147,7 @@ namespace GameServer
             JsonObject r = List(TaskData(s.Player), "online").OfType<JsonObject>().FirstOrDefault(x => Int(x, "index") == Int(req, "index"));
             if (r == null) return Error("no such reward");
             if (Int(r, "state") != 0) return Error("already claimed");
+            if (OnlineTime(s) < Int(r, "mine") * 60) return Error("not online long enough yet");
             r["state"] = 1;
             Give(s, Int(r, "gold"), Int(r, "food"), Int(r, "emoney"));
             return new JsonObject();

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.Json.Nodes;
 using Xunit;
 
@@ -244,6 +245,29 @@ namespace Game.Tests
                 Assert.Equal(10, (int)req["mine"]);
                 game.Do("click go_onlineRewardItemPrefab(Clone)/go_getRewardButton");
                 game.WaitFor("already claimed");
+
+                // the 30-minute row's claim, sent as its hidden button would send it, is refused
+                object row = game.SessionType("Player", "PlayerHost").GetMethod("Find").Invoke(null, new object[] { "go_onlineRewardItemPrefab(Clone)[2]" });
+                object item = row.GetType().GetMethod("GetComponent", new[] { typeof(string) }).Invoke(row, new object[] { "OnlineRewardItem" });
+                item.GetType().GetMethod("GetRewardOnClickHandler", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(item, new object[] { null });
+                game.WaitFor("not online long enough yet");
+                Assert.Equal(3, (int)game.WaitForRequest(1611, skip: 2)["index"]);
+            }
+        }
+
+        [Fact]
+        public void OnlineTimeCountsOnFromTheLogin()
+        {
+            using (GameSession game = City(w => w["tasks"]["start"]["onlinetime"] = 1799))
+            {
+                game.Do("click MainMenuButtons/Task");
+                game.WaitFor("rtv_taskView/lab_taskName");
+                game.Do("click Tabs/Online");
+                WaitRow(game, "go_onlineRewardItemPrefab(Clone)/lab_time: 00:00:0");
+                game.WaitUntil(s => Count(s, "go_getRewardButton") == 3, what: "the third row's button");
+                game.Do("click go_onlineRewardItemPrefab(Clone)[2]/go_getRewardButton");
+                game.WaitFor("Reward claimed!");
+                Assert.Equal(3, (int)game.WaitForRequest(1611)["index"]);
             }
         }
 
