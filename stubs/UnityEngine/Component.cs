@@ -10,6 +10,8 @@ namespace UnityEngine
     public class Component : Object
     {
         internal GameObject m_gameObject;
+        /// <summary>Fields that a prefab's data leaves unset (null): they get no placeholder.</summary>
+        internal HashSet<string> m_unset;
 
         public GameObject gameObject { get { return m_gameObject; } }
         public Transform transform { get { return m_gameObject == null ? null : m_gameObject.transform; } }

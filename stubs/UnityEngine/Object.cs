@@ -392,7 +392,7 @@ namespace UnityEngine
                         continue;
                     }
                     if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft)) continue;
-                    if (ft.IsAbstract || f.GetValue(c) != null) continue;
+                    if (ft.IsAbstract || f.GetValue(c) != null || (c.m_unset != null && c.m_unset.Contains(f.Name))) continue;
                     if (s_chain.Contains(ft)) continue;
                     GameObject child = new GameObject(f.Name, c.gameObject.m_isAsset);
                     child.m_placeholder = true;

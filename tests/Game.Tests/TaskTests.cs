@@ -51,6 +51,7 @@ namespace Game.Tests
                 Assert.Contains("ActivityView(Clone)/lab_Title: Spring Festival", screen);
                 Assert.Contains("ActivityView(Clone)/lab_Date: Feb 10 - Feb 17", screen);
                 Assert.Contains("pre_ActivityItem(Clone)/lab_Title: Arena Season", screen);
+                Assert.DoesNotContain("currentActivityItem", screen);
                 game.WaitForRequest(2101);
             }
         }
