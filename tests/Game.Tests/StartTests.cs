@@ -41,14 +41,13 @@ namespace Game.Tests
         [Fact]
         public void ChosenServerIsTheOneLoggedInto()
         {
-            using (GameSession game = new GameSession(world => world["servers"] = JsonNode.Parse(
-                "[{\"serverid\":1,\"servername\":\"Gone\",\"port\":1,\"status\":0},{\"serverid\":2,\"servername\":\"Here\",\"status\":0}]")))
+            using (GameSession game = new GameSession())
             {
                 game.Start();
-                game.WaitFor("go_PreService(Clone)[1]: Here");
+                game.WaitFor("go_PreService(Clone)[1]: Chang'an");
                 game.Do("click StartView/go_LoginBtn");
                 game.Do("click go_ServiceList/go_PreService(Clone)[1]");
-                Assert.Contains("lab_LoginLab: Here", game.Show());
+                Assert.Contains("lab_LoginLab: Chang'an", game.Show());
                 game.Do("click StartView/PlayBtn");
                 game.WaitFor("MainMenuButtons/Build");
                 Assert.Contains("lastServerID = 2", File.ReadAllText(Path.Combine(game.DataFolder, "LGLoginConfig.txt")));
@@ -58,13 +57,14 @@ namespace Game.Tests
         [Fact]
         public void ServerNotOpenIsRefusedWithItsReason()
         {
-            using (GameSession game = new GameSession(world => world["servers"] = JsonNode.Parse(
-                "[{\"serverid\":1,\"servername\":\"Closed\",\"status\":1,\"reason\":\"Closed for upkeep\"}]")))
+            using (GameSession game = new GameSession())
             {
                 game.Start();
-                game.WaitFor("lab_LoginLab: Closed");
+                game.WaitFor("go_PreService(Clone)[2]: Chengdu");
+                game.Do("click StartView/go_LoginBtn");
+                game.Do("click go_ServiceList/go_PreService(Clone)[2]");
                 game.Do("click StartView/PlayBtn");
-                game.WaitFor("Closed for upkeep");
+                game.WaitFor("Chengdu is closed for upkeep until noon.");
                 Assert.DoesNotContain(game.Server.Received, r => (int)r["op"] == 121);
             }
         }
