@@ -292,8 +292,8 @@ namespace Game.Tests
                 Assert.Equal(1, (int)req["page"]);
 
                 game.Do("click RankView(Clone)/LevBtn");
-                screen = WaitRow(game, "go_RankLevItemGroup/pre_RankItem(Clone)/lab_Name: Liu Bei");
-                Assert.Contains("go_RankLevItemGroup/pre_RankItem(Clone)/lab_Lev: 3", screen);
+                screen = WaitRow(game, "go_RankLevItemGroup/pre_RankItem(Clone)/lab_Name: Yuan Shao");
+                Assert.Contains("go_RankLevItemGroup/pre_RankItem(Clone)/lab_Lev: 9", screen);
                 Assert.DoesNotContain("go_RankHeroItemGroup", screen);
                 Assert.Equal(3, (int)game.WaitForRequest(1801, skip: 1)["type"]);
             }
