@@ -74,7 +74,7 @@ namespace Game.Tests
                 Assert.Equal((100, 100, 200, 0), ((int)create["x"], (int)create["y"], (int)create["housetype"], (int)create["angle"]));
                 string city = game.WaitFor("lab_moneyNumber: 4800");
                 Assert.Contains("buildings/Goldmine1(Clone)[1] [button]", city);
-                Assert.Equal(8, Manor(game.Server.World)["houses"].AsArray().Count);
+                Assert.Equal(9, Manor(game.Server.World)["houses"].AsArray().Count);
             }
         }
 
@@ -89,7 +89,7 @@ namespace Game.Tests
                 Click(game, "BuildDialogBox(Clone)/Confirm");
                 string city = game.WaitFor("ErrorMsgWindow(Clone)/label: Not enough gold");
                 Assert.DoesNotContain("Goldmine1(Clone)[1]", city);
-                Assert.Equal(7, Manor(game.Server.World)["houses"].AsArray().Count);
+                Assert.Equal(8, Manor(game.Server.World)["houses"].AsArray().Count);
             }
         }
 

@@ -8,34 +8,30 @@ namespace Game.Tests
     /// <summary>Job 26: a prisoner set to work from the prison's option box.</summary>
     public class PrisonWorkTests
     {
+        /// <summary>Yuan Shao (UC account 6) sets Lu Bu, the prisoner in his prison, to work.</summary>
         [Fact]
         public void PrisonerIsSetToWork()
         {
             int now = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-            using (GameSession game = new GameSession(w => w["players"][0]["manors"][0]["houses"].AsArray().Add(new JsonObject
+            using (GameSession game = new GameSession())
             {
-                ["id"] = 30101, ["houseid"] = 31001, ["houselv"] = 1, ["housetype"] = 310, ["pos"] = new JsonArray(120, 60), ["angle"] = 0,
-                ["status"] = 0, ["canupgrade"] = 0, ["reason"] = "", ["conqueredfarmid"] = 20005, ["conqueredid"] = 10005,
-                ["conqueredname"] = "Lu Bu", ["conqueredpic"] = 5, ["conqueredreleasetime"] = now + 7200, ["endtime"] = now + 7200,
-                ["nextcollecttime"] = now, ["conqueredownerid"] = 10001, ["conqueredownerfarmid"] = 20001,
-            })))
-            {
-                game.LoginToCity();
+                game.Account(6).LoginToCity();
                 game.CloseNews();
                 game.Do("click Prison(Clone)");
                 Assert.Contains("OptionItem(Clone)[1] [button] btn_work", game.WaitFor("OptionItem(Clone)"));
                 game.Do("click OptionItem(Clone)[1]");
-                Assert.Equal(30101, (int)game.WaitForRequest(401)["houseid"]);
+                Assert.Equal(2000602, (int)game.WaitForRequest(401)["houseid"]);
                 string crews = game.WaitFor("Crew2/lab_WorkTime: 60 min");
                 Assert.Contains("Crew1/lab_WorkTime: 30 min", crews);
                 Assert.DoesNotContain(": 00:59:", crews);
 
                 game.Do("click Crews/Crew2");
                 JsonObject work = game.WaitForRequest(408);
-                Assert.Equal((30101, 200, 1), ((int)work["houseid"], (int)work["type"], (int)work["num"]));
+                Assert.Equal((2000602, 200, 1), ((int)work["houseid"], (int)work["type"], (int)work["num"]));
                 string city = game.WaitUntil(s => System.Text.RegularExpressions.Regex.IsMatch(s, @"PublicLabel\(Clone\)(\[\d+\])?: 00:59:"), what: "the work's countdown");
                 Assert.DoesNotContain("SlaveWorkView", city);
-                JsonObject prison = game.Server.World["players"][0]["manors"][0]["houses"].AsArray().OfType<JsonObject>().First(h => (int)h["id"] == 30101);
+                JsonObject prison = game.Server.World["players"].AsArray().OfType<JsonObject>().First(p => (int)p["id"] == 10006)["manors"][0]["houses"]
+                    .AsArray().OfType<JsonObject>().First(h => (int)h["id"] == 2000602);
                 Assert.InRange((int)prison["harvest"]["etime"] - now, 3600, 3660);
             }
         }

@@ -10,15 +10,12 @@ namespace Game.Tests
     {
         static int Now { get { return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds(); } }
 
-        /// <summary>A session whose player's city has this level, logged in to the city.</summary>
-        static GameSession City(int level, Action<JsonObject> world = null)
+        /// <summary>A session signed in with a UC account of the seed world, in its city: 1 Liu Bei (Lv.3),
+        /// 4 Sun Quan (Lv.7), 5 Lu Bu (Lv.6, Yuan Shao's prisoner), 6 Yuan Shao (Lv.9, his prisons).</summary>
+        static GameSession LogIn(int account, Action<JsonObject> world = null)
         {
-            GameSession game = new GameSession(w =>
-            {
-                w["players"][0]["manors"][0]["lev"] = level;
-                if (world != null) world(w);
-            });
-            game.LoginToCity();
+            GameSession game = new GameSession(world);
+            game.Account(account).LoginToCity();
             return game;
         }
 
@@ -28,26 +25,8 @@ namespace Game.Tests
 
         static JsonArray Houses(JsonObject world, int player) { return Player(world, player)["manors"][0]["houses"].AsArray(); }
 
-        /// <summary>A prison (id) holding a prisoner until release, in the owner's city.</summary>
-        static JsonObject Prison(int id, int prisoner, int prisonerCity, int owner, int ownerCity, int release, JsonObject world)
-        {
-            JsonObject p = Player(world, prisoner);
-            return new JsonObject
-            {
-                ["id"] = id, ["houseid"] = 31001, ["houselv"] = 1, ["housetype"] = 310, ["pos"] = Array(120, 60), ["angle"] = 0, ["status"] = 0,
-                ["canupgrade"] = 0, ["reason"] = "", ["conqueredfarmid"] = prisonerCity, ["conqueredid"] = prisoner, ["conqueredname"] = (string)p["name"],
-                ["conqueredpic"] = (int)p["icon"], ["conqueredreleasetime"] = release, ["endtime"] = release, ["nextcollecttime"] = Now - 10,
-                ["conqueredownerid"] = owner, ["conqueredownerfarmid"] = ownerCity,
-            };
-        }
-
-        static JsonObject Bagua()
-        {
-            return new JsonObject { ["id"] = 30102, ["houseid"] = 13001, ["houselv"] = 1, ["housetype"] = 130, ["pos"] = Array(50, 50),
-                ["angle"] = 0, ["status"] = 0, ["canupgrade"] = 0, ["reason"] = "" };
-        }
-
-        static JsonArray Array(params int[] values) { return new JsonArray(values.Select(v => (JsonNode)v).ToArray()); }
+        /// <summary>Yuan Shao's prison that holds Lu Bu.</summary>
+        static JsonObject Prison(JsonObject world) { return Houses(world, 10006).OfType<JsonObject>().First(h => (int)h["id"] == 2000602); }
 
         /// <summary>The player's master (as 201 and push 417 give him).</summary>
         static JsonObject Master(int id, int city, string name, int pic)
@@ -68,18 +47,18 @@ namespace Game.Tests
         [Fact]
         public void ArenaAndWarOpenOnlyAboveTheirCityLevels()
         {
-            using (GameSession game = City(5))
+            using (GameSession game = LogIn(1))
             {
                 game.Do("click MainMenuButtons/Arena");
                 game.WaitFor("lblTitle: The Arena opens once your city reaches level 6.");
                 Assert.Equal(0, Count(game, 712));
             }
-            using (GameSession game = City(7))
+            using (GameSession game = LogIn(4))
             {
                 game.Do("click MainMenuButtons/War");
                 game.WaitFor("lblTitle: War opens once your city reaches level 8.");
                 game.Do("click MainMenuButtons/Arena");
-                game.WaitFor("ArenaItem(Clone)[2]/Name: Lu Bu");
+                game.WaitFor("ArenaItem(Clone)[1]/Name: Lu Bu");
                 Assert.Equal(0, Count(game, 711));
             }
         }
@@ -87,12 +66,12 @@ namespace Game.Tests
         [Fact]
         public void ArenaListsOpponentsAndReplaysAReport()
         {
-            using (GameSession game = City(6))
+            using (GameSession game = LogIn(6))
             {
                 game.Do("click MainMenuButtons/Arena");
-                string arena = game.WaitFor("ArenaItem(Clone)/Name: Yuan Shao");
-                Assert.Contains("go_UserInfo/Rank: 4", arena);
-                Assert.Contains("ArenaItem(Clone)[1]/lab_Office: Title: Marquis", arena);
+                string arena = game.WaitFor("ArenaItem(Clone)/Name: Sun Quan");
+                Assert.Contains("go_UserInfo/Rank: 1", arena);
+                Assert.Contains("ArenaItem(Clone)[1]/lab_Office: Title: General", arena);
                 Assert.Equal(0, (int)game.WaitForRequest(712)["type"]);
 
                 game.Do("click Tabs/Top");
@@ -117,31 +96,31 @@ namespace Game.Tests
         [Fact]
         public void ArenaChallengeIsFoughtToItsResultOncePerList()
         {
-            using (GameSession game = City(6))
+            using (GameSession game = LogIn(6))
             {
                 game.Do("click MainMenuButtons/Arena");
                 game.WaitFor("go_UserInfo/Times: 5");
                 game.Do("click ArenaList/ArenaItem(Clone)");
-                game.WaitFor("FriendWindow(Clone)/lblTitle: Yuan Shao");
+                game.WaitFor("FriendWindow(Clone)/lblTitle: Sun Quan");
                 game.Do("click FriendWindow(Clone)/btnFriend");
                 JsonObject battlefield = game.WaitForRequest(601);
-                Assert.Equal((2, 10006), ((int)battlefield["type"], (int)battlefield["id"]));
+                Assert.Equal((2, 10004), ((int)battlefield["type"], (int)battlefield["id"]));
                 string lineUp = game.WaitFor("armyNum");
-                Assert.Contains("m_lblRightName: Yuan Shao", lineUp);
-                Assert.Contains("m_lblRightLv: 9", lineUp);
+                Assert.Contains("m_lblRightName: Sun Quan", lineUp);
+                Assert.Contains("m_lblRightLv: 7", lineUp);
 
                 game.Do("click m_BtnConfig");
                 JsonObject challenge = game.WaitForRequest(705);
-                Assert.Equal((2, 10006), ((int)challenge["type"], (int)challenge["id"]));
+                Assert.Equal((2, 10004), ((int)challenge["type"], (int)challenge["id"]));
                 int warid = (int)game.WaitForRequest(701)["id"];
-                Assert.Contains("m_rightheroInfo/lbl_heroName: Yan Liang", game.WaitFor("m_rightheroInfo"));
+                Assert.Contains("m_rightheroInfo/lbl_heroName: Zhou Tai", game.WaitFor("m_rightheroInfo"));
                 string report = game.WaitFor("btnLookBack");
                 Assert.Contains("lblRewardGold: 200", report);
                 Assert.Equal(warid, (int)game.WaitForRequest(715)["warid"]);
 
                 game.Do("click btnClose");
                 string arena = game.WaitFor("go_UserInfo/Times: 4");
-                Assert.Contains("lab_moneyNumber: 5200", arena);
+                Assert.Contains("lab_moneyNumber: 8200", arena);
 
                 game.Do("click ArenaList/ArenaItem(Clone)");
                 game.Do("click FriendWindow(Clone)/btnFriend");
@@ -153,7 +132,7 @@ namespace Game.Tests
         [Fact]
         public void MineHeldByALordIsWonAndTaken()
         {
-            using (GameSession game = City(3))
+            using (GameSession game = LogIn(1))
             {
                 game.Do("click MainMenuButtons/Mine");
                 game.WaitFor("MineItem(Clone)[1]/lab_Name: Yuan Shao");
@@ -172,10 +151,10 @@ namespace Game.Tests
         [Fact]
         public void ArenaRefreshIsFreeOnceThenBoughtWithDiamonds()
         {
-            using (GameSession game = City(6))
+            using (GameSession game = LogIn(6))
             {
                 game.Do("click MainMenuButtons/Arena");
-                game.WaitFor("ArenaItem(Clone)/Name: Yuan Shao");
+                game.WaitFor("ArenaItem(Clone)/Name: Sun Quan");
                 game.Do("click ArenaView(Clone)/RefreshButton");
                 game.WaitFor("lab_RefreshTime: Free refresh in 00:09:");
                 Assert.Equal(1, (int)game.WaitForRequest(712, skip: 1)["type"]);
@@ -187,20 +166,20 @@ namespace Game.Tests
                 game.WaitFor("Purchase successful!");
                 Assert.Equal(1, (int)game.WaitForRequest(714, skip: 1)["confirm"]);
                 Assert.Equal(1, game.Server.Received.Count(r => (int)r["op"] == 712 && (int)r["type"] == 1));
-                Assert.Equal(490, (int)game.Server.World["players"][0]["emoney"]);
+                Assert.Equal(90, (int)Player(game.Server.World, 10006)["emoney"]);
             }
         }
 
         [Fact]
         public void PlunderListsCitiesNearestFirstAndAttacksOne()
         {
-            using (GameSession game = City(8))
+            using (GameSession game = LogIn(6))
             {
                 game.Do("click MainMenuButtons/War");
-                string list = game.WaitFor("CityItem(Clone)[2]/lab_Name: Lv9 Yuan Shao");
-                Assert.True(list.IndexOf("Lv7 Sun Quan") < list.IndexOf("Lv6 Lu Bu") && list.IndexOf("Lv6 Lu Bu") < list.IndexOf("Lv9 Yuan Shao"));
+                string list = game.WaitFor("CityItem(Clone)[1]/lab_Name: Lv6 Lu Bu");
+                Assert.Contains("CityItem(Clone)/lab_Name: Lv7 Sun Quan", list);
                 Assert.Contains("CityItem(Clone)/lab_Distance: Distance: 800m", list);
-                Assert.Equal(20001, (int)game.WaitForRequest(711)["manorid"]);
+                Assert.Equal(20006, (int)game.WaitForRequest(711)["manorid"]);
                 game.WaitForRequest(713);
 
                 game.Do("click CityItem(Clone)/spr_CityIcon");
@@ -226,7 +205,7 @@ namespace Game.Tests
         [Fact]
         public void PlunderListRefreshesOnlyOncePerMinute()
         {
-            using (GameSession game = City(8))
+            using (GameSession game = LogIn(6))
             {
                 game.Do("click MainMenuButtons/War");
                 game.WaitFor("CityItem(Clone)/lab_Name: Lv7 Sun Quan");
@@ -242,17 +221,12 @@ namespace Game.Tests
         public void MarchCountsDownFromTheReplyAndASpeedUpBringsItsPrisoner()
         {
             int end = Now + 600;
-            using (GameSession game = City(8, w =>
-            {
-                w["pvp"]["marches"]["10001"] = JsonNode.Parse("[{\"marchid\":5001,\"marchtype\":0,\"opponentid\":10005,\"oppmanorid\":20005,\"name\":\"Lu Bu\","
-                    + "\"lev\":6,\"picid\":5,\"starttime\":" + (end - 660) + ",\"endtime\":" + end + ",\"acceleratetype\":0}]");
-                w["players"][0]["manors"][0]["houses"].AsArray().Add(JsonNode.Parse("{\"id\":21100,\"houseid\":31001,\"houselv\":1,\"housetype\":310,"
-                    + "\"pos\":[40,40],\"size\":[1,1],\"angle\":0,\"status\":0,\"canupgrade\":1,\"reason\":\"\"}"));
-            }))
+            using (GameSession game = LogIn(6, w => w["pvp"]["marches"]["10006"] = JsonNode.Parse("[{\"marchid\":5001,\"marchtype\":0,\"opponentid\":10004,"
+                + "\"oppmanorid\":20004,\"name\":\"Sun Quan\",\"lev\":7,\"picid\":4,\"starttime\":" + (end - 660) + ",\"endtime\":" + end + ",\"acceleratetype\":0}]")))
             {
                 game.Do("click MainMenuButtons/War");
                 string march = game.WaitFor("pre_MarchItem(Clone)/lab_MarchInfo: Attacking:   00:");
-                Assert.Contains("pre_MarchItem(Clone)/lab_UserName: Attacking Lu Bu", march);
+                Assert.Contains("pre_MarchItem(Clone)/lab_UserName: Attacking Sun Quan", march);
                 string left = march.Split("lab_MarchInfo: Attacking:   ")[1].Substring(0, 8);
                 Assert.InRange(TimeSpan.Parse(left).TotalSeconds, 590, 600);
 
@@ -265,21 +239,23 @@ namespace Game.Tests
                 Assert.Equal(5001, (int)use["targetid"]);
                 game.WaitForRequest(713, skip: 1);
                 game.WaitUntil(s => !s.Contains("pre_MarchItem(Clone)/lab_UserName"));
-                game.WaitFor("Prison(Clone)/sis_SlaveIcon/lab_Name: Lu Bu");
-                Assert.Equal(10001, (int)Player(game.Server.World, 10005)["masterid"]);
+                // into Yuan Shao's empty prison
+                game.WaitFor("Prison(Clone)[1]/sis_SlaveIcon/lab_Name: Sun Quan");
+                Assert.Equal(10006, (int)Player(game.Server.World, 10004)["masterid"]);
             }
         }
 
         [Fact]
         public void VisitAnotherLordsCityAndReturnToOnesOwn()
         {
-            using (GameSession game = City(8))
+            using (GameSession game = LogIn(6))
             {
                 game.Do("click MainMenuButtons/War");
                 game.WaitFor("CityItem(Clone)/lab_Name: Lv7 Sun Quan");
                 game.Do("click CityItem(Clone)/spr_CityIcon");
                 game.Do("click CityItem(Clone)/go_ClickBtn/spr_Visit");
-                string visit = game.WaitFor("lab_name: Sun Quan");
+                string visit = game.WaitFor("buildings/Barrack1(Clone)");
+                Assert.Contains("lab_name: Sun Quan", visit);
                 Assert.Equal(10004, (int)game.WaitForRequest(308)["id"]);
                 Assert.Equal(20004, (int)game.WaitForRequest(302, skip: 1)["manorid"]);
                 Assert.Equal(10004, (int)game.WaitForRequest(201, skip: 1)["id"]);
@@ -288,17 +264,17 @@ namespace Game.Tests
                 Assert.DoesNotContain("PlunderView", visit);
 
                 game.Do("click MainControll/go_ReturnOwnCityButton");
-                string home = game.WaitFor("lab_name: Liu Bei");
-                Assert.Contains("lab_level: Lv.8", home);
+                string home = game.WaitFor("lab_name: Yuan Shao");
+                Assert.Contains("lab_level: Lv.9", home);
                 Assert.DoesNotContain("go_ReturnOwnCityButton", home);
-                Assert.Equal(20001, (int)game.WaitForRequest(302, skip: 2)["manorid"]);
+                Assert.Equal(20006, (int)game.WaitForRequest(302, skip: 2)["manorid"]);
             }
         }
 
         [Fact]
         public void MinesShowTheirHoldersAndAreGivenUpAndOccupied()
         {
-            using (GameSession game = City(3, w =>
+            using (GameSession game = LogIn(1, w =>
             {
                 JsonObject mine = w["pvp"]["mines"][0].AsObject();
                 mine["oppid"] = 10001; mine["oppname"] = "Liu Bei"; mine["oppfarmid"] = 20001; mine["etime"] = Now + 3600;
@@ -330,20 +306,16 @@ namespace Game.Tests
         [Fact]
         public void PrisonerIsLeviedThenReleasedFromTheOwnPrison()
         {
-            using (GameSession game = City(3, w =>
-            {
-                Houses(w, 10001).Add(Prison(30101, 10005, 20005, 10001, 20001, Now - 10, w));
-                foreach (var kv in Master(10001, 20001, "Liu Bei", 1)) Player(w, 10005)[kv.Key] = kv.Value.DeepClone();
-            }))
+            using (GameSession game = LogIn(6))
             {
                 game.CloseNews();
                 game.WaitFor("Prison(Clone)/sis_SlaveIcon/lab_Name: Lu Bu");
                 Option(game, "Prison(Clone)", "btn_levy");
-                Assert.Equal(30101, (int)game.WaitForRequest(415)["id"]);
-                game.WaitFor("lab_moneyNumber: 5200");
+                Assert.Equal(2000602, (int)game.WaitForRequest(415)["id"]);
+                game.WaitFor("lab_moneyNumber: 8200");
 
                 Option(game, "Prison(Clone)", "btn_release");
-                Assert.Equal(30101, (int)game.WaitForRequest(414)["id"]);
+                Assert.Equal(2000602, (int)game.WaitForRequest(414)["id"]);
                 game.WaitUntil(s => !s.Contains("sis_SlaveIcon/lab_Name: Lu Bu"));
                 Assert.Null(Player(game.Server.World, 10005)["masterid"]);
             }
@@ -352,7 +324,7 @@ namespace Game.Tests
         [Fact]
         public void PrisonerIsNotReleasedBeforeHisTime()
         {
-            using (GameSession game = City(3, w => Houses(w, 10001).Add(Prison(30101, 10005, 20005, 10001, 20001, Now + 3600, w))))
+            using (GameSession game = LogIn(6, w => Prison(w)["endtime"] = Now + 3600))
             {
                 game.CloseNews();
                 Option(game, "Prison(Clone)", "btn_release");
@@ -364,69 +336,64 @@ namespace Game.Tests
         [Fact]
         public void PrisonerVisitsHisMasterFromTheIconAndPaysHisRansom()
         {
-            using (GameSession game = City(3, w =>
-            {
-                foreach (var kv in Master(10006, 20006, "Yuan Shao", 6)) Player(w, 10001)[kv.Key] = kv.Value.DeepClone();
-                Houses(w, 10006).Add(Prison(2000602, 10001, 20001, 10006, 20006, Now + 3600, w));
-            }))
+            using (GameSession game = LogIn(5))
             {
                 game.CloseNews();
                 game.WaitFor("MainCity(Clone)/sis_SlaveIcon/lab_Name: Yuan Shao");
                 game.Do("click MainCity(Clone)/sis_SlaveIcon");
                 game.WaitFor("lab_name: Yuan Shao");
-                game.WaitFor("Prison(Clone)/sis_SlaveIcon/lab_Name: Liu Bei");
+                game.WaitFor("Prison(Clone)/sis_SlaveIcon/lab_Name: Lu Bu");
                 Assert.Equal(20006, (int)game.WaitForRequest(302, skip: 1)["manorid"]);
                 Assert.Equal(10006, (int)game.WaitForRequest(201, skip: 1)["id"]);
 
                 Option(game, "Prison(Clone)", "btn_ransom");
                 JsonObject quote = game.WaitForRequest(416);
-                Assert.Equal((2000602, 10001, 0), ((int)quote["id"], (int)quote["slaveid"], (int)quote["confirm"]));
+                Assert.Equal((2000602, 10005, 0), ((int)quote["id"], (int)quote["slaveid"], (int)quote["confirm"]));
                 game.WaitFor("ConfigWindow(Clone)/lab_GoldCost: 50");
                 game.Do("click ConfigWindow(Clone)/btnConfig");
                 Assert.Equal(1, (int)game.WaitForRequest(416, skip: 1)["confirm"]);
-                game.WaitUntil(s => !s.Contains("sis_SlaveIcon/lab_Name: Liu Bei"));
-                Assert.Equal(450, (int)Player(game.Server.World, 10001)["emoney"]);
+                game.WaitUntil(s => !s.Contains("sis_SlaveIcon/lab_Name: Lu Bu"));
+                Assert.Equal(50, (int)Player(game.Server.World, 10005)["emoney"]);
             }
         }
 
         [Fact]
         public void PrisonerRevoltsInHisMastersCity()
         {
-            using (GameSession game = City(3, w =>
-            {
-                foreach (var kv in Master(10006, 20006, "Yuan Shao", 6)) Player(w, 10001)[kv.Key] = kv.Value.DeepClone();
-                Houses(w, 10006).Add(Prison(2000602, 10001, 20001, 10006, 20006, Now + 3600, w));
-            }))
+            using (GameSession game = LogIn(5))
             {
                 game.CloseNews();
                 game.Do("click MainCity(Clone)/sis_SlaveIcon");
-                game.WaitFor("Prison(Clone)/sis_SlaveIcon/lab_Name: Liu Bei");
+                game.WaitFor("Prison(Clone)/sis_SlaveIcon/lab_Name: Lu Bu");
                 Option(game, "Prison(Clone)", "btn_revolt");
                 JsonObject battle = game.WaitForRequest(601);
-                Assert.Equal((6, 2000602, 20001), ((int)battle["type"], (int)battle["id"], (int)battle["manorid"]));
+                Assert.Equal((6, 2000602, 20005), ((int)battle["type"], (int)battle["id"], (int)battle["manorid"]));
 
                 // the fight against the master's line-up, won: he is free
                 Assert.Contains("m_lblRightName: Yuan Shao", game.WaitFor("armyNum"));
                 game.Do("click m_BtnConfig");
                 JsonObject fight = game.WaitForRequest(705);
-                Assert.Equal((6, 2000602, 10001), ((int)fight["type"], (int)fight["id"], (int)fight["slaveid"]));
+                Assert.Equal((6, 2000602, 10005), ((int)fight["type"], (int)fight["id"], (int)fight["slaveid"]));
                 game.WaitFor("btnLookBack");
                 game.WaitForRequest(715);
-                game.WaitUntil(_ => Player(game.Server.World, 10001)["masterid"] == null, what: "the prisoner freed");
-                Assert.Null(Houses(game.Server.World, 10006).Last()["conqueredid"]);
+                game.WaitUntil(_ => Player(game.Server.World, 10005)["masterid"] == null, what: "the prisoner freed");
+                Assert.Null(Prison(game.Server.World)["conqueredid"]);
             }
         }
 
+        /// <summary>Liu Bei finds Yuan Shao's city on the rankings and visits it from there.</summary>
         [Fact]
         public void PrisonerInAnotherLordsPrisonIsRescued()
         {
-            using (GameSession game = City(8, w => Houses(w, 10006).Add(Prison(2000602, 10005, 20005, 10006, 20006, Now + 3600, w))))
+            using (GameSession game = LogIn(1))
             {
                 game.CloseNews();
-                game.Do("click MainMenuButtons/War");
-                game.WaitFor("CityItem(Clone)[2]/lab_Name: Lv9 Yuan Shao");
-                game.Do("click CityItem(Clone)[2]/spr_CityIcon");
-                game.Do("click CityItem(Clone)[2]/go_ClickBtn/spr_Visit");
+                game.Do("click MainMenuButtons/Rank");
+                game.Do("click RankView(Clone)/LevBtn");
+                game.WaitFor("go_RankLevItemGroup/pre_RankItem(Clone)/lab_Name: Yuan Shao");
+                game.Do("click go_RankLevItemGroup/pre_RankItem(Clone)/lab_Name");
+                game.Do("click FriendWindow(Clone)/btnView");
+                Assert.Equal(10006, (int)game.WaitForRequest(308)["id"]);
                 game.WaitFor("Prison(Clone)/sis_SlaveIcon/lab_Name: Lu Bu");
                 Option(game, "Prison(Clone)", "btn_rescue");
                 Assert.Contains("m_lblRightName: Yuan Shao", game.WaitFor("armyNum"));
@@ -440,7 +407,7 @@ namespace Game.Tests
         [Fact]
         public void CaughtAndFreedPushesShowAndHideTheMaster()
         {
-            using (GameSession game = City(3))
+            using (GameSession game = LogIn(1))
             {
                 game.CloseNews();
                 game.Server.PushNow(10001, 417, Master(10006, 20006, "Yuan Shao", 6));
@@ -451,41 +418,19 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SubCityShowsItsSlotsAndIsActivatedWhenReady()
+        public void SubCityInviteGoesByMail()
         {
-            using (GameSession game = City(3, w =>
-            {
-                Houses(w, 10001).Add(Bagua());
-                JsonObject city = w["pvp"]["subcities"]["10001"].AsObject();
-                city["process"] = Array(4, 4);
-                city["status"] = 2;
-            }))
+            using (GameSession game = LogIn(1))
             {
                 game.CloseNews();
                 Option(game, "Bagua(Clone)", "btn_bagua");
-                string view = game.WaitFor("BaGuaZhenView(Clone)/progressTip: Progress: 4/4");
+                string view = game.WaitFor("BaGuaZhenView(Clone)/progressTip: Progress: 1/2");
                 Assert.Contains("Slots/Slot1 [button] head4", view);
                 Assert.Equal(10001, (int)game.WaitForRequest(304)["id"]);
-
                 game.Do("click Slots/Slot1");
                 game.WaitFor("This slot is already in use.");
-                game.Do("click BaGuaZhenView(Clone)/baguaIcon");
-                Assert.Equal(10001, (int)game.WaitForRequest(305)["id"]);
-                game.WaitFor("Sub-city activated!");
-                game.WaitForRequest(304, skip: 1);
-                Assert.Equal(3, (int)game.Server.World["pvp"]["subcities"]["10001"]["status"]);
-            }
-        }
 
-        [Fact]
-        public void SubCityInviteGoesByMailAndIsAcceptedFromIt()
-        {
-            using (GameSession game = City(3, w => { Houses(w, 10001).Add(Bagua()); Player(w, 10002)["isteached"] = 99; }))
-            {
-                game.CloseNews();
-                Option(game, "Bagua(Clone)", "btn_bagua");
-                game.WaitFor("progressTip: Progress: 1/4");
-                game.Do("click Slots/Slot3");
+                game.Do("click Slots/Slot5");
                 string list = game.WaitFor("inviteListItem(Clone)/nameLabel: Guan Yu");
                 Assert.Equal(3, (int)game.WaitForRequest(1401)["type"]);
                 Assert.DoesNotContain("Zhuge Liang", list); // the helper's row is kept for hiring, not shown
@@ -495,29 +440,47 @@ namespace Game.Tests
                 JsonObject invite = game.WaitForRequest(306);
                 Assert.Equal((10001, 10002, 0), ((int)invite["id"], (int)invite["invitedid"], (int)invite["isnpc"]));
                 game.WaitForRequest(304, skip: 1);
-                game.WaitFor("Slots/Slot3 [button] head2");
+                game.WaitFor("Slots/Slot5 [button] head2");
+                JsonObject mail = game.Server.World["social"]["mails"].AsArray().Last().AsObject();
+                Assert.Equal((10002, 2, 2, 10001), ((int)mail["owner"], (int)mail["type"], (int)mail["subtype"], (int)mail["senderID"]));
+            }
+        }
 
-                // Guan Yu signs in on the device and accepts from the mail
-                game.Do("click BaGuaZhenView(Clone)/closeBtn");
+        /// <summary>Yuan Shao accepts Liu Bei's invitation, which fills the sub-city; Liu Bei then activates it.</summary>
+        [Fact]
+        public void SubCityInviteIsAcceptedFromTheMailAndTheFullSubCityActivated()
+        {
+            using (GameSession game = LogIn(6))
+            {
+                game.CloseNews();
+                game.Do("click MainMenuButtons/Mail");
+                game.Do("click Tabs/Player");
+                Assert.Contains("UserMailList/30004/_fromValue: Liu Bei", game.WaitFor("UserMailList/30004/_titleValue: Join my sub-city"));
+                game.Do("click UserMailList/30004");
+                game.WaitFor("SeeMailView(Clone)/m_ButtonAgreeInvite");
+                game.Do("click SeeMailView(Clone)/m_ButtonAgreeInvite");
+                JsonObject accept = game.WaitForRequest(810);
+                Assert.Equal((10001, 10006), ((int)accept["id"], (int)accept["invitedid"]));
+                game.WaitFor("Invitation accepted.");
+                JsonObject city = game.Server.World["pvp"]["subcities"]["10001"].AsObject();
+                Assert.Equal(1, (int)city["friends"][1]["status"]);
+
+                // Liu Bei signs in on the device and activates it
+                game.Do("click SeeMailView(Clone)/Cancel");
+                game.Do("click MailView(Clone)/Cancel");
                 game.Do("click MainMenuButtons/Setup");
                 game.Do("click go_GOBack");
                 game.Do("click ConfigWindow(Clone)/btnConfig");
                 game.WaitFor("StartView/PlayBtn");
-                game.Account(10002).Do("click StartView/PlayBtn");
-                game.WaitFor("lab_name: Guan Yu");
-                game.Do("click MainMenuButtons/Mail");
-                game.Do("click Tabs/Player");
-                int mail = (int)game.Server.World["social"]["mails"].AsArray().Last()["id"];
-                Assert.Contains("UserMailList/" + mail + "/_fromValue: Liu Bei", game.WaitFor("UserMailList/" + mail + "/_titleValue: Join my sub-city"));
-                game.Do("click UserMailList/" + mail);
-                game.WaitFor("SeeMailView(Clone)/m_ButtonAgreeInvite");
-                game.Do("click SeeMailView(Clone)/m_ButtonAgreeInvite");
-                JsonObject accept = game.WaitForRequest(810);
-                Assert.Equal((10001, 10002), ((int)accept["id"], (int)accept["invitedid"]));
-                game.WaitFor("Invitation accepted.");
-                JsonObject city = game.Server.World["pvp"]["subcities"]["10001"].AsObject();
-                Assert.Equal(1, (int)city["friends"].AsArray().Last()["status"]);
-                Assert.Equal(2, (int)city["process"][0]);
+                game.Account(1).Do("click StartView/PlayBtn");
+                game.WaitFor("lab_name: Liu Bei");
+                game.CloseNews();
+                Option(game, "Bagua(Clone)", "btn_bagua");
+                game.WaitFor("BaGuaZhenView(Clone)/progressTip: Progress: 2/2");
+                game.Do("click BaGuaZhenView(Clone)/baguaIcon");
+                Assert.Equal(10001, (int)game.WaitForRequest(305)["id"]);
+                game.WaitFor("Sub-city activated!");
+                Assert.Equal(3, (int)city["status"]);
             }
         }
     }
