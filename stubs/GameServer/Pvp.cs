@@ -109,7 +109,7 @@ namespace GameServer
         JsonObject WarList(Session s, JsonObject req)
         {
             JsonArray players = new JsonArray();
-            foreach (var kv in PvpWorld["plunder"].AsObject())
+            foreach (var kv in PvpWorld["plunder"].AsObject().Where(kv => kv.Key != Int(s.Player, "id").ToString()))
             {
                 JsonObject p = PlayerById(int.Parse(kv.Key));
                 if (p == null) continue;
@@ -196,25 +196,43 @@ namespace GameServer
             if (m == null || m["battlefield"] == null) return Error("no such march");
             JsonObject r = (JsonObject)m["battlefield"].DeepClone();
             r["marchid"] = Int(m, "marchid");
+            // the line-up sends a march's soldiers by kind (id / 100): each is the player's soldier of that kind
+            JsonObject soldiers = BattlePlayer(s)["soldiers"].AsObject();
+            foreach (JsonArray t in r["ltroops"].AsArray().OfType<JsonArray>().Where(t => (int)t[1] == 0))
+                t[4] = soldiers.Select(kv => int.Parse(kv.Key)).FirstOrDefault(id => id / 100 == (int)t[4], (int)t[4]);
+            AddBaseRows(r, r["ltroops"].AsArray(), Int(r, "heroid"));
             return r;
         }
 
-        /// <summary>The speed-up item for a march and the time it takes off.</summary>
+        /// <summary>The player's bag row of the speed-up item (March Scroll); null when he holds none.</summary>
+        JsonObject MarchScroll(Session s)
+        {
+            return Items(s).OfType<JsonObject>().FirstOrDefault(x => Int(x, "itemid") == Int(PvpWorld["marchspeedup"].AsObject(), "itemid"));
+        }
+
+        /// <summary>The speed-up item for a march (id: its bag row) and the time it takes off.</summary>
         [Op(716)]
         JsonObject MarchTime(Session s, JsonObject req)
         {
             if (March(s, Int(req, "targetid")) == null) return Error("no such march");
+            JsonObject scroll = MarchScroll(s);
+            if (scroll == null) return Error("You have no March Scroll.");
             JsonObject r = (JsonObject)PvpWorld["marchspeedup"].DeepClone();
+            r["id"] = Int(scroll, "id");
             r["targetid"] = Int(req, "targetid");
             return r;
         }
 
-        /// <summary>1101 with the speed-up item on a march (targetid): the march ends that much sooner.</summary>
+        /// <summary>1101 with the speed-up item on a march (targetid): one is taken from the bag and the
+        /// march ends that much sooner.</summary>
         JsonObject MarchSpeedUp(Session s, JsonObject req)
         {
             JsonObject m = March(s, Int(req, "targetid"));
-            if (m == null || Int(req, "id") != Int(PvpWorld["marchspeedup"].AsObject(), "id")) return Error("no such item");
+            JsonObject scroll = MarchScroll(s);
+            if (m == null || scroll == null || Int(req, "id") != Int(scroll, "id")) return Error("no such item");
             m["endtime"] = System.Math.Max(Now, Int(m, "endtime") - Int(PvpWorld["marchspeedup"].AsObject(), "speeduptime"));
+            scroll["num"] = Int(scroll, "num") - 1;
+            if (Int(scroll, "num") == 0) Items(s).Remove(scroll);
             return new JsonObject { ["id"] = Int(req, "id") };
         }
 

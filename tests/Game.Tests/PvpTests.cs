@@ -242,14 +242,15 @@ namespace Game.Tests
         public void MarchCountsDownFromTheReplyAndASpeedUpBringsItsPrisoner()
         {
             int end = Now + 600;
-            using (GameSession game = City(8, w =>
+            using (GameSession game = new GameSession(w =>
             {
-                w["pvp"]["marches"]["10001"] = JsonNode.Parse("[{\"marchid\":5001,\"marchtype\":0,\"opponentid\":10005,\"oppmanorid\":20005,\"name\":\"Lu Bu\","
+                w["pvp"]["marches"]["10006"] = JsonNode.Parse("[{\"marchid\":5001,\"marchtype\":0,\"opponentid\":10005,\"oppmanorid\":20005,\"name\":\"Lu Bu\","
                     + "\"lev\":6,\"picid\":5,\"starttime\":" + (end - 660) + ",\"endtime\":" + end + ",\"acceleratetype\":0}]");
-                w["players"][0]["manors"][0]["houses"].AsArray().Add(JsonNode.Parse("{\"id\":21100,\"houseid\":31001,\"houselv\":1,\"housetype\":310,"
+                Houses(w, 10006).Add(JsonNode.Parse("{\"id\":21100,\"houseid\":31001,\"houselv\":1,\"housetype\":310,"
                     + "\"pos\":[40,40],\"size\":[1,1],\"angle\":0,\"status\":0,\"canupgrade\":1,\"reason\":\"\"}"));
             }))
             {
+                game.Account(6).LoginToCity();
                 game.Do("click MainMenuButtons/War");
                 string march = game.WaitFor("pre_MarchItem(Clone)/lab_MarchInfo: Attacking:   00:");
                 Assert.Contains("pre_MarchItem(Clone)/lab_UserName: Attacking Lu Bu", march);
@@ -266,7 +267,34 @@ namespace Game.Tests
                 game.WaitForRequest(713, skip: 1);
                 game.WaitUntil(s => !s.Contains("pre_MarchItem(Clone)/lab_UserName"));
                 game.WaitFor("Prison(Clone)/sis_SlaveIcon/lab_Name: Lu Bu");
-                Assert.Equal(10001, (int)Player(game.Server.World, 10005)["masterid"]);
+                Assert.Equal(10006, (int)Player(game.Server.World, 10005)["masterid"]);
+                Assert.Empty(Player(game.Server.World, 10006)["items"].AsArray()); // the scroll is spent
+            }
+        }
+
+        [Fact]
+        public void MarchIsViewedAndWithoutAScrollNotSpedUp()
+        {
+            using (GameSession game = new GameSession(w => Player(w, 10006)["items"] = new JsonArray()))
+            {
+                game.Account(6).LoginToCity();
+                game.Do("click MainMenuButtons/War");
+                string list = game.WaitFor("CityItem(Clone)[1]/lab_Name: Lv6 Lu Bu");
+                Assert.DoesNotContain("Lv9 Yuan Shao", list);
+                game.Do("click CityItem(Clone)/spr_CityIcon");
+                game.Do("click CityItem(Clone)/go_ClickBtn/spr_Plunder");
+                game.WaitFor("armyNum");
+                game.Do("click m_BtnConfig");
+                game.WaitFor("pre_MarchItem(Clone)/lab_UserName: Attacking Sun Quan");
+
+                game.Do("click pre_MarchItem(Clone)/go_View");
+                game.WaitForRequest(707);
+                game.WaitFor("BattleTroop(Clone)/btnBack");
+                Assert.DoesNotContain("NullReferenceException", game.Log.ToString());
+                game.Do("click BattleTroop(Clone)/btnBack");
+                game.Do("click pre_MarchItem(Clone)/go_SpeedUp");
+                game.WaitFor("You have no March Scroll.");
+                Assert.Equal(0, Count(game, 1101));
             }
         }
 
