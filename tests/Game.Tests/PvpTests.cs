@@ -333,7 +333,7 @@ namespace Game.Tests
             }))
             {
                 game.Do("click MainMenuButtons/Mine");
-                game.WaitFor("MineItem(Clone)/lab_Name: Liu Bei");
+                Assert.DoesNotContain("mds_MineDetailView", game.WaitFor("MineItem(Clone)/lab_Name: Liu Bei"));
                 Assert.Equal(20001, (int)game.WaitForRequest(718)["manorid"]);
                 game.Do("click MineItem(Clone)");
                 string detail = game.WaitFor("mds_MineDetailView/lab_Title: Copper Mine");
