@@ -44,6 +44,8 @@ public class TerrainController : DNMonoBehaviour
         {
             NGUITools.SetActive(go_Lands[i], manors.size >= n_LandSizes[i]);
         }
+        // the own city's treasure box does not show in another lord's city
+        NGUITools.SetActive(m_box, manors.id == CommonData.CurrentManorId);
     }
 
     /// <summary>

@@ -311,13 +311,20 @@ namespace Game.Tests
                 Assert.Equal(10004, (int)game.WaitForRequest(308)["id"]);
                 Assert.Equal(20004, (int)game.WaitForRequest(302, skip: 1)["manorid"]);
                 Assert.Equal(10004, (int)game.WaitForRequest(201, skip: 1)["id"]);
+                game.Settle();
+                visit = game.Show();
                 Assert.Contains("MainControll/go_ReturnOwnCityButton [button]", visit);
                 Assert.DoesNotContain("lab_level", visit);
                 Assert.DoesNotContain("PlunderView", visit);
+                // nor the own resources and treasure box
+                Assert.DoesNotContain("lab_moneyNumber", visit);
+                Assert.DoesNotContain("TreasureBox", visit);
 
                 game.Do("click MainControll/go_ReturnOwnCityButton");
                 string home = game.WaitFor("lab_name: Liu Bei");
                 Assert.Contains("lab_level: Lv.8", home);
+                Assert.Contains("lab_moneyNumber: 5000", home);
+                Assert.Contains("SceneTerrain/TreasureBox(Clone)", home);
                 Assert.DoesNotContain("go_ReturnOwnCityButton", home);
                 Assert.Equal(20001, (int)game.WaitForRequest(302, skip: 2)["manorid"]);
             }
