@@ -218,11 +218,41 @@ namespace GameServer
                 foreach (var kv in Checkpoint(Int(w, "copyid"))["battlefield"].AsObject()) field[kv.Key] = kv.Value.DeepClone();
             AddBaseRows(field, field["ltroops"] as JsonArray ?? new JsonArray(), Int(field, "heroid"));
             AddBaseRows(field, field["rtroops"] as JsonArray ?? new JsonArray(), Int(field, "rheroid"));
+            if (field["ltroops"] is JsonArray sent) r["steps"] = PlayedBy(r["steps"].AsArray(), sent);
             // a free mine's fight has no right side
             if (field["rtroops"] == null) r["steps"] = new JsonArray(r["steps"].AsArray().Where(st => (int)st[1] == 0).Select(st => st.DeepClone()).ToArray());
             r["id"] = warid;
             r["battlefield"] = field;
             return r;
+        }
+
+        /// <summary>The recorded steps played by the line-up sent (ltroops): each sent general and soldier
+        /// plays the recording's left general or soldier in its turn (the recording's soldiers in a round
+        /// when more are sent), and the other side's blows at those land on it.</summary>
+        static JsonArray PlayedBy(JsonArray steps, JsonArray ltroops)
+        {
+            JsonArray played = new JsonArray();
+            System.Collections.Generic.Dictionary<int, int> map = new System.Collections.Generic.Dictionary<int, int>();
+            foreach (bool hero in new[] { true, false })
+            {
+                // a soldier's object id is 1000 or more, a general's is below
+                JsonArray[] from = steps.OfType<JsonArray>().Where(st => (int)st[1] == 0 && ((int)st[0] < 1000) == hero).ToArray();
+                int[] to = ltroops.OfType<JsonArray>().Where(t => ((int)t[1] == 1) == hero).Select(t => (int)t[0]).ToArray();
+                for (int i = 0; i < from.Length && to.Length > 0; i++) map[(int)from[i][0]] = to[i % to.Length];
+                for (int i = 0; i < to.Length && from.Length > 0; i++)
+                {
+                    JsonArray step = (JsonArray)from[i % from.Length].DeepClone();
+                    step[0] = to[i];
+                    played.Add(step);
+                }
+            }
+            foreach (JsonArray step in steps.OfType<JsonArray>().Where(st => (int)st[1] != 0).Select(st => st.DeepClone()))
+            {
+                foreach (JsonArray target in step.Skip(2).OfType<JsonArray>().SelectMany(action => action.OfType<JsonArray>()))
+                    if (map.ContainsKey((int)target[0])) target[0] = map[(int)target[0]];
+                played.Add(step);
+            }
+            return played;
         }
 
         [Op(701)]

@@ -96,6 +96,25 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void FightIsPlayedByTheTroopsPlaced()
+        {
+            using (GameSession game = new GameSession())
+            {
+                game.LoginToCity();
+                OpenLineUp(game);
+                game.Do("click m_BtnClear");
+                game.Do("drag stroageTemplate(Clone)[1]/soldier2 100 100 600 320");
+                game.Do("drag go_battleUI/m_hero 100 100 700 380");
+                game.Do("click m_BtnConfig");
+                Assert.Equal(2, game.WaitForRequest(705)["battlefield"]["ltroops"].AsArray().Count);
+                // the spearman strikes as the recording's first soldier does
+                game.WaitFor("m_label: -60");
+                game.WaitFor("btnLookBack");
+                Assert.DoesNotContain("can no", game.Log.ToString());
+            }
+        }
+
         /// <summary>Logged in, the news closed, the General Camp tapped and its Line-up option clicked.</summary>
         static string OpenOwnLineUp(GameSession game)
         {
