@@ -157,6 +157,9 @@ public class MainControll : DNMonoBehaviour
 	void BattleSetTroopFinish ()
 	{
 		TouchControler.isTouchAble = true;
+		if (m_type == WarType.WATTYPE_FUBEN) {
+			FBViewScript.GetInstance ().Show (true);
+		}
 	}
 	private void TaskInfoSerResultHandler (int receiveOP, Dictionary<string, object> msg)
 	{

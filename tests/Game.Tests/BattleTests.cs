@@ -54,6 +54,7 @@ namespace Game.Tests
 
                 game.Do("click btnClose");
                 string city = game.WaitFor("lab_moneyNumber: 5300");
+                game.WaitFor("FBView(Clone)/lab_Times: 4/5");
                 Assert.Contains("lab_foodNumber: 5200", city);
                 Assert.Contains("lab_tokenNumber: 9", city);
                 Assert.DoesNotContain("go_ReturnOwnCityButton", city);
