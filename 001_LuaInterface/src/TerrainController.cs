@@ -34,10 +34,13 @@ public class TerrainController : DNMonoBehaviour
     }
 
     /// <summary>
-    /// The ground's pieces for the manor's size are art, and none ships: nothing to change.
+    /// The ground's pieces for the manor's size are art, and none ships; the treasure box shows in
+    /// the own city only.
     /// </summary>
     public void ChangeTerrainByManors(Manors manors)
     {
+        // the own city's treasure box does not show in another lord's city
+        NGUITools.SetActive(m_box, manors.id == CommonData.CurrentManorId);
     }
 
     /// <summary>

@@ -56,6 +56,7 @@ namespace Game.Tests
 
                 game.Do("click btnClose");
                 string city = game.WaitFor("lab_moneyNumber: 5300");
+                game.WaitFor("FBView(Clone)/lab_Times: 4/5");
                 Assert.Contains("lab_foodNumber: 5200", city);
                 Assert.Contains("lab_tokenNumber: 9", city);
                 Assert.DoesNotContain("go_ReturnOwnCityButton", city);
@@ -95,6 +96,25 @@ namespace Game.Tests
                 game.Do("click m_btnSkip");
                 game.WaitFor("MainMenuButtons/FB");
                 Assert.Single(game.Server.Received, r => (int)r["op"] == 715);
+            }
+        }
+
+        [Fact]
+        public void FightIsPlayedByTheTroopsPlaced()
+        {
+            using (GameSession game = new GameSession())
+            {
+                game.LoginToCity();
+                OpenLineUp(game);
+                game.Do("click m_BtnClear");
+                game.Do("drag stroageTemplate(Clone)[1]/soldier2 100 100 600 320");
+                game.Do("drag go_battleUI/m_hero 100 100 700 380");
+                game.Do("click m_BtnConfig");
+                Assert.Equal(2, game.WaitForRequest(705)["battlefield"]["ltroops"].AsArray().Count);
+                // the spearman strikes as the recording's first soldier does
+                game.WaitFor("m_label: -60");
+                game.WaitFor("btnLookBack");
+                Assert.DoesNotContain("can no", game.Log.ToString());
             }
         }
 

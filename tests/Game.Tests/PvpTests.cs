@@ -242,6 +242,32 @@ namespace Game.Tests
                 // into Yuan Shao's empty prison
                 game.WaitFor("Prison(Clone)[1]/sis_SlaveIcon/lab_Name: Sun Quan");
                 Assert.Equal(10006, (int)Player(game.Server.World, 10004)["masterid"]);
+                Assert.Empty(Player(game.Server.World, 10006)["items"].AsArray()); // the scroll is spent
+            }
+        }
+
+        [Fact]
+        public void MarchIsViewedAndWithoutAScrollNotSpedUp()
+        {
+            using (GameSession game = LogIn(6, w => Player(w, 10006)["items"] = new JsonArray()))
+            {
+                game.Do("click MainMenuButtons/War");
+                string list = game.WaitFor("CityItem(Clone)[1]/lab_Name: Lv6 Lu Bu");
+                Assert.DoesNotContain("Lv9 Yuan Shao", list);
+                game.Do("click CityItem(Clone)/spr_CityIcon");
+                game.Do("click CityItem(Clone)/go_ClickBtn/spr_Plunder");
+                game.WaitFor("armyNum");
+                game.Do("click m_BtnConfig");
+                game.WaitFor("pre_MarchItem(Clone)/lab_UserName: Attacking Sun Quan");
+
+                game.Do("click pre_MarchItem(Clone)/go_View");
+                game.WaitForRequest(707);
+                game.WaitFor("BattleTroop(Clone)/btnBack");
+                Assert.DoesNotContain("NullReferenceException", game.Log.ToString());
+                game.Do("click BattleTroop(Clone)/btnBack");
+                game.Do("click pre_MarchItem(Clone)/go_SpeedUp");
+                game.WaitFor("You have no March Scroll.");
+                Assert.Equal(0, Count(game, 1101));
             }
         }
 
@@ -259,13 +285,18 @@ namespace Game.Tests
                 Assert.Equal(10004, (int)game.WaitForRequest(308)["id"]);
                 Assert.Equal(20004, (int)game.WaitForRequest(302, skip: 1)["manorid"]);
                 Assert.Equal(10004, (int)game.WaitForRequest(201, skip: 1)["id"]);
+                game.Settle();
+                visit = game.Show();
                 Assert.Contains("MainControll/go_ReturnOwnCityButton [button]", visit);
                 Assert.DoesNotContain("lab_level", visit);
                 Assert.DoesNotContain("PlunderView", visit);
+                // nor the own resources
+                Assert.DoesNotContain("lab_moneyNumber", visit);
 
                 game.Do("click MainControll/go_ReturnOwnCityButton");
                 string home = game.WaitFor("lab_name: Yuan Shao");
                 Assert.Contains("lab_level: Lv.9", home);
+                Assert.Contains("lab_moneyNumber", home);
                 Assert.DoesNotContain("go_ReturnOwnCityButton", home);
                 Assert.Equal(20006, (int)game.WaitForRequest(302, skip: 2)["manorid"]);
             }
@@ -281,7 +312,7 @@ namespace Game.Tests
             }))
             {
                 game.Do("click MainMenuButtons/Mine");
-                game.WaitFor("MineItem(Clone)/lab_Name: Liu Bei");
+                Assert.DoesNotContain("mds_MineDetailView", game.WaitFor("MineItem(Clone)/lab_Name: Liu Bei"));
                 Assert.Equal(20001, (int)game.WaitForRequest(718)["manorid"]);
                 game.Do("click MineItem(Clone)");
                 string detail = game.WaitFor("mds_MineDetailView/lab_Title: Copper Mine");
@@ -388,13 +419,15 @@ namespace Game.Tests
             using (GameSession game = LogIn(1))
             {
                 game.CloseNews();
+                game.WaitFor("SceneTerrain/TreasureBox(Clone)");
                 game.Do("click MainMenuButtons/Rank");
                 game.Do("click RankView(Clone)/LevBtn");
                 game.WaitFor("go_RankLevItemGroup/pre_RankItem(Clone)/lab_Name: Yuan Shao");
                 game.Do("click go_RankLevItemGroup/pre_RankItem(Clone)/lab_Name");
                 game.Do("click FriendWindow(Clone)/btnView");
                 Assert.Equal(10006, (int)game.WaitForRequest(308)["id"]);
-                game.WaitFor("Prison(Clone)/sis_SlaveIcon/lab_Name: Lu Bu");
+                // Liu Bei's own treasure box stays at home
+                Assert.DoesNotContain("TreasureBox", game.WaitFor("Prison(Clone)/sis_SlaveIcon/lab_Name: Lu Bu"));
                 Option(game, "Prison(Clone)", "btn_rescue");
                 Assert.Contains("m_lblRightName: Yuan Shao", game.WaitFor("armyNum"));
                 game.Do("click m_BtnConfig");
