@@ -144,7 +144,7 @@ namespace GameServer
             foreach (JsonObject c in BattleWorld["checkpoints"].AsArray().OfType<JsonObject>())
             {
                 JsonObject row = Without(c, "battlefield", "war", "raiders");
-                row["lefttimes"] = p == null ? Int(c, "totaltimes") : Int(p["lefttimes"].AsObject(), Int(c, "copyid").ToString(), Int(c, "totaltimes"));
+                row["lefttimes"] = p == null ? Int(c, "totaltimes") : Int(p["lefttimes"] as JsonObject, Int(c, "copyid").ToString(), Int(c, "totaltimes"));
                 list.Add(row);
             }
             return new JsonObject { ["checkpoints"] = list };
@@ -174,11 +174,11 @@ namespace GameServer
                 JsonObject p = BattlePlayer(s);
                 if (c == null || p == null) return Error("no such checkpoint");
                 string copy = Int(c, "copyid").ToString();
-                int left = Int(p["lefttimes"].AsObject(), copy, Int(c, "totaltimes"));
+                int left = Int(p["lefttimes"] as JsonObject, copy, Int(c, "totaltimes"));
                 if (Int(s.Player, "prosurplus") <= 0) return Error("No march orders left.");
                 if (left <= 0) return Error("No challenges left today.");
                 s.Player["prosurplus"] = Int(s.Player, "prosurplus") - 1;
-                p["lefttimes"][copy] = left - 1;
+                (p["lefttimes"] ??= new JsonObject())[copy] = left - 1;
                 war["copyid"] = Int(c, "copyid");
             }
             else if (type != 2 && type != 6 && type != 7) return Error("unsupported fight");
