@@ -490,6 +490,7 @@ namespace Game.Tests
                 game.Do("click Tabs/Player");
                 Assert.Contains("UserMailList/30004/_fromValue: Liu Bei", game.WaitFor("UserMailList/30004/_titleValue: Join my sub-city"));
                 game.Do("click UserMailList/30004");
+                game.Settle(); // the mail (804) names its sender
                 game.WaitFor("SeeMailView(Clone)/m_ButtonAgreeInvite");
                 game.Do("click SeeMailView(Clone)/m_ButtonAgreeInvite");
                 JsonObject accept = game.WaitForRequest(810);

@@ -147,6 +147,7 @@ namespace Game.Tests
                 Assert.DoesNotContain("MainMenuButtons/Build", game.WaitFor("lab_PromptLab: Shall I show you how to rule it?", 40));
                 game.Do("click go_StartButton");
                 game.WaitForRequest(2002);
+                game.Settle(); // the saved step's reply (2002) sets the step again
                 Assert.Contains("buildings/MainCity(Clone)", game.WaitFor("lab_Description: Tap Build to choose a building."));
                 game.Do("click MainMenuButtons/Build");
                 game.WaitFor("lab_Description: Choose the Gold Mine.");
@@ -175,6 +176,7 @@ namespace Game.Tests
                 game.WaitFor("go_StartButton");
                 game.Do("click go_StartButton");
                 game.WaitFor("lab_Description: Tap Build to choose a building.");
+                game.Settle(); // the saved step's reply (2002) sets the step again
                 game.Do("click GuideMask(Clone)/spr_BG");
                 game.Do("click go_PassButton");
                 game.Do("click ConfigWindow(Clone)/btnCancel");

@@ -42,8 +42,8 @@ namespace Game.Tests
                 JsonObject buy = game.WaitForRequest(902);
                 Assert.Equal(2, (int)buy["id"]);
                 Assert.Equal(3, (int)buy["num"]);
-                string screen = game.WaitFor("Purchase successful!");
-                Assert.Contains("lab_GoldNum: 440", screen);
+                game.WaitFor("Purchase successful!");
+                game.WaitFor("lab_GoldNum: 440");
                 game.WaitFor("lab_goldNumber: 440");
                 Assert.Equal(440, Emoney(game));
                 Assert.Equal(6, (int)Player(game)["items"].AsArray().First(i => (int)i["itemid"] == 90100101)["num"]);

@@ -264,7 +264,7 @@ namespace Game.Tests
                 game.Do("click MainMenuButtons/Task");
                 game.WaitFor("rtv_taskView/lab_taskName");
                 game.Do("click Tabs/Online");
-                WaitRow(game, "go_onlineRewardItemPrefab(Clone)/lab_time: 00:00:0");
+                // a second short at the log-in: claimable a second later (or already, on a slow run)
                 game.WaitUntil(s => Count(s, "go_getRewardButton") == 3, what: "the third row's button");
                 game.Do("click go_onlineRewardItemPrefab(Clone)[2]/go_getRewardButton");
                 game.WaitFor("Reward claimed!");
