@@ -246,12 +246,16 @@ namespace GameServer
             "endtime", "nextcollecttime", "conqueredownerid", "conqueredownerfarmid" };
         static readonly string[] MasterKeys = { "masterid", "masterfarmid", "mastername", "masterpic", "masterreleasetime" };
 
-        /// <summary>Frees a prison's prisoner (his master goes too).</summary>
-        void Free(JsonObject prison)
+        /// <summary>Frees a prison's prisoner (his master goes too): push 414 tells the prisoner (type 0,
+        /// ioppid = his master) and the master (type 1, ioppid = the prisoner) unless the master asked.</summary>
+        void Free(JsonObject prison, int asker = 0)
         {
-            JsonObject prisoner = PlayerById(Int(prison, "conqueredid"));
+            int prisonerId = Int(prison, "conqueredid"), masterId = Int(prison, "conqueredownerid");
+            JsonObject prisoner = PlayerById(prisonerId);
             foreach (string k in PrisonKeys) prison.Remove(k);
             if (prisoner != null) foreach (string k in MasterKeys) prisoner.Remove(k);
+            PushNow(prisonerId, 414, new JsonObject { ["type"] = 0, ["ioppid"] = masterId });
+            if (masterId != asker) PushNow(masterId, 414, new JsonObject { ["type"] = 1, ["ioppid"] = prisonerId });
         }
 
         /// <summary>Release: reply type 1 with the prisoner (ioppid); he hears type 0 (push 414).</summary>
@@ -261,8 +265,7 @@ namespace GameServer
             JsonObject prison = OwnManor(s, new JsonObject())["houses"].AsArray().OfType<JsonObject>().FirstOrDefault(h => Int(h, "id") == Int(req, "id"));
             if (prison == null || prison["conqueredid"] == null) return Error("no prisoner");
             int prisoner = Int(prison, "conqueredid");
-            Free(prison);
-            PushNow(prisoner, 414, new JsonObject { ["type"] = 0, ["ioppid"] = Int(s.Player, "id") });
+            Free(prison, Int(s.Player, "id"));
             return new JsonObject { ["id"] = Int(req, "id"), ["type"] = 1, ["ioppid"] = prisoner };
         }
 

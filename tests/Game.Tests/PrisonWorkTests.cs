@@ -33,6 +33,13 @@ namespace Game.Tests
                 JsonObject prison = game.Server.World["players"].AsArray().OfType<JsonObject>().First(p => (int)p["id"] == 10006)["manors"][0]["houses"]
                     .AsArray().OfType<JsonObject>().First(h => (int)h["id"] == 2000602);
                 Assert.InRange((int)prison["harvest"]["etime"] - now, 3600, 3660);
+
+                // while he works, the prison offers its master's buttons, not the prisoner's
+                game.Wait(0.5);
+                game.Do("click Prison(Clone)");
+                string box = game.WaitFor("OptionItem(Clone)");
+                Assert.Contains("[button] btn_release", box);
+                Assert.DoesNotContain("btn_ransom", box);
             }
         }
     }

@@ -331,6 +331,10 @@ namespace Game.Tests
                 JsonObject attack = game.WaitForRequest(601);
                 Assert.Equal(7, (int)attack["type"]);
                 Assert.Equal(1, (int)attack["id"]);
+                // the free mine has no defender: the report names no enemy losses
+                game.WaitFor("armyNum");
+                game.Do("click m_BtnConfig");
+                Assert.DoesNotContain("enemySoliderList/pre_SoliderItem", game.WaitFor("btnLookBack"));
             }
         }
 
@@ -385,6 +389,11 @@ namespace Game.Tests
                 Assert.Equal(1, (int)game.WaitForRequest(416, skip: 1)["confirm"]);
                 game.WaitUntil(s => !s.Contains("sis_SlaveIcon/lab_Name: Lu Bu"));
                 Assert.Equal(50, (int)Player(game.Server.World, 10005)["emoney"]);
+                // at home his master's icon is gone (push 414)
+                game.Do("click MainControll/go_ReturnOwnCityButton");
+                game.WaitFor("lab_name: Lu Bu");
+                game.Settle();
+                Assert.DoesNotContain("sis_SlaveIcon/lab_Name: Yuan Shao", game.Show());
             }
         }
 
@@ -438,15 +447,13 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void CaughtAndFreedPushesShowAndHideTheMaster()
+        public void CaughtPushShowsTheMaster()
         {
             using (GameSession game = LogIn(1))
             {
                 game.CloseNews();
                 game.Server.PushNow(10001, 417, Master(10006, 20006, "Yuan Shao", 6));
                 game.WaitFor("MainCity(Clone)/sis_SlaveIcon/lab_Name: Yuan Shao");
-                game.Server.PushNow(10001, 414, new JsonObject { ["type"] = 0, ["ioppid"] = 10006 });
-                game.WaitUntil(s => !s.Contains("sis_SlaveIcon/lab_Name: Yuan Shao"));
             }
         }
 
