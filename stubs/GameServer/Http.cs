@@ -1,7 +1,7 @@
 // Part of the plain stand-in game server: a tiny HTTP/1.0 server for GET. On the game port + 1 it
 // gives the server list (/servers.txt, pointing at this TCP port) and stands in for the place-name
 // lookup that HelperLocation.cs asks (/maps/api/geocode/json?latlng=..: the nearest place of a
-// small table); on port 80, when it can bind it, the update folder at the path WWWPathManager
+// small table) and the loading background's bundle (a blank placeholder); on port 80, when it can bind it, the update folder at the path WWWPathManager
 // names (/SanGuo/WindowsEditor/...).
 using System;
 using System.Globalization;
@@ -113,9 +113,11 @@ namespace GameServer
                     if (!e.ContainsKey("port")) e["port"] = m_server.Port;
                     list.Add(e);
                 }
-                JsonObject answer = new JsonObject { ["servers"] = list, ["currentversioncode"] = 1, ["url"] = "", ["bgVersion"] = 0 };
+                JsonObject answer = new JsonObject { ["servers"] = list, ["currentversioncode"] = 1, ["url"] = "", ["bgVersion"] = m_server.World["bgVersion"]?.DeepClone() ?? 0 };
                 return Encoding.UTF8.GetBytes(answer.ToJsonString());
             }
+            // the loading background's bundle (the path BackgroundResource.txt names): its art is not written, so it is blank
+            if (path.EndsWith(".unity3d")) return new byte[0];
             const string prefix = "/SanGuo/WindowsEditor/";
             if (!path.StartsWith(prefix)) return null;
             string root = Path.GetFullPath(m_server.UpdateFolder) + Path.DirectorySeparatorChar;

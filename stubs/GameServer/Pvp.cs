@@ -79,7 +79,8 @@ namespace GameServer
             return new JsonObject { ["type"] = Int(req, "type"), ["reports"] = PvpList("arenareports", Int(s.Player, "id")).DeepClone() };
         }
 
-        /// <summary>714 types 1 (arena challenges) and 2 (an arena refresh): confirm 0 quotes (count, price), 1 pays.</summary>
+        /// <summary>714 types 1 (arena challenges) and 2 (an arena refresh): confirm 0 quotes (count, price), 1 pays
+        /// (the wallet pushed, 310).</summary>
         JsonObject ArenaBuy(Session s, JsonObject req)
         {
             int type = Int(req, "type"), confirm = Int(req, "confirm");
@@ -92,6 +93,7 @@ namespace GameServer
             JsonObject mine = PvpObject("arena", Int(s.Player, "id"));
             if (type == 2) mine["nextfreshopptime"] = 0;
             else if (mine["num"] is JsonArray) mine["num"][0] = (int)mine["num"][0] + Int(quote, "count");
+            Push(s, 310, ManorBasicInfo(s, req));
             return r;
         }
 
@@ -350,6 +352,7 @@ namespace GameServer
             {
                 s.Player["emoney"] = Int(s.Player, "emoney") - price;
                 Joined(city, Int(req, "invitedid"));
+                Push(s, 310, ManorBasicInfo(s, req));
             }
             else if (who != null)
             {

@@ -115,6 +115,7 @@ namespace GameServer
             Give(s, Int(day, "gold"), Int(day, "food"), Int(day, "emoney"));
             s.Player["lastsigntime"] = Now;
             Finished(s, 1607);
+            Push(s, 310, ManorBasicInfo(s, req));
             return new JsonObject();
         }
 
@@ -127,6 +128,7 @@ namespace GameServer
             if (Int(s.Player, "emoney") < price) return Error("not enough diamonds");
             s.Player["emoney"] = Int(s.Player, "emoney") - price;
             foreach (JsonObject d in List(TaskData(s.Player), "daytasks").OfType<JsonObject>().Where(d => Int(d, "daytaskstate") == 0)) d["currenttimes"] = 0;
+            Push(s, 310, ManorBasicInfo(s, req));
             return new JsonObject();
         }
 
@@ -150,6 +152,7 @@ namespace GameServer
             if (OnlineTime(s) < Int(r, "mine") * 60) return Error("not online long enough yet");
             r["state"] = 1;
             Give(s, Int(r, "gold"), Int(r, "food"), Int(r, "emoney"));
+            Push(s, 310, ManorBasicInfo(s, req));
             return new JsonObject();
         }
 

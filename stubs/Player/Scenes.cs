@@ -21,6 +21,11 @@ static class Scenes
         {
             UiRoot();
             GameObject start = Add("UI Root/Camera/LoginMainView/StartView", typeof(StartViewScript));
+            // the server list lies in its scroll view, closed until the server button opens it
+            StartViewScript startView = start.GetComponent<StartViewScript>();
+            startView.go_Scroll = Add("UI Root/Camera/LoginMainView/StartView/go_Scroll");
+            startView.go_ServiceList = Add("UI Root/Camera/LoginMainView/StartView/go_Scroll/go_ServiceList");
+            startView.go_Scroll.SetActive(false);
             GameObject loading = Add("UI Root/Camera/LoginMainView/LodingView", typeof(LoadingViewScript));
             GameObject input = Add("UI Root/Camera/LoginMainView/UserInputView", typeof(UserInputViewScript));
             UserInputViewScript inputView = input.GetComponent<UserInputViewScript>();

@@ -115,9 +115,12 @@ namespace UnityEngine
         public Object Load(string n) { return mainAsset; }
         public Object Load(string n, Type t) { return mainAsset; }
 
+        /// <summary>The placeholder, or its component when a component type is asked.</summary>
         public AssetBundleRequest LoadAsync(string n, Type t)
         {
-            AssetBundleRequest r = new AssetBundleRequest(mainAsset);
+            Object asset = mainAsset;
+            if (typeof(Component).IsAssignableFrom(t)) asset = m_main.GetComponent(t) ?? m_main.AddComponent(t);
+            AssetBundleRequest r = new AssetBundleRequest(asset);
             r.Finish();
             return r;
         }

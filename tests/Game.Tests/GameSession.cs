@@ -52,8 +52,9 @@ namespace Game.Tests
             m_host = Activator.CreateInstance(host, DataFolder, false);
             m_execute = host.GetMethod("Execute");
             m_frame = host.GetMethod("Frame");
-            // the place-name lookup's host, answered by this test's server
+            // the place-name lookup's and the loading background's hosts, answered by this test's server
             Device("host maps.google.com", "127.0.0.1:" + (Server.Port + 1));
+            Device("host 203.0.113.22", "127.0.0.1:" + (Server.Port + 1));
         }
 
         /// <summary>Stops the server: connections drop and new ones are refused until RestartServer.</summary>

@@ -166,7 +166,7 @@ namespace Game.Tests
                 game.WaitFor("Purchase successful!");
                 Assert.Equal(1, (int)game.WaitForRequest(714, skip: 1)["confirm"]);
                 Assert.Equal(1, game.Server.Received.Count(r => (int)r["op"] == 712 && (int)r["type"] == 1));
-                Assert.Equal(90, (int)Player(game.Server.World, 10006)["emoney"]);
+                game.WaitFor("lab_goldNumber: 90");
             }
         }
 
@@ -290,13 +290,15 @@ namespace Game.Tests
                 Assert.Contains("MainControll/go_ReturnOwnCityButton [button]", visit);
                 Assert.DoesNotContain("lab_level", visit);
                 Assert.DoesNotContain("PlunderView", visit);
-                // nor the own resources
+                // nor the own resources and the menu's buttons
                 Assert.DoesNotContain("lab_moneyNumber", visit);
+                Assert.DoesNotContain("MainMenuButtons/Build", visit);
 
                 game.Do("click MainControll/go_ReturnOwnCityButton");
                 string home = game.WaitFor("lab_name: Yuan Shao");
                 Assert.Contains("lab_level: Lv.9", home);
                 Assert.Contains("lab_moneyNumber", home);
+                Assert.Contains("MainMenuButtons/Build", home);
                 Assert.DoesNotContain("go_ReturnOwnCityButton", home);
                 Assert.Equal(20006, (int)game.WaitForRequest(302, skip: 2)["manorid"]);
             }
@@ -487,6 +489,24 @@ namespace Game.Tests
         }
 
         /// <summary>Yuan Shao accepts Liu Bei's invitation, which fills the sub-city; Liu Bei then activates it.</summary>
+        [Fact]
+        public void SubCityHelperIsHiredForDiamonds()
+        {
+            using (GameSession game = LogIn(1))
+            {
+                game.CloseNews();
+                Option(game, "Bagua(Clone)", "btn_bagua");
+                game.WaitFor("BaGuaZhenView(Clone)/progressTip: Progress: 1/2");
+                game.Do("click Slots/Slot5");
+                game.Do("click InviteFriendList(Clone)/moneyBtn");
+                game.WaitFor("MoneyConfigWindow(Clone)/costLabel: 30");
+                game.Do("click MoneyConfigWindow(Clone)/okBtn");
+                Assert.Equal(1, (int)game.WaitForRequest(306, skip: 1)["confirm"]);
+                game.WaitFor("lab_goldNumber: 470");
+                game.WaitFor("Slots/Slot5 [button] head7");
+            }
+        }
+
         [Fact]
         public void SubCityInviteIsAcceptedFromTheMailAndTheFullSubCityActivated()
         {

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -44,8 +45,10 @@ namespace Game.Tests
             using (GameSession game = new GameSession())
             {
                 game.Start();
-                game.WaitFor("go_PreService(Clone)[1]: Chang'an");
+                // the list has come (its first server is chosen) but stays closed
+                Assert.DoesNotContain("go_PreService", game.WaitFor("lab_LoginLab: Luoyang"));
                 game.Do("click StartView/go_LoginBtn");
+                game.WaitFor("go_PreService(Clone)[1]: Chang'an");
                 game.Do("click go_ServiceList/go_PreService(Clone)[1]");
                 Assert.Contains("lab_LoginLab: Chang'an", game.Show());
                 game.Do("click StartView/PlayBtn");
@@ -60,8 +63,9 @@ namespace Game.Tests
             using (GameSession game = new GameSession())
             {
                 game.Start();
-                game.WaitFor("go_PreService(Clone)[2]: Chengdu");
+                game.WaitFor("lab_LoginLab: Luoyang");
                 game.Do("click StartView/go_LoginBtn");
+                game.WaitFor("go_PreService(Clone)[2]: Chengdu");
                 game.Do("click go_ServiceList/go_PreService(Clone)[2]");
                 game.Do("click StartView/PlayBtn");
                 game.WaitFor("Chengdu is closed for upkeep until noon.");
@@ -86,6 +90,46 @@ namespace Game.Tests
                 Assert.Equal("newlord", (string)register["userid"]);
                 Assert.Equal("e52d98c459819a11775936d8dfbb7929", (string)register["pwd"]);
                 Assert.Equal(1, (int)register["loginmode"]);
+            }
+        }
+
+        /// <summary>The name of the log-in's loading view's backdrop atlas.</summary>
+        static string BackdropAtlas(GameSession game)
+        {
+            object login = game.SessionType("UnityEngine", "UnityEngine.Object").GetMethod("FindObjectOfType", new[] { typeof(Type) })
+                .Invoke(null, new object[] { game.SessionType("Game", "LoginMainViewScript") });
+            object view = login.GetType().GetField("m_LoadingViewScript").GetValue(login);
+            object sprite = view.GetType().GetField("spr_SpecialBG1").GetValue(view);
+            object atlas = sprite.GetType().GetProperty("atlas").GetValue(sprite);
+            object go = atlas.GetType().GetProperty("gameObject").GetValue(atlas);
+            return (string)go.GetType().GetProperty("name").GetValue(go);
+        }
+
+        /// <summary>The list's newer bgVersion: the loading background is downloaded once into the data
+        /// folder, and the next start shows it.</summary>
+        [Fact]
+        public void NewerLoadingBackgroundIsDownloadedOnceThenShown()
+        {
+            string data = Directory.CreateTempSubdirectory("game-").FullName;
+            string list = Path.Combine(data, "BackgroundResource.txt");
+            using (GameSession game = new GameSession(dataFolder: data))
+            {
+                game.LoginToCity();
+                game.WaitUntil(_ => File.Exists(list), what: "the background's list");
+                Assert.True(File.Exists(Path.Combine(data, "Background", "LoadingBG.unity3d")));
+            }
+            DateTime saved = File.GetLastWriteTimeUtc(list);
+            // the next session's server is at another port than the one these saved
+            foreach (string f in new[] { "LGLoginConfig.txt", "servers.txt" }) File.Delete(Path.Combine(data, f));
+            using (GameSession game = new GameSession(dataFolder: data))
+            {
+                game.Start();
+                game.WaitFor("StartView/PlayBtn");
+                game.Do("click StartView/PlayBtn");
+                game.WaitUntil(_ => BackdropAtlas(game) == "LoadingBG", what: "the downloaded backdrop");
+                game.WaitFor("MainMenuButtons/Build");
+                game.Wait(1);
+                Assert.Equal(saved, File.GetLastWriteTimeUtc(list));
             }
         }
     }

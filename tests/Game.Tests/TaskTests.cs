@@ -196,7 +196,7 @@ namespace Game.Tests
                 game.Do("click pre_ConfigWindow(Clone)/btn_Ok");
                 game.WaitForRequest(1604, skip: 1);
                 Assert.Equal(1, (int)game.WaitForRequest(1608, skip: 1)["confirm"]);
-                Assert.Equal(490, (int)game.Server.World["players"][0]["emoney"]);
+                game.WaitFor("lab_goldNumber: 490");
             }
         }
 
@@ -216,6 +216,7 @@ namespace Game.Tests
 
                 game.Do("click go_deailyRewardItemPrefab(Clone)/go_getRewardButton");
                 game.WaitFor("Reward claimed!");
+                game.WaitFor("lab_moneyNumber: 5100");
                 Assert.Equal(1, (int)game.WaitForRequest(1607)["onlinenum"]);
                 game.Do("click go_deailyRewardItemPrefab(Clone)/go_getRewardButton");
                 game.WaitFor("already signed in for this day");
@@ -241,6 +242,7 @@ namespace Game.Tests
 
                 game.Do("click go_onlineRewardItemPrefab(Clone)/go_getRewardButton");
                 game.WaitFor("Reward claimed!");
+                game.WaitFor("lab_moneyNumber: 5200");
                 JsonObject req = game.WaitForRequest(1611);
                 Assert.Equal(1, (int)req["index"]);
                 Assert.Equal(10, (int)req["mine"]);
