@@ -220,8 +220,11 @@ namespace GameServer
             AddBaseRows(field, field["rtroops"] as JsonArray ?? new JsonArray(), Int(field, "rheroid"));
             if (field["ltroops"] is JsonArray sent) r["steps"] = PlayedBy(r["steps"].AsArray(), sent);
             // a free mine's fight has no right side: none of its steps, nor its losses
-            if (field["rtroops"] == null) r["steps"] = new JsonArray(r["steps"].AsArray().Where(st => (int)st[1] == 0).Select(st => st.DeepClone()).ToArray());
-            if (field["rtroops"] == null) r.Remove("rdead");
+            if (field["rtroops"] == null)
+            {
+                r["steps"] = new JsonArray(r["steps"].AsArray().Where(st => (int)st[1] == 0).Select(st => st.DeepClone()).ToArray());
+                r.Remove("rdead");
+            }
             r["id"] = warid;
             r["battlefield"] = field;
             return r;

@@ -1,8 +1,8 @@
 // Part of the plain stand-in game server: a tiny HTTP/1.0 server for GET. On the game port + 1 it
 // gives the server list (/servers.txt, pointing at this TCP port) and stands in for the place-name
 // lookup that HelperLocation.cs asks (/maps/api/geocode/json?latlng=..: the nearest place of a
-// small table) and the loading background's bundle (a blank placeholder); on port 80, when it can bind it, the update folder at the path WWWPathManager
-// names (/SanGuo/WindowsEditor/...).
+// small table) and the loading background's bundle (a blank placeholder); on port 80, when it can
+// bind it, the update folder at the path WWWPathManager names (/SanGuo/WindowsEditor/...).
 using System;
 using System.Globalization;
 using System.IO;

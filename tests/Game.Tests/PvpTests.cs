@@ -488,7 +488,6 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>Yuan Shao accepts Liu Bei's invitation, which fills the sub-city; Liu Bei then activates it.</summary>
         [Fact]
         public void SubCityHelperIsHiredForDiamonds()
         {
@@ -507,6 +506,7 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>Yuan Shao accepts Liu Bei's invitation, which fills the sub-city; Liu Bei then activates it.</summary>
         [Fact]
         public void SubCityInviteIsAcceptedFromTheMailAndTheFullSubCityActivated()
         {
