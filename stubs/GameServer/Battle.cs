@@ -278,7 +278,7 @@ namespace GameServer
             m["gold"] = Int(m, "gold") + (int)reward[2];
             m["food"] = Int(m, "food") + (int)reward[3];
             m["levexp"] = Int(m, "levexp") + (int)reward[4];
-            if (Int(w, "type") == 6 && House(Int(w, "id")) != null) Free(House(Int(w, "id")));
+            if (Int(w, "type") == 6 && House(Int(w, "id"))?["conqueredid"] != null) Free(House(Int(w, "id")));
             JsonObject mine = Int(w, "type") == 7 ? Mine(Int(w, "id")) : null;
             if (mine != null)
             {

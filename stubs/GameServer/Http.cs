@@ -113,11 +113,11 @@ namespace GameServer
                     if (!e.ContainsKey("port")) e["port"] = m_server.Port;
                     list.Add(e);
                 }
-                JsonObject answer = new JsonObject { ["servers"] = list, ["currentversioncode"] = 1, ["url"] = "", ["bgVersion"] = m_server.World["bgVersion"]?.DeepClone() ?? 0 };
+                JsonObject answer = new JsonObject { ["servers"] = list, ["currentversioncode"] = 1, ["url"] = "", ["bgVersion"] = m_server.World["bgVersion"].DeepClone() };
                 return Encoding.UTF8.GetBytes(answer.ToJsonString());
             }
-            // the loading background's bundle (the path BackgroundResource.txt names): its art is not written, so it is blank
-            if (path.EndsWith(".unity3d")) return new byte[0];
+            // the loading background's bundle (the path Resources/TxtFiles/BackgroundResource.txt names): its art is not written, so it is blank
+            if (path == "/Background/LoadingBG.unity3d") return new byte[0];
             const string prefix = "/SanGuo/WindowsEditor/";
             if (!path.StartsWith(prefix)) return null;
             string root = Path.GetFullPath(m_server.UpdateFolder) + Path.DirectorySeparatorChar;

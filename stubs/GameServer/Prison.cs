@@ -14,7 +14,7 @@ namespace GameServer
             if (Int(house, "housetype") == 310 && house["conqueredid"] != null) r["slaveworks"] = PvpWorld["slaveworks"].DeepClone();
         }
 
-        /// <summary>The prisoner works until etime (408 type 200).</summary>
+        /// <summary>The prisoner works until etime, the prison's deadline (408 type 200).</summary>
         JsonObject PrisonWork(JsonObject house, JsonObject req)
         {
             if (house["conqueredid"] == null) return Error("no prisoner");
@@ -22,6 +22,7 @@ namespace GameServer
             if (crew == null) return Error("No such work");
             int etime = Now + Int(crew, "timeinterval") * 60;
             house["status"] = 3;
+            house["endtime"] = etime;
             house["harvest"] = new JsonObject { ["stime"] = Now, ["etime"] = etime, ["soldierid"] = 0, ["num"] = Int(req, "num") };
             return new JsonObject { ["id"] = Int(house, "id"), ["etime"] = etime };
         }

@@ -333,7 +333,8 @@ namespace GameServer
         }
 
         /// <summary>Filling a slot: a friend is invited by a mail (type 2, subtype 2) and his slot waits
-        /// for his answer (810); the helper (isnpc 1) is quoted (confirm 0: value) and then paid for.</summary>
+        /// for his answer (810); the helper (isnpc 1) is quoted (confirm 0: value) and then paid for
+        /// (the wallet pushed, 310).</summary>
         [Op(306)]
         JsonObject SubCityInvite(Session s, JsonObject req)
         {

@@ -104,7 +104,7 @@ namespace GameServer
             return new JsonObject { ["itemid"] = Int(prize, "itemid"), ["itemdescription"] = chests["itemdescription"][box - 1].DeepClone() };
         }
 
-        /// <summary>Signs a day in (onlinenum, else the first day that can be signed).</summary>
+        /// <summary>Signs a day in (onlinenum, else the first day that can be signed; the wallet pushed, 310).</summary>
         [Op(1607)]
         JsonObject Sign(Session s, JsonObject req)
         {
@@ -119,7 +119,7 @@ namespace GameServer
             return new JsonObject();
         }
 
-        /// <summary>confirm 0 asks the price of new daily tasks; confirm 1 pays it.</summary>
+        /// <summary>confirm 0 asks the price of new daily tasks; confirm 1 pays it (the wallet pushed, 310).</summary>
         [Op(1608)]
         JsonObject DayTasksRefresh(Session s, JsonObject req)
         {
@@ -143,6 +143,7 @@ namespace GameServer
             return new JsonObject { ["list"] = List(mine, "online").DeepClone(), ["time"] = OnlineTime(s) };
         }
 
+        /// <summary>Claims an online-time reward (index) once its minutes are served (the wallet pushed, 310).</summary>
         [Op(1611)]
         JsonObject OnlineRewardGet(Session s, JsonObject req)
         {

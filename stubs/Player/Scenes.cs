@@ -31,7 +31,7 @@ static class Scenes
             UserInputViewScript inputView = input.GetComponent<UserInputViewScript>();
             inputView.Input1 = Add("UI Root/Camera/LoginMainView/UserInputView/Input1", typeof(UIInput), typeof(UILabel));
             inputView.Input2 = Add("UI Root/Camera/LoginMainView/UserInputView/Input2", typeof(UIInput), typeof(UILabel));
-            inputView.startView = start.GetComponent<StartViewScript>();
+            inputView.startView = startView;
             LoginMainViewScript login = Add("UI Root/Camera/LoginMainView", typeof(LoginMainViewScript)).GetComponent<LoginMainViewScript>();
             login.StartView = start;
             login.LodingView = loading;

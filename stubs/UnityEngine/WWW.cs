@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's WWW (a real HTTP GET or POST through HttpClient, and file://;
 // a host named in Hosts is asked at the address given there, as a hosts file would point it),
-// its AssetBundles (empty: the bundles hold art, which is not written), and the Android Java
-// bridge (this machine is no device: calls answer with the values the host sets, or nothing).
+// its AssetBundles (the bundles hold art, which is not written: a blank placeholder, or its
+// component when LoadAsync asks a component type), and the Android Java bridge (this machine is
+// no device: calls answer with the values the host sets, or nothing).
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -40,6 +40,16 @@ namespace Game.Tests
                 string box = game.WaitFor("OptionItem(Clone)");
                 Assert.Contains("[button] btn_release", box);
                 Assert.DoesNotContain("btn_ransom", box);
+
+                // a levy asks for the prison again (413), which keeps the work's deadline
+                game.Do("click " + System.Text.RegularExpressions.Regex.Match(box, @"(OptionItem\(Clone\)(\[\d+\])?) \[button\] btn_levy").Groups[1].Value);
+                game.WaitForRequest(413);
+                game.WaitUntil(s => System.Text.RegularExpressions.Regex.IsMatch(s, @"PublicLabel\(Clone\)(\[\d+\])?: 00:5"), what: "the work's countdown after the levy");
+                game.Wait(0.5);
+                game.Do("click Prison(Clone)");
+                box = game.WaitFor("OptionItem(Clone)");
+                Assert.Contains("btn_levy", box);
+                Assert.Contains("btn_release", box);
             }
         }
     }

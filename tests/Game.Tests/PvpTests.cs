@@ -448,6 +448,36 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>Lu Bu is freed by another hand while Liu Bei, himself Sun Quan's prisoner, fights to
+        /// rescue him: the fight's end frees nobody, and Liu Bei keeps his master.</summary>
+        [Fact]
+        public void RescueOfAPrisonerFreedMeanwhileFreesNobody()
+        {
+            using (GameSession game = LogIn(1, w => { foreach (var k in Master(10004, 20004, "Sun Quan", 4)) Player(w, 10001)[k.Key] = k.Value.DeepClone(); }))
+            {
+                game.CloseNews();
+                game.WaitFor("MainCity(Clone)/sis_SlaveIcon/lab_Name: Sun Quan");
+                game.Do("click MainMenuButtons/Rank");
+                game.Do("click RankView(Clone)/LevBtn");
+                game.WaitFor("go_RankLevItemGroup/pre_RankItem(Clone)/lab_Name: Yuan Shao");
+                game.Do("click go_RankLevItemGroup/pre_RankItem(Clone)/lab_Name");
+                game.Do("click FriendWindow(Clone)/btnView");
+                game.WaitFor("Prison(Clone)/sis_SlaveIcon/lab_Name: Lu Bu");
+                Option(game, "Prison(Clone)", "btn_rescue");
+                game.Do("click m_BtnConfig");
+                game.WaitForRequest(705);
+                Prison(game.Server.World).Remove("conqueredid");
+                game.WaitFor("btnLookBack");
+                game.WaitForRequest(715);
+                game.Do("click btnClose");
+                game.WaitFor("MainControll/go_ReturnOwnCityButton");
+                game.Do("click MainControll/go_ReturnOwnCityButton");
+                game.WaitFor("lab_name: Liu Bei");
+                game.Settle();
+                Assert.Contains("MainCity(Clone)/sis_SlaveIcon/lab_Name: Sun Quan", game.Show());
+            }
+        }
+
         [Fact]
         public void CaughtPushShowsTheMaster()
         {
