@@ -34,6 +34,16 @@ namespace Game.Tests
             return new JsonObject { ["masterid"] = id, ["masterfarmid"] = city, ["mastername"] = name, ["masterpic"] = pic, ["masterreleasetime"] = Now + 3600 };
         }
 
+        /// <summary>Rank → Level → Yuan Shao → View: his city, visited from the level rankings.</summary>
+        static void VisitYuanShaoFromTheRankings(GameSession game)
+        {
+            game.Do("click MainMenuButtons/Rank");
+            game.Do("click RankView(Clone)/LevBtn");
+            game.WaitFor("go_RankLevItemGroup/pre_RankItem(Clone)/lab_Name: Yuan Shao");
+            game.Do("click go_RankLevItemGroup/pre_RankItem(Clone)/lab_Name");
+            game.Do("click FriendWindow(Clone)/btnView");
+        }
+
         /// <summary>Taps a building and then one of its option box's buttons.</summary>
         static void Option(GameSession game, string building, string button)
         {
@@ -431,11 +441,7 @@ namespace Game.Tests
             {
                 game.CloseNews();
                 game.WaitFor("SceneTerrain/TreasureBox(Clone)");
-                game.Do("click MainMenuButtons/Rank");
-                game.Do("click RankView(Clone)/LevBtn");
-                game.WaitFor("go_RankLevItemGroup/pre_RankItem(Clone)/lab_Name: Yuan Shao");
-                game.Do("click go_RankLevItemGroup/pre_RankItem(Clone)/lab_Name");
-                game.Do("click FriendWindow(Clone)/btnView");
+                VisitYuanShaoFromTheRankings(game);
                 Assert.Equal(10006, (int)game.WaitForRequest(308)["id"]);
                 // Liu Bei's own treasure box stays at home
                 Assert.DoesNotContain("TreasureBox", game.WaitFor("Prison(Clone)/sis_SlaveIcon/lab_Name: Lu Bu"));
@@ -457,11 +463,7 @@ namespace Game.Tests
             {
                 game.CloseNews();
                 game.WaitFor("MainCity(Clone)/sis_SlaveIcon/lab_Name: Sun Quan");
-                game.Do("click MainMenuButtons/Rank");
-                game.Do("click RankView(Clone)/LevBtn");
-                game.WaitFor("go_RankLevItemGroup/pre_RankItem(Clone)/lab_Name: Yuan Shao");
-                game.Do("click go_RankLevItemGroup/pre_RankItem(Clone)/lab_Name");
-                game.Do("click FriendWindow(Clone)/btnView");
+                VisitYuanShaoFromTheRankings(game);
                 game.WaitFor("Prison(Clone)/sis_SlaveIcon/lab_Name: Lu Bu");
                 Option(game, "Prison(Clone)", "btn_rescue");
                 game.Do("click m_BtnConfig");
