@@ -445,13 +445,13 @@ public class ArchitectureList : DNMenuList
             m_bPressed = false;
 
             // On release, moving past three quarters of an item width beyond a page edge snaps one
-            // page forward or back, and at most one page per release. This uses world position
-            // while the target uses local position.
-            if (m_orgPosition.x - (m_currentPage*2 + 1) * itemWidth > m_transform.position.x - itemWidth / 4 * 3 && m_currentPage < m_showPage)
+            // page forward or back, and at most one page per release. This uses local position,
+            // as the target does.
+            if (m_orgPosition.x - (m_currentPage*2 + 1) * itemWidth > m_transform.localPosition.x - itemWidth / 4 * 3 && m_currentPage < m_showPage)
             {
                 m_currentPage++;
             }
-            else if (m_orgPosition.x - ((m_currentPage-1)*2 + 1) * itemWidth < m_transform.position.x + itemWidth / 4 * 3 && m_currentPage > 0)
+            else if (m_orgPosition.x - ((m_currentPage-1)*2 + 1) * itemWidth < m_transform.localPosition.x + itemWidth / 4 * 3 && m_currentPage > 0)
             {
                 m_currentPage--;
             }
