@@ -41,7 +41,6 @@ public class BaseSwfSkill : LGSkill, PoolItemInterface
     /// </summary>
     void OnDestroy()
     {
-        m_tagSoldierSprites.Clear();
         if (m_Eremyharms != null)
             m_Eremyharms.Clear();
         m_tagSoldierSprites = null;
