@@ -94,7 +94,7 @@ public class BattleArray
     /// <returns></returns>
     public static BattleArray LoadFromFile()
     {
-        string configPath = Application.persistentDataPath + "BattleArray.data";
+        string configPath = Path.Combine(Application.persistentDataPath, "BattleArray.data");
         BattleArray item = null;
         Debug.Log(configPath);
         if (File.Exists(configPath))
@@ -120,7 +120,7 @@ public class BattleArray
         if (item == null)
         {
             item = new BattleArray();
-            for (int index = 0; index < 3; index++)
+            for (int index = 0; index < 4; index++)
             {
                 List<BaseArrayInfo> item1 = new List<BaseArrayInfo>();
                 item.ArrayList.Add(item1);
@@ -136,7 +136,7 @@ public class BattleArray
     {
         try
         {
-            string configPath = Application.persistentDataPath + "BattleArray.data";
+            string configPath = Path.Combine(Application.persistentDataPath, "BattleArray.data");
             StreamWriter w;
             FileInfo defaultFile = new FileInfo(configPath);
             Debug.Log(configPath);

@@ -158,7 +158,7 @@ namespace Game.Tests
             }
             // Another start on the device, with the line-ups it keeps (the server list it keeps would name the first server).
             string again = Directory.CreateTempSubdirectory("game-").FullName;
-            File.Copy(device + "BattleArray.data", again + "BattleArray.data");
+            File.Copy(Path.Combine(device, "BattleArray.data"), Path.Combine(again, "BattleArray.data"));
             using (GameSession game = new GameSession(w => w["battle"]["players"]["10001"]["ltroops"] = new JsonArray(), again))
             {
                 Assert.Contains("armyNum: 6", OpenOwnLineUp(game));
