@@ -191,6 +191,7 @@ public class SoldierInfo
             Genskillid = info.Genskillid;
             Level = info.Level;
             HeroStar = info.HeroStar;
+            PicId = info.PicId;
 
         }
         // Equip is a reference copy, so both soldiers share one HeroEquip.
