@@ -184,7 +184,7 @@ public class DailyTaskViewScript : DNWindow
 		if ((int)msg ["ret"] == 0) {
 			List<object> signListMap = GetSafeListValue (msg, "playerdayreward");
 			
-			if (signListMap != null) {
+			if (signListMap != null && signListMap.Count > 0) {
 				// Only the first record of the list is used.
 				dtrs_DailyReward = new DailyTaskRewardScript (signListMap [0] as Dictionary<string, object>);
 				SetDailyListProgress ();
