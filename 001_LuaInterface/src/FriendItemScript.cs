@@ -75,7 +75,7 @@ public class FriendItemScript : DNMonoBehaviour
         // the cast.
         for (int i = 0; i < m_State.Count; i++)
         {
-            if ((int)listData[i] == 0)
+            if (listData == null || (int)listData[i] == 0)
             {
                 NGUITools.SetActive(m_State[i], false);
             }
@@ -91,7 +91,7 @@ public class FriendItemScript : DNMonoBehaviour
 
         UISprite spite = m_State[2].GetComponent<UISprite>();
         // A status of 0 at index 2 means a pending request; any other value shows as a friend.
-        if ((int)listData[2] == 0)
+        if (listData == null || (int)listData[2] == 0)
         {
             spite.spriteName = "waitverify";
             IsFriend.text = LanguageManager.GetInstance().Get(1100803);
