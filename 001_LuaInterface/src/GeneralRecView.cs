@@ -361,8 +361,8 @@ public class GeneralRecView : DNWindow
 			else
 			{
 				int index = (int) m_currentSearchType;
-				// m_beZhaoshow is never reset here, so later list replies also go down this path
-				// until Show runs again.
+				// The reveal is played once; the next list reply redraws every slot again.
+				m_beZhaoshow = false;
 				Dictionary<string, object> item = heros[index] as Dictionary<string, object>;
 					
 				if (!item.ContainsKey("id"))
@@ -412,12 +412,12 @@ public class GeneralRecView : DNWindow
 					
 					if (!item.ContainsKey("id"))
 					{
-						m_heroItemScripts[i].HeroInfos = null;
+						m_heroItemScripts[3].HeroInfos = null;
 						
 						Debug.Log(GetSafeIntValue(item, "moneysearch"));
-						m_heroItemScripts[i].Price = GetSafeIntValue(item, "moneysearch");
+						m_heroItemScripts[3].Price = GetSafeIntValue(item, "moneysearch");
 
-					  	m_heroItemScripts[i].MoneyType = 0;
+					  	m_heroItemScripts[3].MoneyType = 0;
 						
 					}
 					else
