@@ -123,6 +123,10 @@ public class GeneralTipScript : DNMonoBehaviour
 				itemScript.Set<GenSkills>(hero.genSkillList[size]);
 				if (size == 0)
 				{
+					if (script.previousSelSkill != null)
+					{
+						NGUITools.SetActive(script.previousSelSkill.spr_Select.gameObject, false);
+					}
 					NGUITools.SetActive(itemScript.spr_Select.gameObject, true);
 					script.previousSelSkill = itemScript;
 				}
@@ -130,6 +134,13 @@ public class GeneralTipScript : DNMonoBehaviour
 			for (; size < script.list_SkillItem.Count; size++)
 			{
 				NGUITools.SetActive(script.list_SkillItem[size], false);
+			}
+		}
+		else
+		{
+			for (int i = 0; i < script.list_SkillItem.Count; i++)
+			{
+				NGUITools.SetActive(script.list_SkillItem[i], false);
 			}
 		}
 		script.SetStart(hero.star);
