@@ -176,7 +176,7 @@ public class IconHelper
         switch (quality)
         {
             case 0:
-                return "[010101]";
+                return "[FFFFFF]";
             case 1:
                 return "[58B138]";
             case 2:
