@@ -116,10 +116,13 @@ public class InviteFriendListScript : DNWindow {
 	public override void Show(bool bOpen)
 	{
 		if(bOpen){
+			// A new opening starts with no row chosen; the invite handler still reads the choice
+			// after closing the window.
+			currentSelectItem = null;
 			base.Show(true);
 			m_Show = true;
 		}else{
-			// The selection frame is hidden on close, but currentSelectItem keeps its old value.
+			// The selection frame is hidden on close.
 			NGUITools.SetActive(selectFrame, false);
 			base.Show(false);
 			m_Show = false;

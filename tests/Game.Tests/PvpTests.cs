@@ -509,6 +509,15 @@ namespace Game.Tests
                 Assert.Equal(3, (int)game.WaitForRequest(1401)["type"]);
                 Assert.DoesNotContain("Zhuge Liang", list); // the helper's row is kept for hiring, not shown
                 game.Wait(0.1);
+                // a row chosen before the list was closed is not chosen when it opens again
+                game.Do("click inviteListItem(Clone)");
+                game.Do("click InviteFriendList(Clone)/closeBtn");
+                game.Do("click Slots/Slot5");
+                game.WaitForRequest(1401, skip: 1);
+                game.Settle();
+                game.Do("click InviteFriendList(Clone)/inviteBtn");
+                game.Settle();
+                Assert.DoesNotContain(game.Server.Received, r => (int)r["op"] == 306);
                 game.Do("click inviteListItem(Clone)");
                 game.Do("click InviteFriendList(Clone)/inviteBtn");
                 JsonObject invite = game.WaitForRequest(306);
