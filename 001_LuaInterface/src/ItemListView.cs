@@ -109,8 +109,12 @@ public class ItemListView : BaseListView {
 			}
 			
 			
-			// Each assignment makes new cells without removing the old ones, so _itemList keeps
-			// growing.
+			// Each assignment removes the previous cells before making new ones.
+			foreach(GameObject oldItem in _itemList)
+			{
+				UnityEngine.Object.Destroy(oldItem);
+			}
+			_itemList.Clear();
 			initItem();
 		
 			
