@@ -34,8 +34,8 @@ public class MailMenuItemScript : LGClass
 
     void Awake()
 	{
-        // The tab's own starting local y is the rest height; the raised height is that plus 30.
-        _startY = this.gameObject.transform.localPosition.y;
+        // The icon's own starting local y is the rest height; the raised height is that plus 30.
+        _startY = Icon.transform.localPosition.y;
         _endY = _startY + 30f;
         _bg = Bg.GetComponent( typeof(UISlicedSprite)) as UISlicedSprite;
 		_icon = Icon.GetComponent(typeof(UISprite))as UISprite;
