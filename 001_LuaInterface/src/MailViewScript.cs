@@ -654,6 +654,7 @@ public class MailViewScript : DNWindow {
 		//删除邮件消息
 		private void DeleteMailHandler(int receiveOP, Dictionary<string,object> msg)
 		{
+			WaitingView.Close();
 			// Only a ret of 0 is handled; errors get no message.
 			if((int)msg["ret"]==0)
 			{
