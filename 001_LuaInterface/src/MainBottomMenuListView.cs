@@ -20,8 +20,7 @@ public class MainBottomMenuListView : BaseListView {
 		{
 			_page++;	
 		}
-		// Every assignment creates new items and adds them to _itemList without removing the old
-		// ones.
+		// Every assignment destroys the old items in _itemList and creates new ones.
 		initItem();
 		}
 	}
@@ -83,6 +82,11 @@ public class MainBottomMenuListView : BaseListView {
 	/// </summary>
 	private void initItem()
 	{
+		foreach(GameObject old in this._itemList)
+		{
+			Object.Destroy(old);
+		}
+		this._itemList.Clear();
 		float temp_x=0;
 		float temp_y=0;
 		for(int i=0;i<this._r;i++)
@@ -123,12 +127,11 @@ public class MainBottomMenuListView : BaseListView {
 		{
 			//注意这里数据不断变动
 			index=startIndex+i;
-			(this._itemList[i] as GameObject).name=this._data.itemList[index];
 			PublicButtonScript script=(this._itemList[i] as GameObject).GetComponentInChildren<PublicButtonScript>();
-			// Items past the total keep their old data, but they are named before this check, so
-			// itemList must hold an entry for every slot on the page.
+			// Items past the total keep their old data and name.
 			if(index<this._total)
 			{
+				(this._itemList[i] as GameObject).name=this._data.itemList[index];
 				// The button index is the type offset plus the item position, and it is cast to
 				// MainMenuButtonType on click.
 				script.UpdateData(this._data.itemList[index],this._type+index);
