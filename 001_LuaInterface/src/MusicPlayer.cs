@@ -193,9 +193,9 @@ public class MusicPlayer : LGClass
     {
         if (bopen) 
         {
-			// Values above 1 are passed to NGUI unchanged; 0 mutes every one-shot sound played
+			// 1 plays one-shot sounds at their own volume; 0 mutes every one-shot sound played
 			// through NGUITools.PlaySound.
-			NGUITools.soundVolume = 1000;
+			NGUITools.soundVolume = 1;
         }
         else
         {
