@@ -247,8 +247,9 @@ public class MyFriendViewScript : DNWindow
 								
                                 Dictionary<string, object> friend = friends[i] as Dictionary<string, object>;
 								RequestItemScript script = item.GetComponent<RequestItemScript> ();
-								// This uses += so every refresh adds another subscription to a
-								// reused row, while Ignore is replaced.
+								// The earlier subscription is removed first so a reused row keeps
+								// one Add handler, while Ignore is replaced.
+								script.AddItemClickHandler -= AddItemOnClickHandler;
 								script.AddItemClickHandler += AddItemOnClickHandler;
 								script.IgnoreItemClickHandler = IgnoreItemOnClickHandler;
 								script.UpdateData(friend);
