@@ -292,6 +292,7 @@ public class PlunderViewScript : DNWindow
                         go.transform.localPosition = new Vector3(go.transform.localPosition.x, go.transform.localPosition.y, -5f);
                         if (go != null)
                         {
+                            NGUITools.SetActive(go, true);
                             CityItemScript script = go.GetComponent<CityItemScript>();
                             script.spr_CityIcon.gameObject.GetComponent<UIDragPanelContents>().draggablePanel = draggablePanel;
                             script.BtnOnClickHandler = CityItemBtnOnClick;
