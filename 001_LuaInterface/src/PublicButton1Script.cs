@@ -49,8 +49,8 @@ public class PublicButton1Script : LGClass
     {
         _nowstate = 1;
         _bg.spriteName = "anniu bukedianji duan";
-        // Lock removes the click listener. UnLock does not add it back, so clicks stay inactive
-        // after unlocking.
+        // Lock removes the click listener. UnLock adds it back when this script wires its own
+        // click.
         UIEventListener.Get(base.gameObject).onClick = null;
     }
 
@@ -58,6 +58,10 @@ public class PublicButton1Script : LGClass
     {
         _nowstate = 0;
         _bg.spriteName = "anniu changtai duan";
+        if (!isUsedSelfClickHandler)
+        {
+            UIEventListener.Get(base.gameObject).onClick = OnClickBtn;
+        }
     }
 
     private void OnClickBtn(GameObject go)
