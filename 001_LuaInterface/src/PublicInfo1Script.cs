@@ -60,9 +60,9 @@ public class PublicInfo1Script : LGClass
         if (num_House == 400 || num_House == 420 || num_House == 440
             || num_House == 450 || num_House == 430 || num_House == 410)
         {
-            // house is dereferenced before its null check here; harvest must hold at least four
-            // entries, index 2 an id and index 3 an amount.
-            if (house.status == 3 && house != null && house.harvest.Count > 0)
+            // house is dereferenced before its null check here; only a harvest of at least four
+            // entries, index 2 an id and index 3 an amount, is shown.
+            if (house.status == 3 && house != null && house.harvest.Count > 3)
             {
                                       string num =  house.harvest[3];
                                       string id = house.harvest[2];
