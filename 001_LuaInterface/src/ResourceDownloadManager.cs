@@ -187,6 +187,10 @@ public class ResourceDownloadManager : MonoBehaviour
             {
                 foreach (var wwwrequest in m_WWWMap)
                 {
+                    if (wwwrequest.Value.WwwObject != m_currnetDownloadingWWW)
+                    {
+                        continue;
+                    }
                     foreach (WWWRequestChild req in wwwrequest.Value.Requests)
                     {
                         try
@@ -198,6 +202,10 @@ public class ResourceDownloadManager : MonoBehaviour
                             Debug.Log(e.Message);
                         }
                     }
+                    // Callbacks already ran above; this clears the list and marks the request downloaded.
+                    wwwrequest.Value.Requests.Clear();
+                    wwwrequest.Value.DispatchDownLoadedMsg();
+                    break;
                 }
 
                 // Clearing this lets the next Update start the next queued URL.
@@ -241,6 +249,7 @@ public class ResourceDownloadManager : MonoBehaviour
         {
             oldRequest                = new WWWRequest(url, version, bTxtFile);
             m_WWWMap[url]             = oldRequest;
+            oldRequest.AddRequest(new WWWRequestChild(callBackFun, null));
             m_waitingDownLoadUrls.Add(url);
             Debug.Log(url);
         }
