@@ -69,11 +69,12 @@ public class RewardTaskView : DNMonoBehaviour
             CommonData.CacheData.bNeedTaskUpdate = false;
             List<object> tasks = msg["tasks"] as List<object>;
             int taskNum = tasks.Count;
-            // An empty list creates no rows; taskItems must already exist, because the selection
-            // below always reads taskItems[0].
+            // An empty list creates no rows, only an empty taskItems; the selection below reads
+            // taskItems[0] only when there are tasks.
             if (taskNum == 0)
             {
                 MainControll.GetInstance().HideGuide();
+                CreateItemList(0);
             }
             else if (taskItems == null || taskItems.Count < taskNum)
             {
@@ -99,8 +100,17 @@ public class RewardTaskView : DNMonoBehaviour
                 MainControll.GetInstance().b_isFristLogin = false;
             }
 
-            // Task 100001 is skipped for the first selection when a second task exists.
-            if (taskItems[0].taskData.taskID == 100001 && taskItems.Count > 1)
+            // With no tasks the go-to button and the rewards are hidden. Task 100001 is skipped
+            // for the first selection when a second task exists.
+            if (taskNum == 0)
+            {
+                NGUITools.SetActive(go_toDoTask, false);
+                foreach (var rewardItem in rewardItems)
+                {
+                    NGUITools.SetActive(rewardItem.gameObject, false);
+                }
+            }
+            else if (taskItems[0].taskData.taskID == 100001 && taskNum > 1)
             {
                 TaskItemOnClickHandler(taskItems[1].gameObject);
             }
