@@ -97,43 +97,32 @@ internal class SDK : MonoBehaviour
     }
 
     /// <summary>
-    /// Dots are dropped and the shorter digit string is right-padded with zeros before both are
-    /// parsed as integers. For example, "1.2" vs "1.10" becomes 120 vs 110 and returns 1. Both
-    /// arguments must be non-null, because Replace runs before the try.
+    /// The strings are split on dots and compared component by component as integers, with a
+    /// missing component counted as zero. For example, "1.2" vs "1.10" compares 2 with 10 and
+    /// returns -1. Both arguments must be non-null, because Split runs before the try.
     /// </summary>
     public static int CompareVersion(string version1, string version2)
     {
-        string str1 = version1.Replace(".", string.Empty);
-        string str2 = version2.Replace(".", string.Empty);
+        string[] str1 = version1.Split('.');
+        string[] str2 = version2.Split('.');
         int length1 = str1.Length;
         int length2 = str2.Length;
-        if (length1 > length2)
-        {
-            for (int i = 0; i < length1 - length2; i++)
-            {
-                str2 += "0";
-            }
-        }
-        else
-        {
-            for (int j = 0; j < length2 - length1; j++)
-            {
-                str1 += "0";
-            }
-        }
         // An unparsable string, or one beyond int range, is reported as equal (0) rather than
         // thrown.
         try
         {
-            int num1 = int.Parse(str1);
-            int num2 = int.Parse(str2);
-            if (num1 > num2)
+            for (int i = 0; i < Math.Max(length1, length2); i++)
             {
-                return 1;
-            }
-            if (num1 < num2)
-            {
-                return -1;
+                int num1 = (i < length1) ? int.Parse(str1[i]) : 0;
+                int num2 = (i < length2) ? int.Parse(str2[i]) : 0;
+                if (num1 > num2)
+                {
+                    return 1;
+                }
+                if (num1 < num2)
+                {
+                    return -1;
+                }
             }
             return 0;
         }
