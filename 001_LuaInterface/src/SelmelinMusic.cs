@@ -20,6 +20,7 @@ class SelmelinMusic : MonoBehaviour
         if (LoginInfo.m_bMusicWindoShown)
         {
             NGUITools.SetActive(gameObject, false);
+            return;
         }
         // Click sound stays muted until the player makes a choice.
         MusicPlayer.ShowClickMusic(false);
