@@ -73,8 +73,12 @@ public class ShopConfigWindowScript : DNWindow {
     {
         if (OnSelectOKHandler != null)
         {
-            // lab_Count must hold numeric text here, or int.Parse throws.
-            OnSelectOKHandler(int.Parse(lab_Count.text));
+            // lab_Count must hold numeric text here, otherwise the selection is ignored.
+            int count;
+            if (int.TryParse(lab_Count.text, out count))
+            {
+                OnSelectOKHandler(count);
+            }
         }
     }
 
