@@ -384,7 +384,7 @@ public class ShopViewScript: DNWindow
             shopPageList.Add(sp);
 
             // tabid values match PageType: 1 is Equip, 2 is Skill, 3 is Item, 4 is Money. Only the
-            // equipment tab springs back to the first page, and only while its current page is 0.
+            // equipment, skill and item tabs spring back to the first page, and only while their current page is 0.
             switch (tabId)
             {
                 case 1:
@@ -398,10 +398,18 @@ public class ShopViewScript: DNWindow
                 case 2:
                     InitItemList(go_SkillView, _skillList, PageType.Skill);
                     IsSkillInit = true;
+                    if (skillCurPage == 0)
+                    {
+                        MoveToFirstPage(PageType.Skill);
+                    }
                     break;
                 case 3:
                     InitItemList(go_ItemsView, _itemList, PageType.Item);
                     IsItemInit = true;
+                    if (itemCurPage == 0)
+                    {
+                        MoveToFirstPage(PageType.Item);
+                    }
                     break;
                 case 4:
 
@@ -422,7 +430,7 @@ public class ShopViewScript: DNWindow
 
     /// <summary>
     /// This depends on go_SelectItem still being the item the request was sent for. Switch or
-    /// Cancel set it to null, and after that a success reply would throw here. The label values are
+    /// Cancel set it to null, and after that a success reply skips the label deduction. The label values are
     /// lowered by price times count as a local guess, and Update replaces that with the real
     /// emoney.
     /// </summary>
@@ -431,8 +439,8 @@ public class ShopViewScript: DNWindow
         int errorCode = GetSafeIntValue(msg, "ret");
         if (errorCode == 0)
         {
-            ShopItemScript script = go_SelectItem.GetComponent<ShopItemScript>();
-            switch (script.Type)
+            ShopItemScript script = go_SelectItem != null ? go_SelectItem.GetComponent<ShopItemScript>() : null;
+            switch (script != null ? script.Type : (ShopItemScript.MoneyType)(-1))
             {
                 case ShopItemScript.MoneyType.RMB:
                     lab_GoldNum.text = (int.Parse(lab_GoldNum.text) - (script.Price * script.BuyCounts)).ToString();
