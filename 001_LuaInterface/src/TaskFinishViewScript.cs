@@ -275,9 +275,8 @@ public class TaskFinishViewScript : DNWindow {
     public override void Show(bool bopen)
     {
         isOpen = bopen;
-        // Fireworks are turned back on even when closing; CancelOnClickHandler turns them off
-        // after calling Show(false).
-        AllowFireWork = true;
+        // Fireworks are turned on when opening and off when closing.
+        AllowFireWork = bopen;
         base.Show(bopen);      
         if (bopen)
         {
