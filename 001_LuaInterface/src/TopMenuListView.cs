@@ -105,7 +105,12 @@ public class TopMenuListView : BaseListView
 				_page++;
 			}
 			
-			// Each assignment instantiates a full new set of cells and appends them to the list.
+			// Each assignment destroys the previous cells and instantiates a full new set into the list.
+			foreach(GameObject old in _itemList)
+			{
+				UnityEngine.Object.Destroy(old);
+			}
+			_itemList.Clear();
 			this.initItem();
 		}
 		get
