@@ -130,7 +130,7 @@ public class WWWLoader {
             }
             else
             {
-                if (ConfigCollection.WindowResources.TryGetValue(name, out config))
+                if (ConfigCollection.GameObjResources.TryGetValue(name, out config))
                 {
                     foreach (string baseName in config.dependence)
                     {
