@@ -37,20 +37,20 @@ public class WWWPathManager{
         }
         else if (Application.platform == RuntimePlatform.Android)
         {
-            return BasePath + "Android"+"/";
+            return m_basePath + "Android"+"/";
         }
         else if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
 
-            return BasePath + "IOS"+"/";
+            return m_basePath + "IOS"+"/";
         }
         else if (Application.platform == RuntimePlatform.WindowsWebPlayer)
         {
-            return BasePath + "WindowsWeb"+"/";
+            return m_basePath + "WindowsWeb"+"/";
         }
         else if (Application.platform == RuntimePlatform.WindowsEditor)
         {
-            return BasePath + "WindowsEditor"+"/";
+            return m_basePath + "WindowsEditor"+"/";
         }
         return string.Empty;
 	}
