@@ -226,8 +226,12 @@ public class WarehouseViewScript : DNWindow {
         if (a != null)
         {
             _tempArr = new ArrayList();
+            _totalItemNum = 0;
             foreach (Package tabInfo in a)
             {
+                // max and total are taken from each cached page of this type, so the last one wins.
+                max = tabInfo.max;
+                _totalItemNum = tabInfo.total;
                 for (int index = 0; index < tabInfo.items.Count; index++)
                 {
                     Dictionary<string, string> obj = new Dictionary<string, string>();
@@ -236,10 +240,6 @@ public class WarehouseViewScript : DNWindow {
                     obj["num"] = tabInfo.items[index].num.ToString();
                     obj["id"] = tabInfo.items[index].id.ToString();
                     obj["itemid"] = tabInfo.items[index].itemid.ToString();
-                    // max and total are taken from each item's page, so the last cached page wins;
-                    // with no items both keep their earlier values.
-                    max = tabInfo.max;
-                    _totalItemNum = tabInfo.total;
                     _tempArr.Add(obj);
                 }
             }
@@ -590,13 +590,11 @@ public class WarehouseViewScript : DNWindow {
     // 出售
     public void SellOnClickHandler(GameObject target)
     {
-        if (curSelectItem != null)
+        if (curSelectItem != null && nowSedInfo != null)
         {
-            WarehouseItemScript w = curSelectItem.GetComponent(typeof(WarehouseItemScript)) as WarehouseItemScript;
-
-            // The confirm dialog takes its price from the clicked cell, but the sell request takes
-            // its id from nowSedInfo, the cell last shown in ShowTips.
-            ConfigWindow.Show(LanguageManager.GetInstance().Get(2000207), w.info.sellprice, 0, SellItemSelet);
+            // The confirm dialog takes its price and the sell request takes its id from
+            // nowSedInfo, the cell last shown in ShowTips.
+            ConfigWindow.Show(LanguageManager.GetInstance().Get(2000207), nowSedInfo.sellprice, 0, SellItemSelet);
         }
     }
     private void SellItemSelet(bool selet)
