@@ -131,7 +131,7 @@ internal class WayPointManager
             returnIntVector.x = xIndex;
             returnIntVector.y = yIndex;
         }
-        else if (xIndex < colNum - currentColWidth + 1 && yIndex > rowNum - 1)
+        else if (xIndex >= 0 && xIndex < colNum - currentColWidth + 1 && yIndex > rowNum - 1)
         {
             returnIntVector.x = xIndex;
             returnIntVector.y = rowNum;
