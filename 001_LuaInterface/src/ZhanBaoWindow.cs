@@ -371,7 +371,7 @@ public class ZhanBaoWindow : DNWindow
         {
             if (list[i].soldierNum != -1)
             {
-                GameObject soliderItemObj = soliderItems[i] as GameObject;
+                GameObject soliderItemObj = soliderItems[count] as GameObject;
                 NGUITools.SetActive(soliderItemObj, true);
                 BattleSoldierItemScript soliderItem = soliderItemObj.GetComponent<BattleSoldierItemScript>();
                 // Unlike the rewards, the shown total adds the extra. With soldierNum 20 and
