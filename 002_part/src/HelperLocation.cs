@@ -149,7 +149,7 @@ public class LocationHelper : MonoBehaviour
             Debug.Log(getInfoResult.text);
             var info = MyJson.Deserialize(getInfoResult.text) as Dictionary<string, object>;
             object valueList;
-            if (info.TryGetValue("results", out valueList))
+            if (info != null && info.TryGetValue("results", out valueList))
             {
                 List<object> dict = valueList as List<object>;
                 if (dict.Count > 0)
