@@ -801,7 +801,7 @@ class BattleArrayController : DNMonoBehaviour
     {
         try
         {
-            string path = Application.dataPath + "Battle.txt";
+            string path = Path.Combine(Application.dataPath, "Battle.txt");
             StreamWriter sw;
             FileInfo t = new FileInfo(path);
             Debug.Log(path);

@@ -72,7 +72,7 @@ namespace Game.Tests
                 OpenLineUp(game);
                 game.Do("click m_BtnConfig");
                 game.WaitFor("btnLookBack");
-                string saved = File.ReadAllText(game.DataFolder + "Battle.txt");
+                string saved = File.ReadAllText(Path.Combine(game.DataFolder, "Battle.txt"));
                 Assert.Contains("\"steps\"", saved);
 
                 game.Do("click btnLookBack");
