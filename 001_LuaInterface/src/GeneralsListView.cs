@@ -111,6 +111,12 @@ public class GeneralsListView:BaseListView {
 				if(_total % (_r*_c) != 0){
 					_page++;
 				}
+				// A new assignment replaces the cards of the previous one.
+				foreach(GameObject old in fm)
+				{
+					GameObject.Destroy(old);
+				}
+				fm.Clear();
 				initItem();
 			}
 		}
