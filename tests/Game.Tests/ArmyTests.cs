@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Jobs 13-21: soldiers, research, the army, and the generals (list, tavern, training, skills, equipment, dismissal).</summary>
+    /// <summary>Soldiers, research, the army, and the generals (list, tavern, training, skills, equipment, dismissal).</summary>
     public class ArmyTests
     {
         /// <summary>Logged in to the city with the news window closed.</summary>

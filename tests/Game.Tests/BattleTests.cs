@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Jobs 22, 23, 50 and 51: line-up, dungeon checkpoints and battle play, result and replay, the intro cartoon.</summary>
+    /// <summary>Line-up, dungeon checkpoints and battle play, result and replay, the intro cartoon.</summary>
     public class BattleTests
     {
         /// <summary>From the city: the dungeon window, its first checkpoint, Fight, up to the line-up screen.</summary>

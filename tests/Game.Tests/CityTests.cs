@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Jobs 5-12 and 29: the main city, its buildings, their timers and resources, land and treasure.</summary>
+    /// <summary>The main city, its buildings, their timers and resources, land and treasure.</summary>
     public class CityTests
     {
         /// <summary>Logged in to the city, the news window closed, the city ready for taps.</summary>

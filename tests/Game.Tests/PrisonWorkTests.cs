@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Job 26: a prisoner set to work from the prison's option box.</summary>
+    /// <summary>A prisoner set to work from the prison's option box.</summary>
     public class PrisonWorkTests
     {
         /// <summary>Yuan Shao (UC account 6) sets Lu Bu, the prisoner in his prison, to work.</summary>

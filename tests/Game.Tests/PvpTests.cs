@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Jobs 24 arena, 25 plunder and marches, 26 prisoners, 27 mines, 28 sub-cities, 33 visiting.</summary>
+    /// <summary>Arena, plunder and marches, prisoners, mines, sub-cities, visiting.</summary>
     public class PvpTests
     {
         static int Now { get { return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds(); } }

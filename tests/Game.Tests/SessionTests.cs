@@ -6,12 +6,12 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Jobs 3, 48, 49: staying connected, settings and help, the beginners' guide.</summary>
+    /// <summary>Staying connected, settings and help, the beginners' guide.</summary>
     public class SessionTests
     {
         static int Count(GameSession game, int op) { return game.Server.Received.Count(r => (int)r["op"] == op); }
 
-        /// <summary>Job 3: a heartbeat every 20 s; when the connection drops, the game reconnects and logs in again.</summary>
+        /// <summary>A heartbeat every 20 s; when the connection drops, the game reconnects and logs in again.</summary>
         [Fact]
         public void HeartbeatKeepsTheConnectionAndADropReconnectsAndLogsInAgain()
         {
@@ -34,7 +34,7 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>Job 3: while the server is down, what the player asks is queued; after the reconnect it goes out after the login.</summary>
+        /// <summary>While the server is down, what the player asks is queued; after the reconnect it goes out after the login.</summary>
         [Fact]
         public void MessagesSentWhileDisconnectedAreQueuedAndResentAfterTheReconnect()
         {
@@ -52,7 +52,7 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>Job 3: logged in elsewhere (104) returns to the login screen with its notice; playing again logs in.</summary>
+        /// <summary>Logged in elsewhere (104) returns to the login screen with its notice; playing again logs in.</summary>
         [Fact]
         public void LoggedInElsewhereReturnsToTheLoginScreen()
         {
@@ -68,7 +68,7 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>Job 48: settings: music off is saved to LGLoginConfig.txt on closing; the help tab shows one page per topic.</summary>
+        /// <summary>Settings: music off is saved to LGLoginConfig.txt on closing; the help tab shows one page per topic.</summary>
         [Fact]
         public void SettingsSaveTheMusicAndTheHelpTabShowsItsPages()
         {
@@ -96,7 +96,7 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>Job 48: switching account (settings) returns to the login screen, where another account plays.</summary>
+        /// <summary>Switching account (settings) returns to the login screen, where another account plays.</summary>
         [Fact]
         public void SwitchingAccountReturnsToTheLoginScreen()
         {
@@ -134,7 +134,7 @@ namespace Game.Tests
 
         static JsonObject Player(GameSession game) { return (JsonObject)game.Server.World["players"][0]; }
 
-        /// <summary>Jobs 49, 50: a new player, after the intro cartoon, gets the guide from the server's saved step and its steps from TxtFiles/Guide; skipping part one saves key step 11.</summary>
+        /// <summary>A new player, after the intro cartoon, gets the guide from the server's saved step and its steps from TxtFiles/Guide; skipping part one saves key step 11.</summary>
         [Fact]
         public void GuideGoesStepByStepFromItsDataAndSkippingPartOneSavesTheKeyStep()
         {
@@ -187,7 +187,7 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>Job 49: the last part (key step 12, city level 8) ends with the guide finished (99).</summary>
+        /// <summary>The last part (key step 12, city level 8) ends with the guide finished (99).</summary>
         [Fact]
         public void FinishingTheLastPartOfTheGuideSaves99()
         {
@@ -210,7 +210,7 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>Job 49: skipping the last part saves 99 and the guide goes.</summary>
+        /// <summary>Skipping the last part saves 99 and the guide goes.</summary>
         [Fact]
         public void SkippingTheLastPartOfTheGuideSaves99()
         {

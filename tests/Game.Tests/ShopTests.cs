@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Jobs 34, 35, 44, 45, 46, 47: shop, lottery wheel, VIP, march orders, warehouse, charge.</summary>
+    /// <summary>Shop, lottery wheel, VIP, march orders, warehouse, charge.</summary>
     public class ShopTests
     {
         static JsonObject Player(GameSession game) { return game.Server.World["players"][0].AsObject(); }

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Jobs 30-32: chat, mail and battle reports, friends.</summary>
+    /// <summary>Chat, mail and battle reports, friends.</summary>
     public class SocialTests
     {
         static JsonArray Social(GameSession game, string area, int playerId) { return (JsonArray)game.Server.World["social"][area][playerId.ToString()]; }

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Jobs 1 and 2: the update check, the server list, log-in and register.</summary>
+    /// <summary>The update check, the server list, log-in and register.</summary>
     public class StartTests
     {
         [Fact]

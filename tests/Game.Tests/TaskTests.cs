@@ -8,7 +8,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Jobs 36-43 and 4: activities, tasks and their rewards, daily tasks, sign-in, online rewards,
+    /// Activities, tasks and their rewards, daily tasks, sign-in, online rewards,
     /// weekend trade, rankings, the monarch profile and account binding.
     /// </summary>
     public class TaskTests
@@ -360,7 +360,7 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>Job 43: at log-in the device's position goes to the place-name lookup (the stand-in server's nearest place) and to the server (115), and the profile shows the place; relocating names the device's new position.</summary>
+        /// <summary>At log-in the device's position goes to the place-name lookup (the stand-in server's nearest place) and to the server (115), and the profile shows the place; relocating names the device's new position.</summary>
         [Fact]
         public void TheProfileShowsThePlaceNearestToTheDevice()
         {
