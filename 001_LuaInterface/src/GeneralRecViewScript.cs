@@ -42,13 +42,13 @@ public class GeneralRecViewScript : DNWindow
 		UIEventListener.Get( go_guangna ).onClick	=	new UIEventListener.VoidDelegate( BtnOnClickHandler );
 		UIEventListener.Get( go_tianxia ).onClick	=	new UIEventListener.VoidDelegate( BtnOnClickHandler );
 		//绑定武将列表操作消息
-		this.Bind((int)OpManager.OP_GENERAL_LIST , new SocketEventManager.RecvMsgEventHandler(ListServerResultHandler));
+		this.Bind(OpManager.OP_GENERAL_LIST , new SocketEventManager.RecvMsgEventHandler(ListServerResultHandler));
 		//绑定武将招募的消息
-		this.Bind((int)OpManager.OP_GENERAL_RECRUI , new	SocketEventManager.RecvMsgEventHandler(ServerResultHandler ) );
+		this.Bind(OpManager.OP_GENERAL_RECRUI , new	SocketEventManager.RecvMsgEventHandler(ServerResultHandler ) );
 		//绑定武将添加消息
-		this.Bind((int)OpManager.OP_GENERAL_ADD , new	SocketEventManager.RecvMsgEventHandler(ServerResultHandler ) );
+		this.Bind(OpManager.OP_GENERAL_ADD , new	SocketEventManager.RecvMsgEventHandler(ServerResultHandler ) );
 		//绑定武将招募方式交换的消息
-		this.Bind((int)OpManager.OP_GENERAL_UPDATE , new	SocketEventManager.RecvMsgEventHandler(UpdateServerResultHandler ) );
+		this.Bind(OpManager.OP_GENERAL_UPDATE , new	SocketEventManager.RecvMsgEventHandler(UpdateServerResultHandler ) );
 	}
 
 	void BtnOnClickHandler(GameObject target)

@@ -50,7 +50,7 @@ public class InviteFriendListScript : DNWindow {
 		UIEventListener.Get( inviteBtn ).onClick	=	new UIEventListener.VoidDelegate( inviteBtn_OnClick );
 		UIEventListener.Get( moneyBtn ).onClick	=	new UIEventListener.VoidDelegate( moneyBtn_OnClick );
 
-		this.Bind((int)OpManager.OP_FRIEND_LIST , new SocketEventManager.RecvMsgEventHandler(ListSerRecvHandler));
+		this.Bind(OpManager.OP_FRIEND_LIST , new SocketEventManager.RecvMsgEventHandler(ListSerRecvHandler));
 	}
 	
 	void Start () {

@@ -203,12 +203,12 @@ public class LoginMainViewScript : DNMonoBehaviour
 		Bind (OpManager.OP_MANORS_INFO, new SocketEventManager.RecvMsgEventHandler (DealManorsPackager));
 		Bind (OpManager.OP_MANORS_BUILDINGS, new SocketEventManager.RecvMsgEventHandler (DealManorBuildingsPackager));
 		Bind(OpManager.OP_USER_INFO, new SocketEventManager.RecvMsgEventHandler(DealUserInfoPackager));
-        SocketManager.GetInstance().EventManager.AddAllReceiveMsg(1404);
+        SocketManager.GetInstance().EventManager.AddAllReceiveMsg((int)OpManager.OP_FRIEND_REQUEST_NOTICE);
 		Bind (OpManager.OP_FRIEND_REQUEST_NOTICE, new SocketEventManager.RecvMsgEventHandler (DealFriendRequestNum));
-        SocketManager.GetInstance().EventManager.AddAllReceiveMsg(809);
+        SocketManager.GetInstance().EventManager.AddAllReceiveMsg((int)OpManager.OP_MAIL_NEW_NUM);
         //绑定未读邮件推送数量
         Bind(OpManager.OP_MAIL_NEW_NUM, new SocketEventManager.RecvMsgEventHandler(DealMailNumPackager));
-        SocketManager.GetInstance().EventManager.AddAllReceiveMsg(1609);
+        SocketManager.GetInstance().EventManager.AddAllReceiveMsg((int)OpManager.OP_TASK_GET);
 
         Bind(OpManager.OP_TASK_GET, DayTaskNoticeRecvHandler);
 

@@ -104,21 +104,20 @@ public class SceneGameController : GameController
 
 
         AddMsgRecveiveRequests();
-        // These extra ops are also passed to the shared receive handling; the numbers stand as
-        // they are.
-        SocketManager.GetInstance().EventManager.AddAllReceiveMsg(102);
-        SocketManager.GetInstance().EventManager.AddAllReceiveMsg(104);
-        SocketManager.GetInstance().EventManager.AddAllReceiveMsg(1602);
-        SocketManager.GetInstance().EventManager.AddAllReceiveMsg(307);
-        SocketManager.GetInstance().EventManager.AddAllReceiveMsg(117);
-        SocketManager.GetInstance().EventManager.AddAllReceiveMsg(310);
-        SocketManager.GetInstance().EventManager.AddAllReceiveMsg(717);
-        SocketManager.GetInstance().EventManager.AddAllReceiveMsg(414);
-        SocketManager.GetInstance().EventManager.AddAllReceiveMsg(417);
-        SocketManager.GetInstance().EventManager.AddAllReceiveMsg(130);
+        // These extra ops are also passed to the shared receive handling.
+        SocketManager.GetInstance().EventManager.AddAllReceiveMsg((int)OpManager.OP_CHAT);
+        SocketManager.GetInstance().EventManager.AddAllReceiveMsg((int)OpManager.OP_OtherLogin);
+        SocketManager.GetInstance().EventManager.AddAllReceiveMsg((int)OpManager.OP_TASK_INFO);
+        SocketManager.GetInstance().EventManager.AddAllReceiveMsg((int)OpManager.OP_MANORS_UP);
+        SocketManager.GetInstance().EventManager.AddAllReceiveMsg((int)OpManager.OP_RECHARGE_FINISHED);
+        SocketManager.GetInstance().EventManager.AddAllReceiveMsg((int)OpManager.OP_MANOR_BASIC_INFO);
+        SocketManager.GetInstance().EventManager.AddAllReceiveMsg((int)OpManager.OP_WAR_MARCH_END);
+        SocketManager.GetInstance().EventManager.AddAllReceiveMsg((int)OpManager.OP_MANORS_SLAVE_FREE);
+        SocketManager.GetInstance().EventManager.AddAllReceiveMsg((int)OpManager.OP_MANORS_SLAVE_BECATCH);
+        SocketManager.GetInstance().EventManager.AddAllReceiveMsg((int)OpManager.OP_SYSTEMMESSAGE);
         SocketController.GetInstance().OnPreliminaryDealReceiveMsg = SceneGameController_OnPreliminaryDealReceiveMsg;
 		
-        SocketManager.GetInstance().EventManager.AddAllReceiveMsg(1609);
+        SocketManager.GetInstance().EventManager.AddAllReceiveMsg((int)OpManager.OP_TASK_GET);
         Bind(OpManager.OP_TASK_GET, DayTaskNoticeRecvHandler);
         UIEventListener.onCommonDelegate = ClickCommonDelegate;
         DNMonoBehaviour.OnSendWithoutConnected = OnSendWithoutConnected;
