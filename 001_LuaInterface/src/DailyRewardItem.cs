@@ -89,8 +89,8 @@ public class DailyRewardItem : DNMonoBehaviour
 
 	public override void LGAwake()
 	{
-		// Every item binds the same op, so each one gets a sign-in reply; when it succeeds, each
-		// of them switches to claimed.
+		// Every item binds the same op, but a reply reaches only the item that sent the claim
+		// (SocketEventManager routes replies by sender), so only that item switches to claimed.
 		Bind(OpManager.OP_DAYREWARD_SIGN, GetRewardSerResultHandler);
 	}
 

@@ -146,9 +146,9 @@ public class OnlineRewardItem : DNMonoBehaviour
 	}
 
 	/// <summary>
-	/// Every online item binds this op, so a single success marks every item as claimed (state 1)
-	/// and repeats the message once per item. A failure shows nothing, and WaitingView is closed
-	/// either way.
+	/// Every online item binds this op, but a reply reaches only the item that sent the request
+	/// (SocketEventManager routes replies by sender), so a success marks that item as claimed
+	/// (state 1). A failure shows nothing, and WaitingView is closed either way.
 	/// </summary>
 	private void GetRewardSerResultHandler(int receiveOP, Dictionary<string, object> msg)
 	{
