@@ -87,14 +87,22 @@ public class ResourceDownloadManager : MonoBehaviour
         }
 
         /// <summary>
-        /// Callbacks run in the order they were added, then the list is cleared. Marking the
-        /// request downloaded makes later AddDownRequest calls answer immediately.
+        /// Callbacks run in the order they were added, then the list is cleared. A throwing
+        /// callback is logged and the rest still run. Marking the request downloaded makes later
+        /// AddDownRequest calls answer immediately.
         /// </summary>
         public void DispatchDownLoadedMsg()
         {
             foreach (WWWRequestChild req in m_requests)
             {
-                req.calbackFun(m_wwwObject, req.cparam);
+                try
+                {
+                    req.calbackFun(m_wwwObject, req.cparam);
+                }
+                catch (System.Exception e)
+                {
+                    Debug.Log(e.Message);
+                }
             }
             m_requests.Clear();
 
@@ -191,19 +199,6 @@ public class ResourceDownloadManager : MonoBehaviour
                     {
                         continue;
                     }
-                    foreach (WWWRequestChild req in wwwrequest.Value.Requests)
-                    {
-                        try
-                        {
-                            req.calbackFun(m_currnetDownloadingWWW, req.cparam);
-                        }
-                        catch (System.Exception e)
-                        {
-                            Debug.Log(e.Message);
-                        }
-                    }
-                    // Callbacks already ran above; this clears the list and marks the request downloaded.
-                    wwwrequest.Value.Requests.Clear();
                     wwwrequest.Value.DispatchDownLoadedMsg();
                     break;
                 }
