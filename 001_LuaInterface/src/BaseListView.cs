@@ -29,6 +29,19 @@ public class BaseListView : LGClass {
 		selfObject = gameObject;
 	}
 
+	/// <summary>
+	/// Destroys the cells an earlier assignment made and empties their list, so a new assignment
+	/// replaces them.
+	/// </summary>
+	protected void DestroyCells(ArrayList cells)
+	{
+		foreach(GameObject old in cells)
+		{
+			Object.Destroy(old);
+		}
+		cells.Clear();
+	}
+
 	protected void swithList()
 	{
 

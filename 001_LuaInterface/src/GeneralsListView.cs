@@ -112,11 +112,7 @@ public class GeneralsListView:BaseListView {
 					_page++;
 				}
 				// A new assignment replaces the cards of the previous one.
-				foreach(GameObject old in fm)
-				{
-					GameObject.Destroy(old);
-				}
-				fm.Clear();
+				DestroyCells(fm);
 				initItem();
 			}
 		}

@@ -110,11 +110,7 @@ public class ItemListView : BaseListView {
 			
 			
 			// Each assignment removes the previous cells before making new ones.
-			foreach(GameObject oldItem in _itemList)
-			{
-				UnityEngine.Object.Destroy(oldItem);
-			}
-			_itemList.Clear();
+			DestroyCells(_itemList);
 			initItem();
 		
 			

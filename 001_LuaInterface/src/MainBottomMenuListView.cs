@@ -82,11 +82,7 @@ public class MainBottomMenuListView : BaseListView {
 	/// </summary>
 	private void initItem()
 	{
-		foreach(GameObject old in this._itemList)
-		{
-			Object.Destroy(old);
-		}
-		this._itemList.Clear();
+		DestroyCells(this._itemList);
 		float temp_x=0;
 		float temp_y=0;
 		for(int i=0;i<this._r;i++)

@@ -106,11 +106,7 @@ public class TopMenuListView : BaseListView
 			}
 			
 			// Each assignment destroys the previous cells and instantiates a full new set into the list.
-			foreach(GameObject old in _itemList)
-			{
-				UnityEngine.Object.Destroy(old);
-			}
-			_itemList.Clear();
+			DestroyCells(_itemList);
 			this.initItem();
 		}
 		get
