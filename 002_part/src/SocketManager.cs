@@ -99,6 +99,8 @@ public class SocketManager
 
         int currentEndNum = SocketManager.CURRENTTYPE;
         int currentReceiveNum = 0;
+        // the start of a packet that a read ended in, kept at the front of m_readBuffer
+        int nKeptLen = 0;
         MyDebug.Log("Receive start ");
         Socket client = m_client;
         while (true)
@@ -106,7 +108,8 @@ public class SocketManager
             int nReceivedTotalLen;
             try
             {
-                nReceivedTotalLen = client.Receive(m_readBuffer, m_readBuffer.Length, 0);
+                // a kept start that holds the length is dealt with before reading more
+                nReceivedTotalLen = nKeptLen >= currentEndNum ? 0 : client.Receive(m_readBuffer, nKeptLen, m_readBuffer.Length - nKeptLen, 0);
             }
             catch (Exception)
             {
@@ -114,11 +117,13 @@ public class SocketManager
                 nReceivedTotalLen = 0;
             }
 
-            if (nReceivedTotalLen <= 0)
+            if (nReceivedTotalLen <= 0 && nKeptLen < currentEndNum)
             {
                 MyDebug.Log("over");
                 break;
             }
+            nReceivedTotalLen += nKeptLen;
+            nKeptLen = 0;
 
             if (bDispatchSuccess)
             {
@@ -159,7 +164,13 @@ public class SocketManager
                             currentReceiveNum = 0;
 
                             protocalLen = (int)(System.BitConverter.ToUInt32(m_readBuffer, 0));
-                            if (protocalLen < currentEndNum || protocalLen > nReceivedTotalLen)
+                            if (protocalLen > nReceivedTotalLen)
+                            {
+                                // the rest of this packet comes with the next read
+                                nKeptLen = nReceivedTotalLen;
+                                break;
+                            }
+                            if (protocalLen < currentEndNum)
                             {
                                 Debug.LogWarning("invalid packet length " + protocalLen);
                                 break;
@@ -172,24 +183,23 @@ public class SocketManager
                             {
 
                                 DeCompressAndDealSocket(recDatas);
-
-                                nReceivedTotalLen = nReceivedTotalLen - protocalLen;
-                                byte[] newByte = new byte[nReceivedTotalLen];
-
-                                System.Array.Copy(m_readBuffer, protocalLen, newByte, 0, nReceivedTotalLen);
-                                // 把剩余的数据粘到前面
-                                System.Array.Copy(newByte, 0, m_readBuffer, 0, nReceivedTotalLen);
-
                             }
                             catch (Exception ex)
                             {
                                 Debug.LogError(ex.Message);
-                                break;
                             }
+
+                            nReceivedTotalLen = nReceivedTotalLen - protocalLen;
+                            byte[] newByte = new byte[nReceivedTotalLen];
+
+                            System.Array.Copy(m_readBuffer, protocalLen, newByte, 0, nReceivedTotalLen);
+                            // 把剩余的数据粘到前面
+                            System.Array.Copy(newByte, 0, m_readBuffer, 0, nReceivedTotalLen);
 
                         }
                         else
                         {
+                            nKeptLen = nReceivedTotalLen;
                             break;
                         }
                     }
@@ -218,8 +228,18 @@ public class SocketManager
                     Debug.Log(m_currentBuffer.Length);
                     byte[] recDatas = new byte[protocalLen - currentEndNum];
                     System.Array.Copy(m_currentBuffer, currentEndNum, recDatas, 0, protocalLen - currentEndNum);
-                    DeCompressAndDealSocket(recDatas);
+                    try
+                    {
+                        DeCompressAndDealSocket(recDatas);
+                    }
+                    catch (Exception e)
+                    {
+                        MyDebug.Log("ProcessCommands : " + e.Message);
+                    }
                     bDispatchSuccess = true;
+                    // what follows the packet is the start of the next one
+                    nKeptLen = currentReceiveNum + nReceivedTotalLen - protocalLen;
+                    System.Array.Copy(m_readBuffer, protocalLen - currentReceiveNum, m_readBuffer, 0, nKeptLen);
                 }
                 else
                 {

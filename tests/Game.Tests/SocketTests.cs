@@ -43,7 +43,7 @@ namespace Game.Tests
             return r;
         }
 
-        void Reply(params string[] jsons)
+        static byte[] Frame(params string[] jsons)
         {
             MemoryStream inner = new MemoryStream();
             foreach (string j in jsons)
@@ -53,8 +53,10 @@ namespace Game.Tests
             }
             MemoryStream z = new MemoryStream();
             using (ZLibStream zs = new ZLibStream(z, CompressionLevel.Optimal, true)) inner.WriteTo(zs);
-            m_server.Send(Prefixed(z.ToArray()));
+            return Prefixed(z.ToArray());
         }
+
+        void Reply(params string[] jsons) { m_server.Send(Frame(jsons)); }
 
         byte[] ReadExactly(int n)
         {
@@ -126,6 +128,33 @@ namespace Game.Tests
 
             Assert.Equal(2, pushes);
             Assert.Equal(0, unasked);
+        }
+
+        [Fact]
+        public void PacketsSplitAcrossReadsAreEachDealtWith()
+        {
+            SocketEventManager events = SocketManager.GetInstance().EventManager;
+            List<int> got = new List<int>();
+            events.AddAllReceiveMsg(1404);
+            events.AddMsgRecveiveRequest(1404, (op, msg) => got.Add((int)msg["num"]), new object());
+            byte[] one = Frame("{\"op\":1404,\"num\":1}"), two = Frame("{\"op\":1404,\"num\":2}"), three = Frame("{\"op\":1404,\"num\":3}");
+            // its text ends inside an escape, so dealing with it throws
+            byte[] cut = Frame("{\"op\":1404,\"s\":\"\\u00");
+            MemoryStream stream = new MemoryStream();
+            foreach (byte[] f in new[] { one, cut, two, three, cut, Frame("{\"op\":1404,\"num\":4}") }) stream.Write(f, 0, f.Length);
+            byte[] all = stream.ToArray();
+            // each read: a packet, the cut one and the start of the next; the rest of it and two bytes of the next;
+            // the rest and the start of the cut one; its rest; the last
+            int a = one.Length + cut.Length, b = a + two.Length, c = b + three.Length;
+            int[] ends = { a + 5, b + 2, c + 6, c + cut.Length, all.Length };
+            for (int i = 0, start = 0; i < ends.Length; start = ends[i++])
+            {
+                m_server.Send(all, start, ends[i] - start, SocketFlags.None);
+                Thread.Sleep(200);
+            }
+            Pump(() => got.Count >= 4);
+
+            Assert.Equal(new[] { 1, 2, 3, 4 }, got);
         }
     }
 }
