@@ -134,9 +134,9 @@ public class BattleGameObjectManager
                 else
                 {
                     MyPoolManager.GetInstance().SetPrefab(poolName, go.transform);
+                    Transform gotempNew = MyPoolManager.GetInstance().SpawnObjectFromPoolByName(poolName);
+                    skill = gotempNew.gameObject.GetComponent<LGSkill>();
                 }
-                Transform gotempNew = MyPoolManager.GetInstance().SpawnObjectFromPoolByName(poolName);
-                skill = gotempNew.gameObject.GetComponent<LGSkill>();
             }
 
         }
