@@ -85,6 +85,7 @@ public class VersionUpdate : MonoBehaviour
                 }
             }else{
                 Debug.Log("currentVersionConfig.Basedll do not containkey "+item.name);
+                m_needUpdataConfig.Add(item);
             }
         }
 
@@ -96,6 +97,7 @@ public class VersionUpdate : MonoBehaviour
                 }
             }else{
                 Debug.Log("currentVersionConfig.Txts do not containkey "+item.name);
+                m_needUpdataConfig.Add(item);
             }
         }
 

@@ -28,14 +28,18 @@ namespace Game.Tests
         {
             string update = Directory.CreateTempSubdirectory("update-").FullName;
             Directory.CreateDirectory(Path.Combine(update, "TxtFiles"));
-            File.WriteAllText(Path.Combine(update, "versionInfo.txt"), "{\"version\":2,\"basedll\":[],\"txts\":[{\"name\":\"Language\",\"path\":\"/TxtFiles/Language\",\"version\":2}],"
+            File.WriteAllText(Path.Combine(update, "versionInfo.txt"), "{\"version\":2,\"basedll\":[],\"txts\":[{\"name\":\"Language\",\"path\":\"/TxtFiles/Language\",\"version\":2},"
+                + "{\"name\":\"Task\",\"path\":\"/TxtFiles/Task\",\"version\":1}],"
                 + "\"resources\":{\"name\":\"resources\",\"path\":\"/TxtFiles/resources\",\"version\":1}}");
             File.WriteAllText(Path.Combine(update, "TxtFiles", "Language.txt"), "1000001 = updated");
+            // a text that this version's list doesn't hold yet
+            File.WriteAllText(Path.Combine(update, "TxtFiles", "Task.txt"), "new tasks");
             using (GameSession game = new GameSession(updateFolder: update))
             {
                 game.Start();
                 game.WaitFor("StartView/PlayBtn");
                 Assert.Equal("1000001 = updated", File.ReadAllText(Path.Combine(game.DataFolder, "TxtFiles", "Language.txt")));
+                Assert.Equal("new tasks", File.ReadAllText(Path.Combine(game.DataFolder, "TxtFiles", "Task.txt")));
             }
         }
 
