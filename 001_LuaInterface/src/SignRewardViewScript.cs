@@ -190,9 +190,9 @@ public class SignRewardViewScript : DNWindow
 	{
 		SignLabel.text = string.Format (LanguageManager.GetInstance ().Get (1000150), dtrs_SignReward.Integral);
 		
-		// The step is the points modulo 5, so 7 points gives 2 and lights segments 0 and 1. A
-		// multiple of 5 gives 0 and hides every segment.
-		int sign = dtrs_SignReward.Integral % 5;
+		// Each point lights one more segment: 2 points light segments 0 and 1, and 5 or more light
+		// all five.
+		int sign = dtrs_SignReward.Integral;
 		if (sign < 1) {
 			SetSignListVisible (-1);
 		} else if (sign >= 1 && sign < 2) {
