@@ -11,9 +11,9 @@ public enum BuildingType
     Tavern = 120,
     Bagua = 130,
     Goldmine = 200,
-    FOOD_FACTORY = 200, // its gain button shows gold (Scene_GainIcon[0]), so it is the gold mine
+    GOLD_FACTORY = 200,
     Mill = 210,
-    GOLD_FACTORY = 210, // its gain button shows food
+    FOOD_FACTORY = 210,
     Warehouse = 300,
     PRISON = 310,
     PeopleHouse = 320,

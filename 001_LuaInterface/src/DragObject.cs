@@ -377,7 +377,7 @@ public class DragObject : LGClass
                         //生成不同职业的图片icon
                         gainButton.SetSoldierIcon(int.Parse(houseInfo.harvest[2]));
                     }
-                    else if (houseInfo.housetype == (int)BuildingType.FOOD_FACTORY)
+                    else if (houseInfo.housetype == (int)BuildingType.GOLD_FACTORY)
                     {
                         //金矿
                         if (houseInfo.upgrade != null && houseInfo.upgrade.Count > 0 || houseInfo.status == (int)CommonData.BuildingState.UPGRADED)
@@ -389,7 +389,7 @@ public class DragObject : LGClass
                             gainButton.SetNormalIcon(GainIconType.Gold);
                         }
                     }
-                    else if (houseInfo.housetype == (int)BuildingType.GOLD_FACTORY)
+                    else if (houseInfo.housetype == (int)BuildingType.FOOD_FACTORY)
                     {
                         //食物图标
                         if (houseInfo.upgrade != null && houseInfo.upgrade.Count > 0 || houseInfo.status == (int)CommonData.BuildingState.UPGRADED)
